@@ -1,0 +1,44 @@
+using UnityEngine;
+using System.Collections.Generic;
+
+public class FishSpawner : MonoBehaviour {
+	public GameObject fishPrefab;
+	public Vector2 spawnPointL;
+	public Vector2 spawnPointR;
+	public float xVariance;
+	public float frequency;
+	List<GameObject> fishList;
+	float clock;
+	
+	// Use this for initialization
+	void Start () {
+		fishList = new List<GameObject>();
+	}
+	
+	// Update is called once per frame
+	void Update () {
+		if (clock > frequency) {
+			clock = 0;
+			int flip = Random.Range(0, 2);
+			bool side = true;
+			if (flip % 2 == 0) side = false;
+			Vector3 values = new Vector3(spawnPointL.x + Random.Range(-xVariance, xVariance), spawnPointL.y);
+			if (!side) {
+				values.x = spawnPointR.x + Random.Range(-xVariance, xVariance);
+				values.y = spawnPointR.y;
+			}
+
+			GameObject fish = Instantiate(fishPrefab, Vector3.zero, Quaternion.identity) as GameObject;
+			fishList.Add(fish);
+			fish.transform.SetParent(this.transform);
+			fish.transform.localPosition = new Vector3(values.x, values.y);
+			if (side) {
+				fish.transform.localScale = new Vector3(-1, 1);
+				fish.GetComponent<Fish>().Left = true;
+
+			}
+
+		}
+		clock += Time.deltaTime;
+	}
+}

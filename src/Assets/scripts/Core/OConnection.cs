@@ -1,0 +1,8 @@
+using UnityEngine;
+
+public class OnConnection : MonoBehaviour {
+	
+	[HideInInspector]
+	public OnConnection other;
+	
+}

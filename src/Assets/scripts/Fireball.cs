@@ -1,0 +1,20 @@
+using UnityEngine;
+
+public class Fireball : MonoBehaviour
+{
+	public GameObject ExplodeEffect;
+	
+	void OnTriggerEnter2D (Collider2D coll)
+	{
+		int layer = coll.gameObject.layer;
+		if (layer == LayerMask.NameToLayer ("scenery") ||
+		    layer == LayerMask.NameToLayer ("player") ||
+		    layer == LayerMask.NameToLayer ("CloudPlatform") ||
+		    layer == LayerMask.NameToLayer ("deadly")) {
+			
+			GameObject clone = (GameObject)Instantiate (ExplodeEffect, transform.position, Quaternion.identity);
+			Destroy (gameObject);
+		}
+
+	}
+}

@@ -1,0 +1,19 @@
+using UnityEngine;
+
+public class SocialShareListener : MonoBehaviour
+{
+    public SocialShareListener()
+    {
+
+    }
+
+    public void Shared()
+    {
+
+    }
+
+    public void NotShared()
+    {
+
+    }
+}
