@@ -73,32 +73,32 @@ public partial class Level : MonoBehaviour
 			Debug.Log ("### dlt:" + dlt);
 			dlt = dlt % Update8_BackgroundThemes.Length;
 
-			return Level.Update8_BackgroundThemes[ dlt];
+			return Update8_BackgroundThemes[ dlt];
 		} else if ( int.Parse( Globals.UPDATE6_DATE.ToString("yyMMdd") ) <= int.Parse(ds) ) {
 			TimeSpan diff6 = dateSeed - Globals.UPDATE6_DATE; 
 			dlt = diff6.Days; 
 			dlt = dlt % Update6_BackgroundThemes.Length;
 
-			return Level.Update6_BackgroundThemes[ dlt];
+			return Update6_BackgroundThemes[ dlt];
 		} 
 		else if ( int.Parse( Globals.UPDATE4_DATE.ToString("yyMMdd") ) <= int.Parse(ds) ) {
 			TimeSpan diff4 = dateSeed - Globals.UPDATE4_DATE; 
 			dlt = diff4.Days; 
 			dlt = dlt % Update4_BackgroundThemes.Length;
 
-			return Level.Update4_BackgroundThemes[ dlt];
+			return Update4_BackgroundThemes[ dlt];
 		} else if ( int.Parse( Globals.UPDATE3_DATE.ToString("yyMMdd") ) <= int.Parse(ds) ) {
 			TimeSpan diff3 = dateSeed - Globals.UPDATE3_DATE; 
 			dlt = diff3.Days; 
 			dlt = dlt % Update3_BackgroundThemes.Length;
 
-			return Level.Update3_BackgroundThemes[ dlt];
+			return Update3_BackgroundThemes[ dlt];
 		} else if ( int.Parse( Globals.UPDATE2_DATE.ToString("yyMMdd") ) <= int.Parse(ds) ) {
 			TimeSpan diff2 = dateSeed - Globals.UPDATE2_DATE; 
 			dlt = diff2.Days; 
 			dlt = dlt % Update2_BackgroundThemes.Length;
 
-			return Level.Update2_BackgroundThemes[ dlt];
+			return Update2_BackgroundThemes[ dlt];
 		}
 
 		return (Theme) (dlt % 10);

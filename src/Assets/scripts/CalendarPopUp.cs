@@ -155,7 +155,7 @@ public class CalendarPopUp : MonoBehaviour
         doSequenceDisappear(true, false);
         SoundManager.instance.playSound("menu_close", 0.8f);
         
-        if (CharacterManager.instance.LatestUnlocked == CharacterManager.CHARACTER.MARIO_GOLD)
+        if (CharacterManager.instance.LatestUnlocked == CharacterManager.PresentType.CHARACTER)
         {
             PlayerPrefs.SetInt("newcharacters",1);
             Globals.displayWarning = true;

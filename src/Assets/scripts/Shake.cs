@@ -18,7 +18,7 @@ public class Shake : MonoBehaviour
 		}
 	}
 
-	public void DoShakeRotation(float duration, float strength, int vibrato)
+	public void DoShakeRotation(float duration, float strength, int vibrato = 100)
 	{
 		if(!DOTween.IsTweening(transform))
 		{

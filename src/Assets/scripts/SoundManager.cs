@@ -151,7 +151,7 @@ public class SoundManager : MonoBehaviour {
 		}
 	}
 
-	public void playSound( string clipName, float pitchShift,  float v = 0.8f, bool loop = false, float duck_music = 1.0f,  int priority = 128) {
+	public void playSound( string clipName, float pitchShift,  float v, bool loop = false, float duck_music = 1.0f,  int priority = 128) {
 		if(sfxEnabled == 0) return;
 		AudioClip clip = FetchSound(clipName);
 		if ( clip != null ) {

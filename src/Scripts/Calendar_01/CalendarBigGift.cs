@@ -55,7 +55,7 @@ public class CalendarBigGift : MonoBehaviour {
 		Debug.Log("FINISHED");
 		CalendarController.instance.currentPopup.GetComponent<SpriteRenderer>().sprite = whitePopUpbackground;
 		gmv.gameObject.SetActive(false);
-		if(CharacterManager.instance.LatestUnlocked == CHARACTER.SOUFIAN)
+		if(CharacterManager.instance.LatestUnlocked == CharacterManager.PresentType.CHARACTER)
 		{
 			selfiebackground.sprite = characterBackground;
 			selfiebackground2.sprite = CharacterManager.instance.GetLatestCharacterUnlock().portrait;

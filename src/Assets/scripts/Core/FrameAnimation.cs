@@ -30,7 +30,7 @@ public class FrameAnimation  {
 		
 
 	
-	public void Init(Sprite[] sprites, float framesPerSecond, bool loop){
+	public void Init(Sprite[] sprites, float framesPerSecond, bool loop = false){
 		this.sprites = sprites;
 		this.framesPerSecond = framesPerSecond;
 		this.loop = loop;

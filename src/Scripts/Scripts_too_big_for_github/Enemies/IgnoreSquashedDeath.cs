@@ -1,0 +1,6 @@
+using UnityEngine;
+
+// Marks an object that does not kill the player by squashing (SquasherTest).
+public class IgnoreSquashedDeath : MonoBehaviour
+{
+}
