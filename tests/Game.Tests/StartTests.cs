@@ -49,4 +49,55 @@ public class StartTests : Play
 		Assert.Equal(new[] { 3, 1, 4 }, Serializer.Load<System.Collections.Generic.List<int>>(file));
 		File.Delete(file);
 	}
+
+	[Fact]
+	public void UpdateDateSeedsBothGeneratorsWithTodayAndOpensTodaysSave()
+	{
+		Program.Start("Intro");
+		Globals.UpdateDate();
+		int seed = Globals.getSeed(DateTime.Now);
+		Assert.Equal(DateTime.Now.Year * 10000 + DateTime.Now.Month * 100 + DateTime.Now.Day, seed);
+		var expected = new CustomRNG();
+		expected.initSeed(seed);
+		int first = expected.Range(0, 1000);
+		Assert.Equal(first, Globals.levelRNG.Range(0, 1000));
+		Assert.Equal(first, Globals.enemyRNG.Range(0, 1000));
+		Assert.Equal(new DateTime(2016, 5, 11), Globals.firstDay);
+		Assert.Equal(DateTime.Now.Date, Globals.getCurrentTime().Date);
+		Assert.Equal(0, PlayerPrefs.GetInt(DateTime.Now.ToString("yyMMdd"), -1));
+	}
+
+	[Fact]
+	public void SeededGeneratorsRepeatTheirSequenceStayInRangeAndDoNotShareState()
+	{
+		CustomRandom.SetSeed(42);
+		int[] a = { CustomRandom.Range(0, 7), CustomRandom.Range(0, 7), CustomRandom.Range(-3, 3) };
+		CustomRandom.SetSeed(42);
+		Assert.Equal(a, new[] { CustomRandom.Range(0, 7), CustomRandom.Range(0, 7), CustomRandom.Range(-3, 3) });
+		Assert.All(a, v => Assert.InRange(v, -3, 6));
+		var one = new CustomRNG();
+		var two = new CustomRNG();
+		one.initSeed(5);
+		two.initSeed(5);
+		int x = one.Range(0, 100);
+		one.getSeededRange(9, 0, 100);
+		Assert.Equal(x, two.Range(0, 100));
+		Assert.Equal(one.Range(0, 100), two.Range(0, 100));
+	}
+
+	[Fact]
+	public void PlayerPrefsUtilSavesGuidTimeAndKeysAndMergesTheHigherCloudValues()
+	{
+		GameServices.cloudSlot1 = "otherdevice*100|160512#3#currentCups#7";
+		GameServices.cloudSlot2 = string.Empty;
+		PlayerPrefs.SetInt("160512", 1);
+		PlayerPrefs.SetInt("currentCups", 9);
+		Program.Start("Intro");
+		Assert.Equal(3, PlayerPrefs.GetInt("160512"));
+		Assert.Equal(9, PlayerPrefs.GetInt("currentCups"));
+		PlayerPrefsUtil.Save();
+		string saved = PlayerPrefsUtil.instance.usingSlot == 1 ? GameServices.cloudSlot1 : GameServices.cloudSlot2;
+		Assert.Matches("^" + GUIDHelper.guid + @"\*\d+\|.*160512#3", saved);
+		Assert.Contains("#currentCups#9", saved);
+	}
 }
