@@ -19,6 +19,10 @@ public static partial class Scenes
 	{
 		SceneManager.Register("Intro", Intro);
 		SceneManager.Register("TitleScreen", TitleScreen);
+		SceneManager.Register("End Screen", EndScreen);
+		SceneManager.Register("Level Select", LevelSelect);
+		SceneManager.Register("Claw", Claw);
+		SceneManager.Register("Level", Level);
 	}
 
 	// --- helpers a scene builder uses ---
@@ -86,7 +90,7 @@ public static partial class Scenes
 			new CharacterManager.Present { type = CharacterManager.PresentType.CHARACTER, cost = 10 },
 			new CharacterManager.Present { type = CharacterManager.PresentType.SELFIE, cost = 15 },
 			new CharacterManager.Present { type = CharacterManager.PresentType.CHARACTER, cost = 21 } };
-		Make("UpdateChecker", Vector3.zero).AddComponent<UpdateChecker>();
+		Make("UpdateChecker", Vector3.zero).AddComponent<UpdateChecker>().updatePopupPrefab = UpdatePopupPrefab();
 		if (withRunFromAnyScene) Make("RunFromAnyScene", Vector3.zero).AddComponent<RunFromAnyScene>();
 	}
 

@@ -145,7 +145,8 @@ namespace UnityEngine
 
 		static void Broadcast(string name)
 		{
-			foreach (MonoBehaviour m in Behaviours()) Call(m, name, null);
+			foreach (MonoBehaviour m in Behaviours())
+				if (m.started) Call(m, name, null);
 		}
 
 		/// <summary>Runs one frame of 1/60 s.</summary>
