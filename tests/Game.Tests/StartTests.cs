@@ -37,7 +37,7 @@ public class StartTests : Play
 		Do("tap 320 1100", "wait 3");
 		Assert.Equal("TitleScreen", SceneManager.activeScene);
 		Do("tap 320 400", "wait 3");
-		Assert.Contains("Scene 'Level'", Log);
+		Assert.Contains("Loaded scene Level", Log);
 	}
 
 	[Fact]
