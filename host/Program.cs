@@ -4,6 +4,7 @@ using System.IO;
 using System.Linq;
 using System.Reflection;
 using UnityEngine;
+using UnityEngine.SceneManagement;
 
 public static class Program
 {
@@ -21,7 +22,11 @@ public static class Program
 	/// <summary>Loads the first scene; a scene other than Intro gets the objects that Intro would have left alive.</summary>
 	public static void Start(string scene)
 	{
-		if (scene != "Intro") Scenes.Persistent(false);
+		if (scene != "Intro")
+		{
+			SceneManager.Register("Boot", () => Scenes.Persistent(false));
+			Engine.LoadScene("Boot");
+		}
 		Engine.LoadScene(scene);
 		Engine.Step();
 	}

@@ -61,7 +61,6 @@ public static partial class Scenes
 			GameObject bg = Prefab("background_" + level.GetThemePrefix(t));
 			Background b = bg.AddComponent<Background>();
 			b.backgroundPrefab = segment;
-			b.offsetX = 0;
 			b.localZPosition = 50;
 			return bg;
 		}).ToArray();
@@ -93,6 +92,7 @@ public static partial class Scenes
 		Make("EnemiesTracker", Vector3.zero).AddComponent<EnemiesTracker>();
 		Make("AndroidBackButton", Vector3.zero).AddComponent<AndroidBackButton>();
 		Make("ShareScreen", Vector3.zero).AddComponent<ShareScreen>();
+		Make("AdsManager", Vector3.zero).AddComponent<AdsManager>();
 		GameObject firework = LevelPrefab("firework", new Sprite(32, 32));
 		LevelAnim(firework, false).destroyAtEnd = true;
 		Make("FireworksManager", Vector3.zero).AddComponent<FireworksManager>().fireworkPrefabs = new[] { firework };
@@ -130,7 +130,6 @@ public static partial class Scenes
 		fade.transitionPrefab = tile;
 		fade.objectsToUpdate = new List<GameObject>();
 		fade.doFadeOnStart = true;
-		fade.pushForward = true;
 
 		IngameUI ingameUI = MakeIngameUI(ui, level, digit, bestLine, top);
 

@@ -23,6 +23,7 @@ public static partial class Scenes
 		SceneManager.Register("Level Select", LevelSelect);
 		SceneManager.Register("Claw", Claw);
 		SceneManager.Register("Level", Level);
+		SceneManager.Register("Calendar", CalendarScene);
 	}
 
 	// --- helpers a scene builder uses ---

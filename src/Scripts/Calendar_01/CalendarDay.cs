@@ -16,6 +16,7 @@ public class CalendarDay : MonoBehaviour {
 
 	public void init(DateTime d, bool l, CalendarPopUp.PRIZE p) {
 		date = d;
+		name = "Day " + d.Day;
 		locked = l;
 		prize = p;
 	}
