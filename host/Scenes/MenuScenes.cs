@@ -24,7 +24,7 @@ public static partial class Scenes
 
 	public static Sprite[] Named(string names) { return names.Select(c => new Sprite { name = c.ToString() }).ToArray(); }
 
-	/// <summary>A UI object: a RectTransform with an Image.</summary>
+	/// <summary>A UI object: a RectTransform (put on before the object has a parent) with an Image.</summary>
 	public static GameObject UI(string name, Vector3 position, Transform parent)
 	{
 		GameObject go = new GameObject(name);

@@ -249,26 +249,22 @@ namespace UnityEngine
 
 		static void Pointer()
 		{
-			if (held && pressed == null)
+			if (held && !wasHeld)
 			{
-				pressed = Pick() ?? objects.FirstOrDefault(g => false);
-				pressedThisFrame = true;
+				pressed = Pick();
 				if (pressed) pressed.SendMessage("OnMouseDown", null, SendMessageOptions.DontRequireReceiver);
 			}
 			else if (held && pressed) pressed.SendMessage("OnMouseDrag", null, SendMessageOptions.DontRequireReceiver);
-			else if (!held && pressedThisFrame)
+			else if (!held && wasHeld && pressed)
 			{
-				pressedThisFrame = false;
-				if (pressed)
-				{
-					pressed.SendMessage("OnMouseUp", null, SendMessageOptions.DontRequireReceiver);
-					if (Pick() == pressed) pressed.SendMessage("OnMouseUpAsButton", null, SendMessageOptions.DontRequireReceiver);
-				}
+				pressed.SendMessage("OnMouseUp", null, SendMessageOptions.DontRequireReceiver);
+				if (Pick() == pressed) pressed.SendMessage("OnMouseUpAsButton", null, SendMessageOptions.DontRequireReceiver);
 				pressed = null;
 			}
+			wasHeld = held;
 		}
 
-		static bool pressedThisFrame;
+		static bool wasHeld;
 
 		static GameObject Pick()
 		{
@@ -342,7 +338,7 @@ namespace UnityEngine
 			toDestroy.Clear();
 			pendingScene = null;
 			pressed = null;
-			held = pressedThisFrame = false;
+			held = wasHeld = false;
 			fixedTime = 0;
 			Time.timeScale = 1;
 			Time.time = Time.unscaledTime = Time.realtimeSinceStartup = Time.timeSinceLevelLoad = 0;

@@ -81,9 +81,8 @@ namespace UnityEngine
 			foreach (var pair in map)
 				if (pair.Value is Component c && !(c is Transform)) CopyFields(pair.Key, c, map);
 			copy.name = source.name + "(Clone)";
-			if (position.HasValue) copy.transform.position = position.Value;
-			if (rotation.HasValue) copy.transform.rotation = rotation.Value;
-			if (source.transform.parent != null && source.isAsset == false) copy.transform.SetParent(source.transform.parent, false);
+			copy.transform.position = position ?? source.transform.position;
+			copy.transform.rotation = rotation ?? source.transform.rotation;
 			Engine.Adopt(copy);
 			return copy;
 		}

@@ -66,7 +66,7 @@ public class MenuTests : Play
 				{
 					using TcpClient client = await listener.AcceptTcpClientAsync();
 					NetworkStream s = client.GetStream();
-					await s.ReadAsync(new byte[4096]);
+					await s.ReadAtLeastAsync(new byte[4096], 1, false);
 					await s.WriteAsync(reply);
 				}
 			});
