@@ -132,6 +132,7 @@ public static partial class Scenes
 		fade.doFadeOnStart = true;
 
 		IngameUI ingameUI = MakeIngameUI(ui, level, digit, bestLine, top);
+		DebugSwitch();
 
 		GameObject cogGo = Make("IngameCog", new Vector3(-right + 16, top - 16, 5), ui);
 		Sprite(cogGo, 30);

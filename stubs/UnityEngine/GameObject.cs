@@ -58,10 +58,10 @@ namespace UnityEngine
 			if (c is Transform t)
 			{
 				t.CopyLocal(transform);
-				t.parent = transform.parent;
+				t.parent_ = transform.parent;
 				t.children.AddRange(transform.children);
-				foreach (Transform child in t.children) child.parent = t;
-				if (t.parent != null) t.parent.children[t.parent.children.IndexOf(transform)] = t;
+				foreach (Transform child in t.children) child.parent_ = t;
+				if (t.parent_ != null) t.parent_.children[t.parent_.children.IndexOf(transform)] = t;
 				components[0] = t;
 				transform = t;
 				return t;

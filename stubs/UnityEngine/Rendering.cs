@@ -148,12 +148,17 @@ namespace UnityEngine.UI
 	{
 		public Color color = Color.white;
 		public RectTransform rectTransform { get { return transform as RectTransform; } }
-		public void SetNativeSize() { }
+		public virtual void SetNativeSize() { }
 	}
 
 	public class Image : Graphic
 	{
 		public Sprite sprite;
+
+		public override void SetNativeSize()
+		{
+			if (sprite != null && rectTransform != null) rectTransform.sizeDelta = sprite.rect.size;
+		}
 	}
 
 	public class Text : Graphic

@@ -220,7 +220,15 @@ namespace UnityEngine
 			}
 		}
 
-		public bool isDone { get { return request.IsCompleted; } }
+		/// <summary>A frame that asks waits for the answer (the server is on this machine), so frames run fast stay in step.</summary>
+		public bool isDone
+		{
+			get
+			{
+				((IAsyncResult)request).AsyncWaitHandle.WaitOne();
+				return true;
+			}
+		}
 
 		public string text { get { return request.IsCompletedSuccessfully ? request.Result : ""; } }
 

@@ -2,6 +2,7 @@ using System;
 using System.Linq;
 using System.Diagnostics;
 using System.Reflection;
+using System.Collections.Generic;
 using UnityEngine;
 using Xunit;
 public class ScratchTests : Play
@@ -31,6 +32,11 @@ public class ScratchTests : Play
 
 		Engine.Run(1);
 		r += $"; 60 steps: {sw.ElapsedMilliseconds} ms";
+		var call = e.GetMethod("Call", BindingFlags.NonPublic|BindingFlags.Static);
+		var per = new System.Collections.Generic.Dictionary<string, long>();
+		var list = ((System.Collections.Generic.IEnumerable<MonoBehaviour>)beh.Invoke(null, null)).ToList();
+		for (int i = 0; i < 30; i++) foreach (var m in list) { var t = Stopwatch.StartNew(); call.Invoke(null, new object[] { m, "Update", null }); per[m.GetType().Name] = per.GetValueOrDefault(m.GetType().Name) + t.ElapsedTicks; }
+		r += "\n" + string.Join("\n", per.OrderByDescending(kv => kv.Value).Take(10).Select(kv => kv.Key + " " + kv.Value * 1000 / Stopwatch.Frequency / 30 + " ms/frame"));
 		System.IO.File.WriteAllText("/tmp/timing.txt", r);
 	}
 }
