@@ -19,6 +19,7 @@ public static partial class Scenes
 		cc.camera = camGo.AddComponent<Camera>();
 		cc.camera.depth = 1;
 		cc.camera.orthographicSize = levelCamera ? levelCamera.orthographicSize : 200;
+		camGo.AddComponent<LocalScreenFlash>();
 
 		GameObject fade = Make("Fade", new Vector3(0, 0, -9), root.transform);
 		SpriteRenderer fadeSprite = Sprite(fade, 100);
@@ -63,9 +64,6 @@ public static partial class Scenes
 		GameObject notice = Make("Notice", new Vector3(20, -170, -4), root.transform);
 		Sprite(notice, 60).color = new Color(1, 1, 1, 0);
 		notice.AddComponent<Notice>();
-
-		// the ad service keeps one object alive across scenes (a second one removes itself); PremiumToggle asks it
-		Make("AdsManager", Vector3.zero).AddComponent<AdsManager>();
 	}
 
 	// --- a month page: its name, the marker of the selected day, the day cells it makes, the cup bar, the character button ---
@@ -219,7 +217,7 @@ public static partial class Scenes
 		CalendarBigGift big = gift.AddComponent<CalendarBigGift>();
 		GameObject clip = Prefab("GiftOpening");
 		Sprite(clip, 44);
-		clip.AddComponent<GAF.Core.GAFMovieClip>().duration = 1;
+		clip.AddComponent<GAF.Core.GAFMovieClip>().ignoreTimeScale = true;
 		big.GAFPrefab = clip;
 		big.whitePopUpbackground = new Sprite(180, 200) { name = "white" };
 		big.name = Sprite(Make("GiftName", new Vector3(0, -50, -1), p.transform), 43);

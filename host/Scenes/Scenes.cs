@@ -86,6 +86,7 @@ public static partial class Scenes
 			respawnAnim = Sprites(2), finishAnim = Sprites(2), portrait = new Sprite(), nameSprite = new Sprite() }).ToList();
 		cm.selfieShots = Enumerable.Range(0, 3).Select(i => new CharacterManager.SelfieShot { characterRef = i, image = new Sprite() }).ToList();
 		cm.presentList = new List<CharacterManager.Present> {
+			new CharacterManager.Present { type = CharacterManager.PresentType.CHARACTER, cost = 0 },
 			new CharacterManager.Present { type = CharacterManager.PresentType.CHARACTER, cost = 3 },
 			new CharacterManager.Present { type = CharacterManager.PresentType.SELFIE, cost = 6 },
 			new CharacterManager.Present { type = CharacterManager.PresentType.CHARACTER, cost = 10 },

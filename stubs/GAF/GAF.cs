@@ -11,6 +11,7 @@ namespace GAFInternal.Core
 	public abstract class GAFClip : MonoBehaviour, IGAFMovieClip
 	{
 		public float duration = 1; // the clip's length in seconds, set by the host
+		public bool ignoreTimeScale; // plays in real time, as a clip shown while the game is paused
 		public event Action<IGAFMovieClip> on_stop_play;
 		float played = -1;
 
@@ -21,7 +22,7 @@ namespace GAFInternal.Core
 		void Update()
 		{
 			if (played < 0) return;
-			played += Time.deltaTime;
+			played += ignoreTimeScale ? Time.unscaledDeltaTime : Time.deltaTime;
 			if (played < duration) return;
 			played = -1;
 			if (on_stop_play != null) on_stop_play(this);

@@ -26,6 +26,7 @@ namespace UnityEngine
 
 		internal static void Register(GameObject go)
 		{
+			Object.Changed();
 			objects.Add(go);
 			building?.Add(go);
 		}
@@ -34,6 +35,7 @@ namespace UnityEngine
 		public static GameObject MakePrefab(GameObject go)
 		{
 			go.isAsset = true;
+			Object.Changed();
 			foreach (Transform t in go.GetComponentsInChildren<Transform>(true)) objects.Remove(t.gameObject);
 			return go;
 		}
@@ -41,6 +43,7 @@ namespace UnityEngine
 		internal static void Adopt(GameObject root)
 		{
 			var all = root.GetComponentsInChildren<Transform>(true).Select(t => t.gameObject).ToList();
+			Object.Changed();
 			objects.AddRange(all);
 			if (building != null) building.AddRange(all);
 			else Wake(all);
@@ -48,6 +51,7 @@ namespace UnityEngine
 
 		internal static void Added(Component c)
 		{
+			Object.Changed();
 			if (building == null && c is MonoBehaviour m && c.gameObject.activeInHierarchy) Wake(m);
 		}
 
@@ -72,6 +76,7 @@ namespace UnityEngine
 
 		internal static void ActiveChanged(GameObject go, bool nowActive)
 		{
+			Object.Changed();
 			if (building != null || go.isAsset || !objects.Contains(go)) return;
 			var all = go.GetComponentsInChildren<Transform>(true).Select(t => t.gameObject)
 				.Where(g => g == go || g.activeSelf).ToList();
@@ -219,6 +224,7 @@ namespace UnityEngine
 
 		static void DestroyNow(Object o)
 		{
+			Object.Changed();
 			if (o is GameObject go)
 			{
 				if (go.activeInHierarchy) ActiveChanged(go, false);

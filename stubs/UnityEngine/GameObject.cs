@@ -63,6 +63,7 @@ namespace UnityEngine
 				foreach (Transform child in t.children) child.parent_ = t;
 				if (t.parent_ != null) t.parent_.children[t.parent_.children.IndexOf(transform)] = t;
 				components[0] = t;
+				Object.Changed();
 				transform = t;
 				return t;
 			}

@@ -2,6 +2,7 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
+using System.Linq;
 using System.Reflection;
 
 namespace UnityEngine
@@ -45,8 +46,14 @@ namespace UnityEngine
 			if (go) go.transform.root.gameObject.keepOnLoad = true;
 		}
 
+		static readonly Dictionary<Type, Array> found = new Dictionary<Type, Array>();
+
+		/// <summary>Forgets the found objects: called whenever objects come, go or change their active state.</summary>
+		internal static void Changed() { found.Clear(); }
+
 		public static T[] FindObjectsOfType<T>() where T : Object
 		{
+			if (Object.found.TryGetValue(typeof(T), out Array cached)) return ((T[])cached).Where(o => o).ToArray();
 			var found = new List<T>();
 			foreach (GameObject go in Engine.LiveObjects())
 			{
@@ -55,7 +62,9 @@ namespace UnityEngine
 				foreach (Component c in go.components)
 					if (c is T tc && c) found.Add(tc);
 			}
-			return found.ToArray();
+			T[] result = found.ToArray();
+			Object.found[typeof(T)] = result;
+			return result;
 		}
 
 		public static T Instantiate<T>(T original) where T : Object

@@ -19,6 +19,10 @@ public abstract class Play : IDisposable
 		PlayerPrefs.DeleteAll();
 		Globals.secondRun = false;
 		Globals.dontInitialize = false;
+		Globals.lastPlayedDay = Globals.lastClickedDay = DateTime.Now;
+		Globals.playTrophyAchievedCupAnim = 0;
+		CalendarPopUp.popupBeingDisplayed = false;
+		GameServices.cloudSlot1 = GameServices.cloudSlot2 = string.Empty;
 		Scenes.RegisterAll();
 		Console.SetOut(log);
 	}
