@@ -195,12 +195,12 @@ public static partial class Scenes
 		Rigidbody2D rb = go.AddComponent<Rigidbody2D>();
 		rb.gravityScale = 100;
 		rb.constraints = RigidbodyConstraints2D.FreezeRotation;
-		Box(go, 12, 14);
+		Box(go, 12, 16);
 		SpriteRenderer body = go.AddComponent<SpriteRenderer>();
 		body.sprite = new Sprite(16, 16);
 		body.sortingOrder = 10;
 
-		GameObject heels = Make("heels", new Vector3(0, -6, 0), go.transform);
+		GameObject heels = Make("heels", new Vector3(0, -7, 0), go.transform);
 		heels.layer = LayerMask.NameToLayer("heels");
 		Box(heels, 10, 2);
 		heels.AddComponent<Heels>();

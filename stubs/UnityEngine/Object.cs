@@ -10,7 +10,7 @@ namespace UnityEngine
 	public class Object
 	{
 		static int nextId = 1;
-		readonly int id = nextId++;
+		int id = nextId++;
 		internal bool destroyed;
 		string objectName;
 
@@ -173,6 +173,11 @@ namespace UnityEngine
 			return value;
 		}
 
-		internal object MemberwiseCloneComponent() { return MemberwiseClone(); }
+		internal object MemberwiseCloneComponent()
+		{
+			var copy = (Object)MemberwiseClone();
+			copy.id = nextId++;
+			return copy;
+		}
 	}
 }
