@@ -19,13 +19,15 @@ public static class Program
 		return 0;
 	}
 
-	/// <summary>Loads the first scene; a scene other than Intro gets the objects that Intro would have left alive.</summary>
+	/// <summary>Loads the first scene; a scene other than Intro gets the objects that Intro would have left alive, and today's date
+	/// seeds the generators as the title screen would.</summary>
 	public static void Start(string scene)
 	{
 		if (scene != "Intro")
 		{
 			SceneManager.Register("Boot", () => Scenes.Persistent(false));
 			Engine.LoadScene("Boot");
+			Globals.UpdateDate();
 		}
 		Engine.LoadScene(scene);
 		Engine.Step();
