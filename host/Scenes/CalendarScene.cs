@@ -157,11 +157,7 @@ public static partial class Scenes
 	static AnimatedElement CalendarAnim(GameObject go, bool started, bool looping)
 	{
 		Sprite(go, 55);
-		AnimatedElement a = go.AddComponent<AnimatedElement>();
-		a.animationSprites = Sprites(4);
-		a.animationFPS = 10;
-		a.looping = looping;
-		a.started = started;
+		AnimatedElement a = Anim(go, started, looping);
 		a.useRealTime = true;
 		a.useNormalUpdateWhenTimeScaleZero = true;
 		return a;

@@ -94,10 +94,10 @@ public static partial class Scenes
 		Make("ShareScreen", Vector3.zero).AddComponent<ShareScreen>();
 		Make("AdsManager", Vector3.zero).AddComponent<AdsManager>();
 		GameObject firework = LevelPrefab("firework", new Sprite(32, 32));
-		LevelAnim(firework, false).destroyAtEnd = true;
+		Anim(firework, false, false).destroyAtEnd = true;
 		Make("FireworksManager", Vector3.zero).AddComponent<FireworksManager>().fireworkPrefabs = new[] { firework };
 		GameObject confetti = LevelPrefab("confetti", new Sprite(4, 4));
-		LevelAnim(confetti, true);
+		Anim(confetti, true, true);
 		ConfettiManager confettiManager = Make("ConfettiManager", Vector3.zero).AddComponent<ConfettiManager>();
 		confettiManager.confettiPrefabs = new[] { confetti };
 		confettiManager.container = Make("ConfettiContainer", Vector3.zero);
@@ -144,11 +144,11 @@ public static partial class Scenes
 		GameObject clockGo = Make("NewLevelClock", new Vector3(0, top + 280, 5), ui);
 		clockGo.tag = "Clock";
 		NewLevelClock clock = clockGo.AddComponent<NewLevelClock>();
-		clock.hours = LevelNumber(Make("hours", new Vector3(-30, -40, 0), clockGo.transform), digit);
-		clock.minutes = LevelNumber(Make("minutes", new Vector3(0, -40, 0), clockGo.transform), digit);
-		clock.seconds = LevelNumber(Make("seconds", new Vector3(30, -40, 0), clockGo.transform), digit);
-		clock.transition = LevelAnim(Make("clockTransition", new Vector3(0, -40, 0), clockGo.transform), false);
-		clock.availableLoop = LevelAnim(Make("availableLoop", new Vector3(0, -40, 0), clockGo.transform), false);
+		clock.hours = Number(Make("hours", new Vector3(-30, -40, 0), clockGo.transform), digit);
+		clock.minutes = Number(Make("minutes", new Vector3(0, -40, 0), clockGo.transform), digit);
+		clock.seconds = Number(Make("seconds", new Vector3(30, -40, 0), clockGo.transform), digit);
+		clock.transition = Anim(Make("clockTransition", new Vector3(0, -40, 0), clockGo.transform), false, false);
+		clock.availableLoop = Anim(Make("availableLoop", new Vector3(0, -40, 0), clockGo.transform), false, false);
 		clock.availableLoop.looping = true;
 		GameObject checkpointShare = Make("CheckpointShare", new Vector3(0, -80, 0), clockGo.transform);
 		Sprite(checkpointShare, 31);
@@ -170,8 +170,8 @@ public static partial class Scenes
 		ContinuePopUp popup = popupGo.AddComponent<ContinuePopUp>();
 		popup.ui = ingameUI;
 		popup.level = level;
-		LevelButton(popupGo, "Continue", new Vector3(0, 20, -1)).myevent.AddPersistentListener(popup, "ContinueClicked");
-		LevelButton(popupGo, "Close", new Vector3(0, -40, -1)).myevent.AddPersistentListener(popup, "CloseClicked");
+		Tappable("Continue", new Vector3(0, 20, -1), popupGo.transform, popup, "ContinueClicked", 80, 32);
+		Tappable("Close", new Vector3(0, -40, -1), popupGo.transform, popup, "CloseClicked", 80, 32);
 		popupGo.SetActive(false);
 		level.continuePopup = popup;
 	}
@@ -242,10 +242,10 @@ public static partial class Scenes
 		GameObject go = Make("IngameUI", new Vector3(0, 0, 5), cam);
 		IngameUI ui = go.AddComponent<IngameUI>();
 		ui.level = level;
-		ui.score = LevelNumber(Make("score", new Vector3(0, top - 8, 0), go.transform), digit);
+		ui.score = Number(Make("score", new Vector3(0, top - 8, 0), go.transform), digit);
 		ui.score.centered = true;
-		ui.fruit_count = LevelNumber(Make("fruit_count", new Vector3(40, top - 8, 0), go.transform), digit);
-		ui.fruitIcon = LevelAnim(Make("fruitIcon", new Vector3(28, top - 8, 0), go.transform), false);
+		ui.fruit_count = Number(Make("fruit_count", new Vector3(40, top - 8, 0), go.transform), digit);
+		ui.fruitIcon = Anim(Make("fruitIcon", new Vector3(28, top - 8, 0), go.transform), false, false);
 		ui.fruitUpdateAnims = Enumerable.Range(0, 4)
 			.Select(i => new IngameUI.FruitUpdateAnims { name = "fruit" + i, fruitAnim = Sprites(4).ToArray() }).ToArray();
 		ui.bestLine = bestLine;
@@ -284,9 +284,8 @@ public static partial class Scenes
 
 		GameObject overlay = Make("PauseOverlay", new Vector3(0, 0, 4), cam);
 		Sprite(overlay, 60);
-		Button shareButton = LevelButton(overlay, "Share", new Vector3(0, -60, -1));
-		shareButton.myevent.AddPersistentListener(share, "Share");
-		LevelButton(overlay, "Back", new Vector3(0, -110, -1)).myevent.AddPersistentListener(share, "CancelShare");
+		Button shareButton = Tappable("Share", new Vector3(0, -60, -1), overlay.transform, share, "Share", 80, 32);
+		Tappable("Back", new Vector3(0, -110, -1), overlay.transform, share, "CancelShare", 80, 32);
 		GameObject stamp = Make("SelfieStamp", new Vector3(0, 60, -1), overlay.transform);
 		Sprite(stamp, 61);
 		stamp.SetActive(false);
@@ -299,42 +298,11 @@ public static partial class Scenes
 
 	// --- small parts ---
 
-	static Button LevelButton(GameObject parent, string name, Vector3 position)
-	{
-		GameObject go = Make(name, position, parent.transform);
-		Sprite(go, 70);
-		Box(go, 80, 32);
-		Button b = go.AddComponent<Button>();
-		b.myevent = new UnityEngine.Events.UnityEvent();
-		b.normalIcon = new Sprite();
-		b.pressedIcon = new Sprite();
-		return b;
-	}
-
 	static GameObject LevelPrefab(string name, Sprite sprite)
 	{
 		GameObject go = Prefab(name);
 		go.AddComponent<SpriteRenderer>().sprite = sprite;
 		return go;
-	}
-
-	static AnimatedElement LevelAnim(GameObject go, bool looping)
-	{
-		if (go.GetComponent<SpriteRenderer>() == null) Sprite(go, 30);
-		AnimatedElement a = go.AddComponent<AnimatedElement>();
-		a.animationSprites = Sprites(4);
-		a.animationFPS = 12;
-		a.looping = looping;
-		a.started = looping;
-		return a;
-	}
-
-	static NumberComponent LevelNumber(GameObject go, GameObject digit)
-	{
-		NumberComponent n = go.AddComponent<NumberComponent>();
-		n.digitPrefab = digit;
-		n.digits = Enumerable.Range(0, 10).Select(i => new Sprite(8, 10)).ToArray();
-		return n;
 	}
 
 	static SpriteRenderer Overlay(GameObject flash, float height, int order)

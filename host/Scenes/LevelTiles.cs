@@ -77,7 +77,7 @@ public static class LevelTiles
 		Sr(go);
 		Sr(Child(go, "chck_arr", 0, 24));
 		GameObject counterGo = Child(go, "counter", 0, 40);
-		Number(counterGo, digit);
+		Scenes.Number(counterGo, digit);
 		CheckpointCounter counter = counterGo.AddComponent<CheckpointCounter>();
 		counter.bunting = Sr(Child(counterGo, "bunting", 0, 8));
 		counter.rosette = Sr(Child(counterGo, "rosette", 0, 0));
@@ -118,18 +118,18 @@ public static class LevelTiles
 		door.fruitCounterDisabledColor = Color.gray;
 		room.door = door;
 
-		AnimatedElement confetti = Anim(Child(go, "confetti", 2 * Tile, 0), false, false);
+		AnimatedElement confetti = Scenes.Anim(Child(go, "confetti", 2 * Tile, 0), false, false);
 		GameObject fruitSign = Child(go, "fruitSign", Tile, 1.5f * Tile);
 		Sr(fruitSign);
 		GameObject price = Child(go, "fruitPrice", Tile, 2.5f * Tile);
-		Number(price, digit);
+		Scenes.Number(price, digit);
 		price.AddComponent<FruitPrice>();
 		door.fruitSign = fruitSign;
 		door.fruitCounter = price;
 		room.fruitChestSign = fruitSign.GetComponent<SpriteRenderer>();
 		room.fruitPriceSign = price;
 		room.fruitChestFruit = Sr(Child(go, "fruitChestFruit", Tile, 2 * Tile));
-		room.fruitLight = Anim(Child(go, "fruitLight", Tile, 3 * Tile), true, true).GetComponent<SpriteRenderer>();
+		room.fruitLight = Scenes.Anim(Child(go, "fruitLight", Tile, 3 * Tile), true, true).GetComponent<SpriteRenderer>();
 		room.fruitRoofTiles = new[] { Sr(Child(go, "fruitRoof", Tile, 3.5f * Tile)) };
 		room.fruitChest = Chest(go, "fruitChest", Tile, room, confetti);
 		room.fruitChest.premiumChest = premium;
@@ -142,7 +142,7 @@ public static class LevelTiles
 		flag.flagWaveSprites = Frames(4);
 		flag.flagWaveFPS = 12;
 		flags.flags = new[] { flag };
-		flags.numberAnim = Anim(Child(flags.gameObject, "numberAnim", 0, Tile), false, false);
+		flags.numberAnim = Scenes.Anim(Child(flags.gameObject, "numberAnim", 0, Tile), false, false);
 		room.flagController = flags;
 
 		if (premium) return Engine.MakePrefab(go);
@@ -153,7 +153,7 @@ public static class LevelTiles
 		room.adChestSign = adSign.GetComponent<SpriteRenderer>();
 		room.adChestNoAdsSign = Sr(Child(go, "noAdsSign", 2 * Tile, 2 * Tile));
 		room.adChestNoAdsSign.enabled = false;
-		room.adLight = Anim(Child(go, "adLight", 2 * Tile, 3 * Tile), true, true).GetComponent<SpriteRenderer>();
+		room.adLight = Scenes.Anim(Child(go, "adLight", 2 * Tile, 3 * Tile), true, true).GetComponent<SpriteRenderer>();
 		room.adRoofTiles = new[] { Sr(Child(go, "adRoof", 2 * Tile, 3.5f * Tile)) };
 		room.adChest = Chest(go, "adChest", 2 * Tile, room, confetti);
 		room.adChest.advertChest = true;
@@ -196,7 +196,7 @@ public static class LevelTiles
 	static GameObject Trophy(GameObject digit)
 	{
 		GameObject percent = Prefab("fruitPercent", 0);
-		Number(Child(percent, "percent", 0, 0), digit);
+		Scenes.Number(Child(percent, "percent", 0, 0), digit);
 		GameObject share = Child(percent, "share", 0, -Tile);
 		share.AddComponent<ShareTag>();
 		Sr(Child(share, "shareIcon", 0, 0)).enabled = false;
@@ -229,12 +229,12 @@ public static class LevelTiles
 		tv.channels = Enum.GetValues(typeof(Level.Theme)).Cast<Level.Theme>().Where(t => t != Level.Theme.MAX)
 			.Select(t => new Tv.Channel { name = t.ToString().ToLowerInvariant(), image = new Sprite { name = t.ToString().ToLowerInvariant() } })
 			.ToList();
-		tv.anim = Anim(Child(go, "screen", 0, 0), false, true);
+		tv.anim = Scenes.Anim(Child(go, "screen", 0, 0), false, true);
 		tv.screen = tv.anim.GetComponent<SpriteRenderer>();
 		tv.tomorrowSprite = new Sprite { name = "tomorrow" };
 		tv.offAnim = Frames(2);
 		tv.flicker = Sr(Child(go, "flicker", 0, 0));
-		tv.playerRenderer = Anim(Child(go, "player", 0, -Tile / 2), false, true).GetComponent<SpriteRenderer>();
+		tv.playerRenderer = Scenes.Anim(Child(go, "player", 0, -Tile / 2), false, true).GetComponent<SpriteRenderer>();
 		return Engine.MakePrefab(go);
 	}
 
@@ -258,23 +258,4 @@ public static class LevelTiles
 	}
 
 	static Sprite[] Frames(int count) { return Scenes.Sprites(count).ToArray(); }
-
-	static AnimatedElement Anim(GameObject go, bool started, bool looping)
-	{
-		Sr(go);
-		AnimatedElement a = go.AddComponent<AnimatedElement>();
-		a.animationSprites = Scenes.Sprites(4);
-		a.animationFPS = 12;
-		a.started = started;
-		a.looping = looping;
-		return a;
-	}
-
-	static NumberComponent Number(GameObject go, GameObject digit)
-	{
-		NumberComponent n = go.AddComponent<NumberComponent>();
-		n.digitPrefab = digit;
-		n.digits = Frames(10);
-		return n;
-	}
 }

@@ -51,11 +51,10 @@ public static partial class Scenes
 		return t;
 	}
 
-	/// <summary>A number of sprite digits (NumberComponent) on go.</summary>
-	public static NumberComponent Number(GameObject go)
+	/// <summary>A number of sprite digits (NumberComponent) on go, made of the digit prefab given or of a new one.</summary>
+	public static NumberComponent Number(GameObject go, GameObject digit = null)
 	{
-		GameObject digit = Prefab("Digit");
-		Sprite(digit, 6);
+		if (digit == null) Sprite(digit = Prefab("Digit"), 6);
 		NumberComponent n = go.AddComponent<NumberComponent>();
 		n.digitPrefab = digit;
 		n.digits = Named("0123456789");

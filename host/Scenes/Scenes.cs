@@ -56,6 +56,17 @@ public static partial class Scenes
 
 	public static GameObject Prefab(string name) { return Engine.MakePrefab(new GameObject(name)); }
 
+	public static AnimatedElement Anim(GameObject go, bool started, bool looping)
+	{
+		if (go.GetComponent<SpriteRenderer>() == null) Sprite(go);
+		AnimatedElement a = go.AddComponent<AnimatedElement>();
+		a.animationSprites = Sprites(4);
+		a.animationFPS = 12;
+		a.started = started;
+		a.looping = looping;
+		return a;
+	}
+
 	public static Camera MainCamera(Vector3 position)
 	{
 		GameObject go = Make("Main Camera", position);
