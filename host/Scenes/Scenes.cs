@@ -85,8 +85,8 @@ public static partial class Scenes
 		SoundManager sm = sound.AddComponent<SoundManager>();
 		sm.musicItems = new List<SoundManager.MusicItem> { new SoundManager.MusicItem { name = "intro", clip = new AudioClip("intro", 60) } };
 		sm.soundItems = soundNames.Select(n => new SoundManager.MusicItem { name = n, clip = new AudioClip(n, 0.5f) }).ToList();
-		Make("PlayerPrefsUtil", Vector3.zero).AddComponent<PlayerPrefsUtil>();
 		Make("GUIDHelper", Vector3.zero).AddComponent<GUIDHelper>();
+		Make("PlayerPrefsUtil", Vector3.zero).AddComponent<PlayerPrefsUtil>();
 		CharacterManager cm = Make("CharacterManager", Vector3.zero).AddComponent<CharacterManager>();
 		cm.defaultDeathFrames = Sprites(2);
 		cm.defaultRespawnFrames = Sprites(2);

@@ -1,13 +1,28 @@
 // Stand-in for the game's native services bridge (ads, in-app purchase, sign-in, achievements,
 // analytics, cloud save). Here no ad is ever available, a purchase answers unpaid, the player is
-// never signed in, analytics go to the log, and cloud save keeps its two slots in memory.
+// never signed in, analytics go to the log, and cloud save keeps its two slots in a file, as the service keeps them
+// between runs and devices: its path is the setting CLOUD_SAVE_FILE (default cloudsave.txt beside the PlayerPrefs file).
+using System.IO;
 using UnityEngine;
 
 public static class GameServices {
 
-	// cloud save: what saveData was handed, per slot (PlayerPrefsUtil.usingSlot 1 or 2)
-	public static string cloudSlot1 = string.Empty;
-	public static string cloudSlot2 = string.Empty;
+	// cloud save: what saveData was handed, per slot (PlayerPrefsUtil.usingSlot 1 or 2), read from the file when first needed
+	public static string path = System.Environment.GetEnvironmentVariable("CLOUD_SAVE_FILE")
+		?? Path.Combine(Path.GetDirectoryName(Path.GetFullPath(PlayerPrefs.path)), "cloudsave.txt");
+	static string[] slots;
+	static string loadedFrom;
+
+	static string[] Slots {
+		get {
+			if (loadedFrom != path) {
+				loadedFrom = path;
+				string[] lines = File.Exists(path) ? File.ReadAllLines(path) : new string[0];
+				slots = new[] { lines.Length > 0 ? lines[0] : string.Empty, lines.Length > 1 ? lines[1] : string.Empty };
+			}
+			return slots;
+		}
+	}
 
 	public static bool IsVideoAdAvailable () { return false; }
 	public static bool IsAdLoaded () { return false; }
@@ -43,8 +58,8 @@ public static class GameServices {
 	}
 
 	public static void saveData (string data) {
-		if (PlayerPrefsUtil.instance != null && PlayerPrefsUtil.instance.usingSlot == 1) cloudSlot1 = data;
-		else cloudSlot2 = data;
+		Slots[PlayerPrefsUtil.instance != null && PlayerPrefsUtil.instance.usingSlot == 1 ? 0 : 1] = data;
+		File.WriteAllLines(path, slots);
 		Debug.Log("GameServices: saveData " + data);
 	}
 
@@ -52,7 +67,7 @@ public static class GameServices {
 	public static void loadData () {
 		Debug.Log("GameServices: loadData");
 		if (PlayerPrefsUtil.instance == null) return;
-		PlayerPrefsUtil.instance.ProcessLoaded1(cloudSlot1);
-		PlayerPrefsUtil.instance.ProcessLoaded2(cloudSlot2);
+		PlayerPrefsUtil.instance.ProcessLoaded1(Slots[0]);
+		PlayerPrefsUtil.instance.ProcessLoaded2(Slots[1]);
 	}
 }

@@ -164,8 +164,12 @@ namespace UnityEngine
 			Time.time += Time.deltaTime;
 			Time.timeSinceLevelLoad += Time.deltaTime;
 			Time.frameCount++;
-			foreach (MonoBehaviour m in Behaviours())
-				if (!m.started) { m.started = true; Call(m, "Start", null); }
+			for (bool any = true; any; )
+			{
+				any = false;
+				foreach (MonoBehaviour m in Behaviours())
+					if (!m.started && !toDestroy.Contains(m) && !toDestroy.Contains(m.gameObject)) { m.started = any = true; Call(m, "Start", null); }
+			}
 			fixedTime += Time.deltaTime;
 			float frameDelta = Time.deltaTime;
 			while (fixedTime >= Time.fixedDeltaTime - 1e-5f)

@@ -145,6 +145,8 @@ public class LevelTests : Play
 	public void RosettesAndTheTrophyWinTheDaysPrizeBankTheirCupsAndUnlockAchievements()
 	{
 		Open();
+		Fruit[] placed = Level.instance.chunks.SelectMany(c => c.GetComponentsInChildren<Fruit>(true)).ToArray();
+		Assert.Equal(placed.Count(f => f.CompareTag("Gem")) + 5 * placed.Count(f => f.CompareTag("LargeGem")), Player.fruitsTotalCount);
 		Put(Counter(10).transform.position, 0.05f);
 		Assert.Equal(new[] { 1, 1, 0 }, new[] { Day, "bb", "sb" }.Select(k => PlayerPrefs.GetInt(k)));
 		Put(Counter(5).transform.position, 0.05f);
@@ -248,20 +250,25 @@ public class LevelTests : Play
 	// --- job 15: cloud save ---
 
 	[Fact]
-	public void TheDaysProgressMergesFromTheCloudSaveAndGoesBackToIt()
+	public void TheDaysProgressGoesToTheCloudSaveAndAStartOnANewDeviceMergesIt()
 	{
-		string day = DateTime.Now.ToString("yyMMdd");
-		GameServices.cloudSlot1 = "otherdevice*100|" + day + "c#1#" + day + "f#23#" + day + "g#30";
 		Open();
-		At(100, Spot(1));
-		Assert.Equal(23, Player.FruitCount);
-		Assert.Equal(30, Player.fruitsPickedUp);
+		Player.FruitCount = Player.fruitsPickedUp = 23;
+		Room(1).fruitChest.openChest();
+		Assert.True(Room(1).checkpointUnlocked);
+		Assert.Contains(Day + "c#1#", System.IO.File.ReadAllText(GameServices.path));
 
-		Room(2).fruitChest.openChest();
-		Assert.True(Room(2).checkpointUnlocked);
-		Assert.StartsWith(GUIDHelper.guid + "*", GameServices.cloudSlot2);
-		string[] saved = GameServices.cloudSlot2.Split('|')[1].Split('#');
-		Assert.Equal(new[] { "2", "3", "30" }, new[] { "c", "f", "g" }.Select(k => saved[Array.IndexOf(saved, day + k) + 1]));
+		// a new device: a fresh PlayerPrefs file, the same cloud save
+		Engine.Reset();
+		System.IO.File.Delete(PlayerPrefs.path);
+		PlayerPrefs.path = System.IO.Path.GetTempFileName();
+		PlayerPrefsUtil.pp.Clear();
+		Open();
+		Assert.Contains("HAS |", Log);
+		Assert.Equal(new[] { 1, 3, 23 }, new[] { "c", "f", "g" }.Select(k => PlayerPrefs.GetInt(Day + k)));
+		At(100, Spot(1));
+		Assert.Equal(3, Player.FruitCount);
+		Assert.Equal(23, Player.fruitsPickedUp);
 	}
 
 	// --- the rules ---

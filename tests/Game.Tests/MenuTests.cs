@@ -90,8 +90,14 @@ public class MenuTests : Play
 		EndScreen end = Find<EndScreen>();
 		Assert.Equal("42", Shown(end.scoreLabel));
 		Assert.Equal("137", Shown(end.bestScoreLabel));
+		Globals.lastPlayedDay = new DateTime(2016, 6, 23);
+		Globals.levelRNG.Range(0, 100);
 		Do("tap PlayButton", "wait 1");
 		Assert.Equal("Level", SceneManager.activeScene);
+		// the day just played, seeded again: the same level as its first play
+		CustomRNG expected = new CustomRNG();
+		expected.initSeed(Globals.getSeed(Globals.lastPlayedDay));
+		Assert.Equal(expected.Range(0, 1000000), Globals.levelRNG.Range(0, 1000000));
 		Engine.LoadScene("End Screen");
 		Do("wait 1", "tap LevelSelectButton", "wait 0.5");
 		Assert.Equal("Level Select", SceneManager.activeScene);

@@ -22,7 +22,7 @@ public abstract class Play : IDisposable
 		Globals.lastPlayedDay = Globals.lastClickedDay = DateTime.Now;
 		Globals.playTrophyAchievedCupAnim = 0;
 		CalendarPopUp.popupBeingDisplayed = false;
-		GameServices.cloudSlot1 = GameServices.cloudSlot2 = string.Empty;
+		GameServices.path = Path.GetTempFileName();
 		Scenes.RegisterAll();
 		Console.SetOut(log);
 	}
@@ -32,6 +32,7 @@ public abstract class Play : IDisposable
 		Console.SetOut(console);
 		Engine.Reset();
 		File.Delete(PlayerPrefs.path);
+		File.Delete(GameServices.path);
 	}
 
 	protected static void Do(params string[] commands)

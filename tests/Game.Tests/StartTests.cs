@@ -88,15 +88,14 @@ public class StartTests : Play
 	[Fact]
 	public void PlayerPrefsUtilSavesGuidTimeAndKeysAndMergesTheHigherCloudValues()
 	{
-		GameServices.cloudSlot1 = "otherdevice*100|160512#3#currentCups#7";
-		GameServices.cloudSlot2 = string.Empty;
+		File.WriteAllLines(GameServices.path, new[] { "otherdevice*100|160512#3#currentCups#7", "" });
 		PlayerPrefs.SetInt("160512", 1);
 		PlayerPrefs.SetInt("currentCups", 9);
 		Program.Start("Intro");
 		Assert.Equal(3, PlayerPrefs.GetInt("160512"));
 		Assert.Equal(9, PlayerPrefs.GetInt("currentCups"));
 		PlayerPrefsUtil.Save();
-		string saved = PlayerPrefsUtil.instance.usingSlot == 1 ? GameServices.cloudSlot1 : GameServices.cloudSlot2;
+		string saved = File.ReadAllLines(GameServices.path)[PlayerPrefsUtil.instance.usingSlot - 1];
 		Assert.Matches("^" + GUIDHelper.guid + @"\*\d+\|.*160512#3", saved);
 		Assert.Contains("#currentCups#9", saved);
 	}

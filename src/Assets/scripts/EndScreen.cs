@@ -51,6 +51,9 @@ public class EndScreen : Transition {
 	}
 
 	public void PlayClicked() {
+		int seed = Globals.getSeed(Globals.lastPlayedDay);
+		Globals.enemyRNG.initSeed(seed);
+		Globals.levelRNG.initSeed(seed);
 		isRestarting = true;
 		SetState (Transition.State.Out);
 	}
