@@ -9,9 +9,9 @@ namespace DG.Tweening
 {
 	public delegate void TweenCallback();
 	public delegate T DOGetter<out T>();
-	public delegate void DOSetter<in T>(T pNewValue);
+	public delegate void DOSetter<in T>(T value);
 
-	public enum Ease { Unset, Linear, InSine, OutSine, InOutSine, InQuad, OutQuad, InOutQuad, InCubic, OutCubic, InOutCubic, InBounce, OutBounce, InOutBounce }
+	public enum Ease { Unset, Linear, InOutSine, OutCubic, InBounce }
 	public enum LoopType { Restart, Yoyo, Incremental }
 	public enum RotateMode { Fast, FastBeyond360 }
 
@@ -260,17 +260,9 @@ namespace DG.Tweening
 			switch (ease)
 			{
 				case Ease.Linear: return t;
-				case Ease.InSine: return 1 - (float)Math.Cos(t * Math.PI / 2);
-				case Ease.OutSine: return (float)Math.Sin(t * Math.PI / 2);
 				case Ease.InOutSine: return (1 - (float)Math.Cos(t * Math.PI)) / 2;
-				case Ease.InQuad: return t * t;
-				case Ease.InOutQuad: return t < 0.5f ? 2 * t * t : 1 - 2 * (1 - t) * (1 - t);
-				case Ease.InCubic: return t * t * t;
 				case Ease.OutCubic: return 1 - (1 - t) * (1 - t) * (1 - t);
-				case Ease.InOutCubic: return t < 0.5f ? 4 * t * t * t : 1 - 4 * (1 - t) * (1 - t) * (1 - t);
 				case Ease.InBounce: return 1 - Bounce(1 - t);
-				case Ease.OutBounce: return Bounce(t);
-				case Ease.InOutBounce: return t < 0.5f ? (1 - Bounce(1 - 2 * t)) / 2 : (1 + Bounce(2 * t - 1)) / 2;
 				default: return 1 - (1 - t) * (1 - t); // OutQuad when unset
 			}
 		}

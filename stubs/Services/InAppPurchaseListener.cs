@@ -1,6 +1,5 @@
 // Stand-in for the store's purchase listener: the game hands it the IAP chest and the checkpoint
-// before asking GameServices.RemoveAdsInApp(). Here every purchase answers unpaid; only a test
-// may call PurchaseSucceeded() to take the game's success path.
+// before asking GameServices.RemoveAdsInApp(). Here every purchase answers unpaid.
 using UnityEngine;
 
 public static class InAppPurchaseListener {
@@ -11,14 +10,5 @@ public static class InAppPurchaseListener {
 	public static void PurchaseFailed () {
 		Debug.Log("InAppPurchaseListener: purchase not made (unpaid)");
 		Time.timeScale = 1;
-	}
-
-	// for tests only: the store confirmed "remove ads"
-	public static void PurchaseSucceeded () {
-		Debug.Log("InAppPurchaseListener: purchase made");
-		PlayerPrefs.SetString("AdsRemoved", "true");
-		PlayerPrefs.Save();
-		Time.timeScale = 1;
-		if (iapChest != null) iapChest.actuallyOpenChest();
 	}
 }

@@ -1,5 +1,5 @@
 // Stand-in for the native screenshot-sharing plugin. It draws nothing and shares nothing:
-// it records (and logs) the overlay state, the last rendered frame and each message shared.
+// it records (and logs) the overlay state and each message shared, and logs RenderLast and RestorePreviewCam.
 using UnityEngine;
 using System.Collections.Generic;
 
@@ -7,7 +7,6 @@ public class ShareScreen : MonoBehaviour {
 	public static ShareScreen instance;
 
 	public bool overlayEnabled;
-	public bool lastFrameRendered;
 	public List<string> sharedMessages = new List<string>();
 
 	void Awake () {
@@ -20,12 +19,10 @@ public class ShareScreen : MonoBehaviour {
 	}
 
 	public void RenderLast () {
-		lastFrameRendered = true;
 		Debug.Log("ShareScreen: RenderLast");
 	}
 
 	public void RestorePreviewCam () {
-		lastFrameRendered = false;
 		Debug.Log("ShareScreen: RestorePreviewCam");
 	}
 

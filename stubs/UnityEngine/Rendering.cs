@@ -81,7 +81,10 @@ namespace UnityEngine
 			get { return Object.FindObjectsOfType<Camera>().FirstOrDefault(c => c.enabled && c.CompareTag("MainCamera")); }
 		}
 
-		public static Camera current { get { return main; } }
+		public static Camera current
+		{
+			get { return Object.FindObjectsOfType<Camera>().Where(c => c.enabled).OrderByDescending(c => c.depth).FirstOrDefault(); }
+		}
 
 		public Vector3 ViewportToWorldPoint(Vector3 p)
 		{
@@ -169,18 +172,13 @@ namespace UnityEngine.UI
 
 namespace UnityEngine.Events
 {
-	public delegate void UnityAction();
-
-	/// <summary>Listeners as a scene holds them (target and method name, cloned with the object) or added at run time.</summary>
+	/// <summary>Listeners as a scene holds them (target and method name, cloned with the object).</summary>
 	[Serializable]
 	public class UnityEvent
 	{
 		internal List<KeyValuePair<Object, string>> persistent = new List<KeyValuePair<Object, string>>();
-		readonly List<UnityAction> listeners = new List<UnityAction>();
 
 		public void AddPersistentListener(Object target, string method) { persistent.Add(new KeyValuePair<Object, string>(target, method)); }
-
-		public void AddListener(UnityAction call) { listeners.Add(call); }
 
 		public void Invoke()
 		{
@@ -191,7 +189,6 @@ namespace UnityEngine.Events
 				if (mi != null) mi.Invoke(call.Key, null);
 				else Debug.LogError("UnityEvent: no method " + call.Value + " on " + call.Key);
 			}
-			foreach (UnityAction call in listeners.ToArray()) call();
 		}
 
 		internal UnityEvent Remapped(Func<Object, Object> map)

@@ -9,18 +9,6 @@ public class LocalScreenFlash : MonoBehaviour {
 	float alpha;
 
 	protected virtual void Awake () {
-		if (overlay == null) {
-			GameObject go = new GameObject("flash");
-			go.transform.SetParent(transform);
-			go.transform.localPosition = new Vector3(0, 0, 1);
-			if (Camera.main != null) {
-				float h = Camera.main.orthographicSize * 2;
-				go.transform.localScale = new Vector3(h * Screen.width / Screen.height, h, 1);
-			}
-			overlay = go.AddComponent<SpriteRenderer>();
-			overlay.sprite = new Sprite();
-			overlay.sortingOrder = 1000;
-		}
 		overlay.enabled = false;
 	}
 
