@@ -231,6 +231,17 @@ public class LevelTests : Play
 		int shown = Shown(clock.hours) * 3600 + Shown(clock.minutes) * 60 + Shown(clock.seconds);
 		Func<DateTime, int> left = t => (int)(t.Date.AddSeconds(86399) - t).TotalSeconds;
 		Assert.InRange(shown, left(after) - 1, left(before));
+
+		// below a checkpoint's sign, within its clock band, the clock is shown once and stays (room 13: room 14 is two chunks below)
+		CheckpointSign sign = Level.checkpoints.Select(c => c.tilemap).First(t => t != null && t.checkpointNum == 13).GetComponentsInChildren<CheckpointSign>(true)[0];
+		int shared = Count("SETTING SHARE MESSAGE:");
+		for (int i = 0; i < 30; i++)
+		{
+			Player.transform.position = sign.transform.position - new Vector3(0, 80, 0);
+			Engine.Step();
+		}
+		Assert.True(clock.Down);
+		Assert.InRange(Count("SETTING SHARE MESSAGE:") - shared, 1, 2);
 	}
 
 	// --- job 14: achievements ---
