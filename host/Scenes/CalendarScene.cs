@@ -19,10 +19,7 @@ public static partial class Scenes
 		cc.camera = camGo.AddComponent<Camera>();
 		cc.camera.depth = 1;
 		cc.camera.orthographicSize = levelCamera ? levelCamera.orthographicSize : 200;
-		GameObject overlay = Make("flash", new Vector3(0, 0, 1), camGo.transform);
-		float h = cc.camera.orthographicSize * 2;
-		overlay.transform.localScale = new Vector3(h * Screen.width / Screen.height / 64, h / 64, 1);
-		camGo.AddComponent<LocalScreenFlash>().overlay = Sprite(overlay, 1000);
+		camGo.AddComponent<LocalScreenFlash>().overlay = Overlay(camGo, 2 * cc.camera.orthographicSize, 1000);
 
 		GameObject fade = Make("Fade", new Vector3(0, 0, -9), root.transform);
 		SpriteRenderer fadeSprite = Sprite(fade, 100);
