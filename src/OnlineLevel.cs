@@ -56,7 +56,7 @@ public class OnlineLevel : MonoBehaviour {
         WWW chunkRequest = new WWW("http://203.0.113.10/dev/double_jump_platformer/levels/" + chunkName + ".xml?param=" + cur_time);
         yield return chunkRequest;
         if (chunkRequest.error != null) Debug.Log("Error loading " + url + ":" + chunkRequest.error);
-        result(chunkRequest.text);
+        result(chunkRequest.error == null ? chunkRequest.text : null);
     }
 	public string GetLevelData(int levelIndex) {
 		string key = ___keys[levelIndex];

@@ -2,6 +2,10 @@
 // selfie, TV and clock, achievements and cloud save; then the rules they rest on.
 using System;
 using System.Linq;
+using System.Net;
+using System.Net.Sockets;
+using System.Text;
+using System.Threading.Tasks;
 using UnityEngine;
 using Xunit;
 
@@ -361,6 +365,82 @@ public class LevelTests : Play
 		Assert.Equal(96f, map.getHeight());
 		map.setChunkName("Levels/checkpoint");
 		Assert.Equal(16f, map.getHeight());
+	}
+
+	[Fact]
+	public void ATileMapPlacedTileByTileSpawnsFifteenEnemiesAndTellsWhichOfThemAreAlive()
+	{
+		Open();
+		GameObject bat = Scenes.Prefab("bat");
+		bat.AddComponent<NewEnemyBase>();
+		EnemyInstancer.instance.preselectedEnemies.Add(bat);
+		TileMap map = Scenes.Make("test chunk", new Vector3(0, 1000, 0)).AddComponent<TileMap>();
+		map.level = Level.instance;
+		string enemies = string.Concat(Enumerable.Range(0, 15).Select(i => "<enemy sx=\"" + i % 3 + "\" sy=\"" + (1 + i / 3)
+			+ "\" properties=\"" + (i == 0 ? "bat" : LevelTiles.Enemy) + "\"/>"));
+		map.LoadLevelFromData("<level w=\"3\" h=\"6\"><active>tile01:3,ennemy0:15</active>" + enemies + "</level>", 0);
+		Do("wait 1");
+		Assert.False(map.enabled);
+		Assert.Equal(15, map.enemiesInThisChunk.Count);
+
+		// the newer enemies (NewEnemyBase) answer alive or dead as the others do
+		int batAt = map.enemiesInThisChunk.FindIndex(e => e.GetComponent<NewEnemyBase>() != null);
+		int cactusAt = batAt == 0 ? 1 : 0;
+		map.enemiesInThisChunk[cactusAt].GetComponent<EnemyBase>().dead = true;
+		Assert.Equal(Enumerable.Range(0, 15).Where(i => i != cactusAt), map.getListOfIndexesEnemiesNotDead());
+		Assert.True(map.isEnemyAtIndexAlive(batAt));
+		map.enemiesInThisChunk[batAt].GetComponent<NewEnemyBase>().dead = true;
+		Assert.False(map.isEnemyAtIndexAlive(batAt));
+		Assert.DoesNotContain(batAt, map.getListOfIndexesEnemiesNotDead());
+	}
+
+	[Fact]
+	public void APathAskedBeforeItsFirstSegmentGetsTheFirstSegmentsDirection()
+	{
+		TileMap map = new GameObject("chunk").AddComponent<TileMap>();
+		RalnozoPath path = new RalnozoPath();
+		path.processPoints(map, "[0,0]>[2,0]");
+		Assert.Equal(new Vector2(1, 0), path.getNormalizedDirectionOfSegment(-1, true));
+		path = new RalnozoPath();
+		path.processPoints(map, "[0,0]>[2,0]>[2,2]");
+		Assert.Equal(new Vector2(1, 0), path.getNormalizedDirectionOfSegment(-1, true));
+	}
+
+	[Fact]
+	public void OnlineLevelsSkipAChunkTheServerCannotGiveKeepTheOthersAndFinishLoading()
+	{
+		// a server on 127.0.0.1 that lists two chunks, serves the first and answers 404 for the second
+		TcpListener listener = new TcpListener(IPAddress.Loopback, 0);
+		listener.Start();
+		string before = WWW.server;
+		WWW.server = "http://127.0.0.1:" + ((IPEndPoint)listener.LocalEndpoint).Port;
+		Task.Run(async () =>
+		{
+			while (true)
+			{
+				using TcpClient client = await listener.AcceptTcpClientAsync();
+				NetworkStream s = client.GetStream();
+				byte[] request = new byte[4096];
+				string path = Encoding.ASCII.GetString(request, 0, await s.ReadAtLeastAsync(request, 1, false));
+				string body = path.Contains("items.php") ? "s8_kept s8_gone" : path.Contains("s8_kept") ? "<level w=\"1\" h=\"1\"><active>tile01</active></level>" : null;
+				await s.WriteAsync(Encoding.ASCII.GetBytes(body == null ? "HTTP/1.1 404 Not Found\r\nContent-Length: 0\r\nConnection: close\r\n\r\n"
+					: "HTTP/1.1 200 OK\r\nContent-Length: " + body.Length + "\r\nConnection: close\r\n\r\n" + body));
+			}
+		});
+		try
+		{
+			OnlineLevel.allLevelsLoaded = false;
+			OnlineLevel online = new GameObject("Level").AddComponent<OnlineLevel>();
+			online.StartCoroutine(online.Load());
+			Do("wait 0.5");
+			Assert.True(OnlineLevel.allLevelsLoaded);
+			Assert.Equal(new[] { "s8_kept" }, Enumerable.Range(0, online.GetLevelCount()).Select(online.GetLevelName));
+		}
+		finally
+		{
+			listener.Stop();
+			WWW.server = before;
+		}
 	}
 
 	[Fact]

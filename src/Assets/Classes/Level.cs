@@ -770,7 +770,7 @@ public partial class Level : MonoBehaviour
 			return x.Count.CompareTo(y.Count);
 		});
 
-		for (int i = 0; i < lists.Count - 2; i++) {
+		for (int i = 0; i < lists.Count - 1; i++) {
 			for (int j = i + 1; j < lists.Count; ++j) {
 				removeElementsFromList (lists [i], lists [j]);
 			}

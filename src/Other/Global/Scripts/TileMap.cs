@@ -91,7 +91,7 @@ public class TileMap : MonoBehaviour {
 		tilesToInstantiate.RemoveAt(tilesToInstantiate.Count - 1);
 			
 		if (def.isEnemy) {
-            if (tilesToInstantiate.Count < 14)
+            if (tilesToInstantiate.Count < 14 || tilesToInstantiate.TrueForAll(d => d.isEnemy))
             {
                 def.prefab = EnemyInstancer.instance.getEnemyToSpawnFromRange(def.enemyAttrs, preferredEnemyName, endChunk);
                 GameObject t = Instantiate(def.prefab) as GameObject;
@@ -212,7 +212,7 @@ public class TileMap : MonoBehaviour {
 	protected void LinkPaths() {
 		if (pathToLink.Count > 0) {
 			foreach (PathDef def in pathToLink) {
-				GameObject t = objects[def.index];
+				GameObject t = objects.ContainsKey(def.index) ? objects[def.index] : null;
 				if (t != null) {
 					OnPath op = t.GetComponent<OnPath>();
 					if (op != null) {
@@ -629,7 +629,8 @@ public class TileMap : MonoBehaviour {
 		List<int> enemiesAlive = new List<int>();
 
 		for (int i = 0; i < enemiesInThisChunk.Count; i++) {
-			if (!(enemiesInThisChunk[i].GetComponent<EnemyBase>()).dead) {
+			EnemyBase eb = enemiesInThisChunk[i].GetComponent<EnemyBase>();
+			if (eb != null ? !eb.dead : !enemiesInThisChunk[i].GetComponent<NewEnemyBase>().dead) {
 				numberAlive += 1;
 				enemiesAlive.Add (i);
 			}
@@ -642,7 +643,8 @@ public class TileMap : MonoBehaviour {
 	{
         bool result = false;
 		if (index >= 0 && index < enemiesInThisChunk.Count) {
-            result = !enemiesInThisChunk[index].GetComponent<EnemyBase>().dead;
+            EnemyBase eb = enemiesInThisChunk[index].GetComponent<EnemyBase>();
+            result = eb != null ? !eb.dead : !enemiesInThisChunk[index].GetComponent<NewEnemyBase>().dead;
 		}
         return result;
 	}

@@ -79,6 +79,7 @@ public class EnemyInstancer : MonoBehaviour
         else
         {
             Destroy(gameObject);
+            return;
         }
 
         createCombinedEnemies();
@@ -297,7 +298,7 @@ public class EnemyInstancer : MonoBehaviour
         if (candidatesObjs.Count == 0)
         {
             Debug.Log("!!! ERROR - NO ENEMY TO SPAWN:"+attrs);
-            return enemiesToSpawn[10000];
+            return backupEnemyBasic;
         }
 
         if (candidates.Contains(preferred))

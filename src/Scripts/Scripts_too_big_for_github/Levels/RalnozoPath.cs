@@ -284,7 +284,7 @@ public class RalnozoPath
             }
             else
             {
-                i = -i;
+                i = -i - 1;
             }
 
         }
