@@ -129,11 +129,11 @@ public static class Utils
             x = 1;
             num = -num;
         }
-        while (num > 0)
+        do
         {
             num /= 10;
             x++;
-        }
+        } while (num > 0);
         return x;
     }
     

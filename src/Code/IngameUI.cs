@@ -29,7 +29,7 @@ public class IngameUI : MonoBehaviour
         startHeight = level.player.transform.position.y;
         maxHeight = level.player.transform.position.y - Player.yFix;
 		score.SetNumber(0);
-		score.transform.localPosition = new Vector3(score.centered ? 0 : score.transform.position.x, Camera.main.orthographicSize - 8, 1);
+		score.transform.localPosition = new Vector3(score.centered ? 0 : score.transform.localPosition.x, Camera.main.orthographicSize - 8, 1);
 		fruit_count.SetNumber(IngameUI.m_LocalFruitCount);
         fruit_count.transform.localPosition = new Vector3(fruit_count.centered ? 0 : fruit_count.transform.localPosition.x, Camera.main.orthographicSize - 8, 1);
 

@@ -30,7 +30,7 @@ public class TiledTransition : MonoBehaviour {
         Vector3 diff = rightTopCorner - leftBottomCorner;
         Debug.Log("w:" + diff.x + " h:" + diff.y);
 
-        int width = 1 + Mathf.FloorToInt(3.5f);
+        int width = 1 + Mathf.FloorToInt(diff.x/64f);
         int height = 1+Mathf.FloorToInt(diff.y/64f);
 
         float widthFloat = width / 2;

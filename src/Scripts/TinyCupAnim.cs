@@ -24,7 +24,7 @@ public class TinyCupAnim : MonoBehaviour
     {
         cb = null;
 
-        animatedOverlay.cb = null;
+        animatedOverlay.cb = () => { if (f != null) f(); };
         animatedOverlay.start();
     }
 

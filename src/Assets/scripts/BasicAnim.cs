@@ -57,7 +57,7 @@ public class BasicAnim : MonoBehaviour
     void animateSprites()
     {
         bool changeFrame = false;
-        _t -= Time.fixedDeltaTime;
+        _t -= Time.deltaTime;
 
         while (_t < 0)
         {

@@ -87,7 +87,7 @@ public class EnvParticle : MonoBehaviour
 
 		if (snow) {
 			if (lifetime <= 0 && !isOnScreen) {
-				if (transform.position.y < Player.instance.transform.position.y || transform.position.y>height+500) {
+				if (transform.position.y < Player.instance.transform.position.y || transform.position.y>Camera.main.transform.position.y+height+500) {
 					lifetime = 0;
 					gameObject.SetActive (false);
 				}

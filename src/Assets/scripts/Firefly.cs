@@ -26,14 +26,14 @@ public class Firefly : MonoBehaviour
 	{
 		initialLocalPos = transform.localPosition;
 
-		progressX += Random.Range(-1, 1) * randX;
-		progressY += Random.Range(-1, 1) * randY;
+		progressX += Random.Range(-1f, 1f) * randX;
+		progressY += Random.Range(-1f, 1f) * randY;
 
-		ampX += Random.Range(0, 1) * randAmpX;
-		ampY += Random.Range(0, 1) * randAmpY;
+		ampX += Random.Range(0f, 1f) * randAmpX;
+		ampY += Random.Range(0f, 1f) * randAmpY;
 
-		velX += Random.Range(-1, 1) * randVelX;
-		velY += Random.Range(-1, 1) * randVelY;
+		velX += Random.Range(-1f, 1f) * randVelX;
+		velY += Random.Range(-1f, 1f) * randVelY;
 
 		if (Random.Range(0f, 1f) < 0.5f)
 		{

@@ -73,7 +73,9 @@ public class SoundManager : MonoBehaviour {
 		{
 			musicCurrentVolume -= 0.08f;
 			if ( musicCurrentVolume <= fadeTarget ) {
-				stopMusic();
+				musicCurrentVolume = fadeTarget;
+				musicFadingOut = false;
+				if ( fadeTarget <= 0 ) stopMusic();
 			}
 			musicAudioSource.volume = musicCurrentVolume;
 		}
@@ -105,7 +107,7 @@ public class SoundManager : MonoBehaviour {
 						playSound(clipName, Pitch, v, loop, duck_music, 128);
 					}
 				}else{
-						playSound(clipName, v, loop, duck_music);
+						playSound(clipName, Pitch, v, loop, duck_music, 128);
 				}	
 			}
 		}
@@ -119,7 +121,7 @@ public class SoundManager : MonoBehaviour {
 						playSoundWithoutCooldown(clipName, Pitch, v, loop, duck_music, 128);
 					}
 				}else{
-						playSound(clipName, v, loop, duck_music);
+						playSoundWithoutCooldown(clipName, Pitch, v, loop, duck_music, 128);
 				}	
 			}
 		}
@@ -161,9 +163,7 @@ public class SoundManager : MonoBehaviour {
 			if ( !audioSources[indexSound].isPlaying ) {
 				audioSources[indexSound].volume = v;
 				audioSources[indexSound].clip = clip;
-				if ( loop ) {
-					audioSources[indexSound].loop = true;
-				}
+				audioSources[indexSound].loop = loop;
 				if ( musicIsPlaying && duck_music < 1.0f ) {
 					musicAudioSource.volume = duck_music;
 					StartCoroutine( RestoreMusicVolume(clip.length) );
@@ -187,9 +187,7 @@ public class SoundManager : MonoBehaviour {
 			if ( !audioSources[indexSound].isPlaying ) {
 				audioSources[indexSound].volume = v;
 				audioSources[indexSound].clip = clip;
-				if ( loop ) {
-					audioSources[indexSound].loop = true;
-				}
+				audioSources[indexSound].loop = loop;
 				if ( musicIsPlaying && duck_music < 1.0f ) {
 					musicAudioSource.volume = duck_music;
 					StartCoroutine( RestoreMusicVolume(clip.length) );

@@ -24,8 +24,8 @@ public class TemporaryChangeLayer : MonoBehaviour
 
     public void SwapLayer()
     {
+        if (!active) originalLayer = gameObject.layer;
         active = true;
-        originalLayer = gameObject.layer;
         gameObject.layer = LayerMask.NameToLayer(temporaryLayerName);
         startTime = Time.time;
 

@@ -35,6 +35,7 @@ public class TextComponentImage : MonoBehaviour {
 	
 	public void SetText( string text ) {
 		labelSize = 0;
+		HideDigits();
 		
 		int currSpriteIndex = 0;
 		for ( int j = text.Length - 1; j >= 0; j-- ) {
@@ -42,51 +43,51 @@ public class TextComponentImage : MonoBehaviour {
 			char c = text[j];
 			if ( c >= 'A' && c <= 'Z' ) {
 				index = c - 'A';
-				AddDigit();
+				if ( currSpriteIndex >= sprites.Count ) AddDigit();
 				SetDigitSprite(currSpriteIndex, chars[index]);
 				currSpriteIndex++;
 			}
 			else if ( c >= 'a' && c <= 'z' ) {
 				index = c - 'a';
-				AddDigit();
+				if ( currSpriteIndex >= sprites.Count ) AddDigit();
 				SetDigitSprite(currSpriteIndex, chars[index]);
 				currSpriteIndex++;
 			}
 			
 			else if ( c >= '0' && c <= '9' ) {
 				index = c - '0';
-				AddDigit();
+				if ( currSpriteIndex >= sprites.Count ) AddDigit();
 				SetDigitSprite(currSpriteIndex, digits[index]);
 				currSpriteIndex++;
 			}
 			
 			else if ( c == '.' ) {
-				AddDigit();
+				if ( currSpriteIndex >= sprites.Count ) AddDigit();
 				SetDigitSprite(currSpriteIndex, dot);
 				currSpriteIndex++;
 			}
 			else if ( c == ',' ) {
-				AddDigit();
+				if ( currSpriteIndex >= sprites.Count ) AddDigit();
 				SetDigitSprite(currSpriteIndex, comma);
 				currSpriteIndex++;
 			}
 			else if ( c == '$' ) {
-				AddDigit();
+				if ( currSpriteIndex >= sprites.Count ) AddDigit();
 				SetDigitSprite(currSpriteIndex, dollar,1);
 				currSpriteIndex++;
 			}
 			else if ( c == '£' ) {
-				AddDigit();
+				if ( currSpriteIndex >= sprites.Count ) AddDigit();
 				SetDigitSprite(currSpriteIndex, pound);
 				currSpriteIndex++;
 			}
 			else if ( c == '€' ) {
-				AddDigit();
+				if ( currSpriteIndex >= sprites.Count ) AddDigit();
 				SetDigitSprite(currSpriteIndex, euro);
 				currSpriteIndex++;
 			}
 			else if ( c == '¥' ) {
-				AddDigit();
+				if ( currSpriteIndex >= sprites.Count ) AddDigit();
 				SetDigitSprite(currSpriteIndex, chinese_yen);
 				currSpriteIndex++;
 			}
@@ -150,13 +151,14 @@ public class TextComponentImage : MonoBehaviour {
 	
 	protected void HideDigits() {
 		for ( int i = 0; i < sprites.Count; i++ ) {
-		 	sprites[i].GetComponent<Renderer>().enabled = false;
+		 	sprites[i].SetActive(false);
 		}
 	}
 	
 	
 	protected void SetDigitSprite(int index, Sprite frame, int offsety = 0 ) {
 		
+		sprites[index].SetActive(true);
 		if (useSpriteRenderer) {
 			sprites[index].GetComponent<SpriteRenderer>().sprite = frame;
 			float xsize = sprites[index].GetComponent<SpriteRenderer>().sprite.rect.size.x;
@@ -174,7 +176,8 @@ public class TextComponentImage : MonoBehaviour {
 	
 	public void setColor(Color c){
 		for(int i = 0; i < sprites.Count; i++){
-			sprites[i].GetComponent<SpriteRenderer>().color = c;
+			if (useSpriteRenderer) sprites[i].GetComponent<SpriteRenderer>().color = c;
+			else sprites[i].GetComponent<Image>().color = c;
 		}
 	}
 }

@@ -28,7 +28,7 @@ public class TweenAnimatedElement : MonoBehaviour {
 	}
 	
 	int start = 0;
-	int current = 0;
+	int current = -1;
 	int end = 0;
 	
 	public void Play(bool forward = false, bool genTiles = true){
@@ -97,7 +97,7 @@ public class TweenAnimatedElement : MonoBehaviour {
 		
 			
 		
-		int widthOfTilesNeeded = 2 + Mathf.FloorToInt(7f / 2f);
+		int widthOfTilesNeeded = 2 + Mathf.FloorToInt(screenSize.x / 64f);
 		int heightOfTilesNeeded = 2 + Mathf.FloorToInt(screenSize.y / 64f);
 		
 		float xOffset = widthOfTilesNeeded / 2;

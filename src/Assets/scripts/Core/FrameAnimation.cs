@@ -34,6 +34,7 @@ public class FrameAnimation  {
 		this.sprites = sprites;
 		this.framesPerSecond = framesPerSecond;
 		this.loop = loop;
+		lastIndex = -1;
 		startTime = Time.timeSinceLevelLoad;
 		if (useRealTime) {
 			startTime = Time.realtimeSinceStartup;
@@ -111,6 +112,7 @@ public class FrameAnimation  {
 	}
 	
 	public void Reset(){
+		lastIndex = -1;
 		startTime = Time.timeSinceLevelLoad;
 		if (useRealTime) {
 			startTime = Time.realtimeSinceStartup;

@@ -14,6 +14,7 @@ public class LayerSwap : MonoBehaviour {
 	
 	void OnDisable() {
 		m_Started = false;
+		m_Clock = 0;
 		if (m_Swapped) {
 			gameObject.layer = LayerMask.NameToLayer(m_OriginalLayer);
 		}

@@ -45,6 +45,7 @@ public class ConstantParticles : MonoBehaviour
     {
         if (playing)
         {
+            timer -= Time.deltaTime;
             if (timer > 0 || duration <= 0)
             {
 				if (delayCounter <= 0)
@@ -53,7 +54,6 @@ public class ConstantParticles : MonoBehaviour
                         transform.position + new Vector3(Random.Range(xRange.x, xRange.y), Random.Range(yRange.x, yRange.y)),
                         new Vector3(Random.Range(xVelRange.x, xVelRange.y), Random.Range(yVelRange.x, yVelRange.y)),
                         1, 1, 1, 1);
-                    timer -= Time.fixedDeltaTime;
 					delayCounter = Random.Range(delayMin, delay);
                     return;
                 }
