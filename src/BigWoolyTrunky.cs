@@ -264,7 +264,7 @@ public class BigWoolyTrunky : MonoBehaviour {
                         Shake.Instance.DoShakeRotation(0.2f, 3f, 100);
                         ScreenFlash.instance.flashScreen();
                         Die();
-                        continue;
+                        break;
                     }
                 }
                 Player.instance.StartDeath();

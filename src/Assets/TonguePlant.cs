@@ -139,7 +139,7 @@ public class TonguePlant : MonoBehaviour
         
         spikeObject.transform.localScale = new Vector2(1, spikeObject.transform.localScale.y);
         tongueObject.transform.DOScaleX(delta.x / 8, 0.4f).SetEase(Ease.OutCubic).OnComplete(stuck);
-        spikeObject.transform.DOMoveX(delta.x/8 + 32, 0.4f).SetEase(Ease.OutCubic);
+        spikeObject.transform.DOMoveX(transform.position.x + delta.x/8 + 32 * (facingRight ? 1 : -1), 0.4f).SetEase(Ease.OutCubic);
 
     }
 

@@ -316,6 +316,7 @@ public class ValentinesBlob : MonoBehaviour
                     ScreenFlash.instance.flashScreen();
                     
                     Die();
+                    break;
                 }
                 else
                 {

@@ -43,7 +43,7 @@ public class BouncyBullet : MonoBehaviour {
 	void OnTriggerEnter2D(Collider2D coll)
 	{
 		int Layer = coll.gameObject.layer;
-		if (coll.transform.parent.tag == "Bullet")
+		if (coll.transform.parent != null && coll.transform.parent.tag == "Bullet")
 		{
 			coll.transform.parent.SendMessage("KillBullet", SendMessageOptions.DontRequireReceiver);
 		}

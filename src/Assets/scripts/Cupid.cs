@@ -474,6 +474,7 @@ public class Cupid : MonoBehaviour {
                     Shake.Instance.DoShakeRotation(0.2f, 3f, 100);
                     ScreenFlash.instance.flashScreen();
                     Die();
+                    break;
                 }
                 else
                 {

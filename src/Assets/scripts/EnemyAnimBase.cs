@@ -62,7 +62,7 @@ public class EnemyAnimBase : MonoBehaviour
         if (playingAppear == EFFECT_STATE.APPEARING_NOT_VISIBLE || playingAppear == EFFECT_STATE.APPEARING_VISIBLE)
         {
             appearing.UpdateAnimation(appearEffectSpriteRenderer);
-            if (appearing.getIndex() == 2)
+            if (appearing.getIndex() == 2 && playingAppear == EFFECT_STATE.APPEARING_NOT_VISIBLE)
             {
                 playingAppear = EFFECT_STATE.APPEARING_VISIBLE;
                 if (GetComponent<ChickenSpawning>() == null)

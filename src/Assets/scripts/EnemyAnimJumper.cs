@@ -80,14 +80,20 @@ public class EnemyAnimJumper : EnemyAnimBase
         {
             if (velocity.y > 0.0f)
             {
-                up.Reset();
+                if (lastYVel <= 0.0f)
+                {
+                    up.Reset();
+                }
                 up.UpdateAnimation(spriteRenderer);
                 preparedForJump = false;
                 jumping.Reset();
             }
             else if (velocity.y < 0.0f)
             {
-                down.Reset();
+                if (lastYVel >= 0.0f)
+                {
+                    down.Reset();
+                }
                 down.UpdateAnimation(spriteRenderer);
                 preparedForJump = false;
                 jumping.Reset();

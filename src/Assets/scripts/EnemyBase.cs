@@ -282,11 +282,11 @@ public class EnemyBase : MonoBehaviour {
 					attackingFront = true;
 				}
 			}  else if (turnsAround && checkIfEnemySeesPlayerBehind() && canUpdatePosition()) {
+				changeDirection();
 				SoundManager.instance.playDelayedSound("tongue", 0.3f, 0.8f, false, 1.0f);
 				animBase.setAttackAnimation();
 				attackingCnt = 1f;
 				attackingFront = true;
-				changeDirection();
 			}
 			updateAttacking();
 		}
@@ -468,6 +468,7 @@ public class EnemyBase : MonoBehaviour {
 	protected int backupStompedCnt;
 	protected int backupExplodingCnt;
 	protected float backupGravity;
+	protected bool backupKinematic;
 	protected float backupTargetRotation;
 	protected int backupHealth;
 	protected STATE backupInitialState;
@@ -481,6 +482,7 @@ public class EnemyBase : MonoBehaviour {
 		backupExplodingCnt = explodingCnt;
 		if (rb) {
 			backupGravity = rb.gravityScale;
+			backupKinematic = rb.isKinematic;
 		}
 		backupTargetRotation = targetRotation;
 		backupHealth = health;
@@ -506,6 +508,7 @@ public class EnemyBase : MonoBehaviour {
 		if (rb) {
 			rb.velocity = Vector3.zero;
 			rb.gravityScale = backupGravity;
+			rb.isKinematic = backupKinematic;
 
 		}
 		Collider2D[] colls = GetComponents<Collider2D>();
@@ -513,6 +516,8 @@ public class EnemyBase : MonoBehaviour {
 			item.enabled = true;
 		}
 		attackingCnt = 0.0f;
+		spawnCount = 0;
+		windingup = false;
 		dead = false;
 		state = backupInitialState;
 		if (meleeSprite) {

@@ -82,6 +82,8 @@ public class EnemyWalking : EnemyBase {
 
 		if (isRSC)
 			rightSideCollidingCnt++;
+		else
+			rightSideCollidingCnt = 0;
 		if (isLSC)
 			leftSideCollidingCnt++;
 		if (!grounded || !isBoxRightDown || !isBoxLeftDown)

@@ -113,6 +113,10 @@ public class EnemyAnimSkullSoldier : EnemyAnimBase {
 					collider.size = new Vector2(collider.size.x, 15.78f);
 				}
 			}
+			else if(enemyBase.state == EnemyBase.STATE.DYING)
+			{
+				dying.UpdateAnimation (spriteRenderer);
+			}
 			else
 			{
 				//idle
@@ -161,6 +165,7 @@ public class EnemyAnimSkullSoldier : EnemyAnimBase {
 	
 	public override void setDyingAnimation()
 	{
+		dying.Reset ();
 		dyingSkull.Reset ();
 	}
 

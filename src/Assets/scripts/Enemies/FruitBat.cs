@@ -30,7 +30,7 @@ public class FruitBat : MonoBehaviour
     int delay;
     void Start()
     {
-        fruitMask = LayerMask.NameToLayer("fruit");
+        fruitMask = LayerMask.GetMask("fruit");
         ad = GetComponent<AppearDisappear>();
         sr = GetComponent<SpriteRenderer>();
         ae = GetComponent<AnimatedElement>();
@@ -179,7 +179,7 @@ public class FruitBat : MonoBehaviour
                     ScreenFlash.instance.flashScreen();
 
                     Die();
-
+                    break;
                 }
                 else
                 {

@@ -29,6 +29,7 @@ public class FishSpawner : MonoBehaviour {
 			}
 
 			GameObject fish = Instantiate(fishPrefab, Vector3.zero, Quaternion.identity) as GameObject;
+			fishList.RemoveAll(f => f == null);
 			fishList.Add(fish);
 			fish.transform.SetParent(this.transform);
 			fish.transform.localPosition = new Vector3(values.x, values.y);

@@ -14,6 +14,7 @@ public class NewStickToWall : MonoBehaviour {
 	// Use this for initialization
 	void Start () {
 		height = GetComponent<SpriteRenderer> ().bounds.size.y;
+		lastOffset = transform.position;
 	}
 
 	// Update is called once per frame
@@ -39,7 +40,7 @@ public class NewStickToWall : MonoBehaviour {
         if (printing) print(rh2d.point);
 
 		if (!stickToLeft) {
-            v += new Vector3(-leftOffsetX, 0f);
+            v += new Vector3(-rightOffsetX, 0f);
 		} else {
             v += new Vector3(leftOffsetX, 0f);
         }

@@ -55,7 +55,7 @@ public class Enrage : MonoBehaviour {
 	IEnumerator Smoke()
 	{
 		yield return new WaitForSeconds (2);
-		for (int i = 0; i < enragedParticles.Length; i++) {
+		for (int i = 0; isEnraged && i < enragedParticles.Length; i++) {
 			enragedParticles [i].Play (true);
 		}
 	}

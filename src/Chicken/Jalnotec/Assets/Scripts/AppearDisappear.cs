@@ -59,7 +59,7 @@ public class AppearDisappear : MonoBehaviour
         {
             appearing.UpdateAnimation(targetSpriteRenderer, -1);
 
-            if (appearing.getIndex() == 2)
+            if (appearing.getIndex() == 2 && state == EFFECT_STATE.APPEARING_NOT_VISIBLE)
             {
                 state = EFFECT_STATE.APPEARING_VISIBLE;
                 if (GetComponent<ChickenSpawning>() == null)

@@ -11,6 +11,7 @@ public class StickToWall : MonoBehaviour {
 	// Use this for initialization
 	void Start () {
         height = GetComponent<SpriteRenderer>().bounds.size.y;
+        lastOffset = transform.position;
 	}
 	
 	// Update is called once per frame
