@@ -87,6 +87,7 @@ public class EnemyTests : Play
 	public void AnEnemyPlaysTheRespawnSoundOnceAsItAppears()
 	{
 		Open();
+		// the clip as the level scene holds it (the host's list has only the sounds of the objects it builds)
 		SoundManager.instance.soundItems.Add(new SoundManager.MusicItem { name = "enemy_respawn", clip = new AudioClip("enemy_respawn", 2) });
 		EnemyBase enemy = Enemy(Player.transform.position + new Vector3(0, 60, 0));
 		EnemyAnimBase anim = enemy.GetComponent<EnemyAnimBase>();
