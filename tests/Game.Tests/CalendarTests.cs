@@ -145,6 +145,20 @@ public class CalendarTests : Play
 	}
 
 	[Fact]
+	public void BeforeTheFirstPresentTheBarAsksItsWholeCostAndCountsEveryCupBanked()
+	{
+		PlayerPrefs.SetInt("currentCups", 2);
+		GameObject go = new GameObject("CharacterManager");
+		go.SetActive(false);
+		CharacterManager cm = go.AddComponent<CharacterManager>();
+		cm.characterPacks = new System.Collections.Generic.List<CharacterManager.CharacterPack>();
+		cm.selfieShots = new System.Collections.Generic.List<CharacterManager.SelfieShot>();
+		cm.presentList = new[] { 3, 5 }.Select(c => new CharacterManager.Present { type = CharacterManager.PresentType.CHARACTER, cost = c }).ToList();
+		go.SetActive(true);
+		Assert.Equal((0, 3, 2), (cm.CurrentLevel, cm.CupsForNextPresent(), cm.CupsCollectedForPresent()));
+	}
+
+	[Fact]
 	public void TheCalendarSpendsTodaysBankedCupsOnceAndNotOnAPastDaysLevel()
 	{
 		PlayerPrefs.SetInt("bb", 1);

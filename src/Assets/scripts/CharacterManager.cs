@@ -147,7 +147,7 @@ public class CharacterManager : MonoBehaviour {
 
 	public int CupsForNextPresent(){
 		if (presentList.Count > (currentLevel)){
-			int cupsMaxLastPresent = presentList [Mathf.Max(0,currentLevel-1)].cost;
+			int cupsMaxLastPresent = currentLevel > 0 ? presentList [currentLevel-1].cost : 0;
 			return presentList [currentLevel].cost - cupsMaxLastPresent;
 		}
 		return 0;
@@ -158,7 +158,7 @@ public class CharacterManager : MonoBehaviour {
 
 	public int CupsCollectedForPresent(){
 		if (presentList.Count > (currentLevel)){
-			int cupsMaxLastPresent = presentList [Mathf.Max(0,currentLevel-1)].cost;
+			int cupsMaxLastPresent = currentLevel > 0 ? presentList [currentLevel-1].cost : 0;
 			return currentCups - cupsMaxLastPresent;
 		}
 		return 0;
@@ -301,10 +301,16 @@ public class CharacterManager : MonoBehaviour {
 		val = PlayerPrefs.GetInt ("latestChar",0);
 		if (val > latestChar){
 			latestChar = val;
+			for (int i = 0; i <= latestChar && i < characterPacks.Count; i++) {
+				characterPacks [i].Unlocked = 1;
+			}
 		}
 		val = PlayerPrefs.GetInt ("latestSelfie",-1);
 		if (val > latestSelfie){
 			latestSelfie = val;
+			for (int i = 0; i <= latestSelfie && i < selfieShots.Count; i++) {
+				selfieShots [i].unlocked = 1;
+			}
 		}
 	}
 }
