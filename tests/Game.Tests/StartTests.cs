@@ -94,6 +94,7 @@ public class StartTests : Play
 		Program.Start("Intro");
 		Assert.Equal(3, PlayerPrefs.GetInt("160512"));
 		Assert.Equal(9, PlayerPrefs.GetInt("currentCups"));
+		Assert.Equal((3, 9), (PlayerPrefsUtil.GetInt("160512"), PlayerPrefsUtil.GetInt("currentCups")));
 		PlayerPrefsUtil.Save();
 		string saved = File.ReadAllLines(GameServices.path)[PlayerPrefsUtil.instance.usingSlot - 1];
 		Assert.Matches("^" + GUIDHelper.guid + @"\*\d+\|.*160512#3", saved);

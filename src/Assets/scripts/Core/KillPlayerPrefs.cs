@@ -20,12 +20,12 @@ public class KillPlayerPrefs : MonoBehaviour {
 		}
 		
 		if (setCurrentCups) {
-			PlayerPrefs.SetInt("currentCups", 677);
+			PlayerPrefsUtil.SetInt("currentCups", 677);
 			setCurrentCups = false;
 			
-			PlayerPrefs.SetInt("latestChar", 21);
-			PlayerPrefs.SetInt("latestSelfie", 64);
-			PlayerPrefs.SetInt("currentLevel", 86);
+			PlayerPrefsUtil.SetInt("latestChar", 21);
+			PlayerPrefsUtil.SetInt("latestSelfie", 64);
+			PlayerPrefsUtil.SetInt("currentLevel", 86);
 		}
 	}
 }

@@ -79,12 +79,12 @@ public class PlayerPrefsUtil : MonoBehaviour {
 		foreach (KeyValuePair<string,int> kvp in d) {
 			if (PlayerPrefs.HasKey(kvp.Key)) {
 				if (PlayerPrefs.GetInt(kvp.Key) < kvp.Value) {
-					PlayerPrefs.SetInt(kvp.Key, kvp.Value);
+					SetInt(kvp.Key, kvp.Value);
 				} else {
 					
 				}
 			} else {
-				PlayerPrefs.SetInt(kvp.Key, kvp.Value);
+				SetInt(kvp.Key, kvp.Value);
 			}
 		}
 		PlayerPrefs.Save();
