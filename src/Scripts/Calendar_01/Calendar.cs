@@ -321,6 +321,10 @@ public class Calendar : MonoBehaviour {
 				}
 			}
 		}
+		if(consecGold >= 7 || consecFruit >= 7)
+			Achievements.unlockAchievement(Achievements.ACHIEVEMENT.GOING_FOR_GOLD);
+		if(consecFruit >= 7)
+			Achievements.unlockAchievement(Achievements.ACHIEVEMENT.FRUIT_BASKET);
 		if(!perfect){
 			Achievements.unlockAchievement(Achievements.ACHIEVEMENT.FRUIT_SALAD);
 			Achievements.unlockAchievement(Achievements.ACHIEVEMENT.GOLDEN_MILE);
@@ -333,14 +337,14 @@ public class Calendar : MonoBehaviour {
 	// Update is called once per frame
 	void Update () {
 
-		currentTime = Globals.lastPlayedDay;
+		currentTime = Globals.getCurrentTime ();
 
 		TimeSpan tts = midnight-currentTime;
 
 		if(tts.TotalSeconds <= 0) {
 			midnight = midnight.AddDays(1);
 
-			Camera.current.GetComponent<LocalScreenFlash>().flashScreen();
+			CalendarController.instance.camera.GetComponent<LocalScreenFlash>().flashScreen();
 
 			for(int i = 0; i < days.Count; i++) {
 				CalendarDay c = days[i].GetComponent<CalendarDay>();
@@ -350,7 +354,7 @@ public class Calendar : MonoBehaviour {
 					c.setBackgroundSprite(unlockedDay);
 					c.del = CalendarController.instance.showPopUpNormal;
 					c.setDayColor(unlockedColor);
-					string dateString = currentTime.Date.ToString ("yyMMdd");
+					string dateString = c.date.ToString ("yyMMdd");
 					int state = PlayerPrefs.GetInt(dateString,-1);
 					if(state == 4) {
 						c.prizeAnimObject.GetComponent<SpriteRenderer>().sprite = prizeFruit;
