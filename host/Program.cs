@@ -60,7 +60,7 @@ public static class Program
 	static Vector2 Where(string target)
 	{
 		string[] xy = target.Split(' ');
-		if (xy.Length == 2 && float.TryParse(xy[0], out float x) && float.TryParse(xy[1], out float y)) return new Vector2(x, y);
+		if (xy.Length == 2 && float.TryParse(xy[0], System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out float x) && float.TryParse(xy[1], System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out float y)) return new Vector2(x, y);
 		GameObject go = GameObject.Find(target);
 		if (go == null)
 		{
