@@ -108,6 +108,10 @@ public class Bouncer : MonoBehaviour
             ae.init(bounceSprites, 40, false);
             ae.cb = bounceFinished;
             hit = true;
+            if (hitTime==0)
+            {
+                hitTime = Time.timeSinceLevelLoad;
+            }
         }
     }
 

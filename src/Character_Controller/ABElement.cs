@@ -89,9 +89,9 @@ public class ABElement : MonoBehaviour
         {
             if (Player.instance.isABSolid == false)
             {
-                if (currentlySolid == false)
+                if (currentlySolid)
                 {
-                    currentlySolid = true;
+                    currentlySolid = false;
                     solidToTransparent.Reset();
                     collisionBox.enabled = false;
                     EnableTrigger(true);
@@ -100,9 +100,9 @@ public class ABElement : MonoBehaviour
             }
             else
             {
-                if (currentlySolid)
+                if (currentlySolid == false)
                 {
-                    currentlySolid = false;
+                    currentlySolid = true;
                     transparentToSolid.Reset();
                 }
 

@@ -41,7 +41,7 @@ public class TimerSwitch : MonoBehaviour {
     {
         bool frameChanged = false;
 
-        _t -= Time.fixedDeltaTime;
+        _t -= Time.deltaTime;
 
         while (_t < 0.0f)
         {

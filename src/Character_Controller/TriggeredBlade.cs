@@ -61,5 +61,9 @@ public class TriggeredBlade : MonoBehaviour
                 m_DeltaColliding = false;
             }
         }
+        else
+        {
+            m_DeltaColliding = false;
+        }
     }
 }

@@ -431,6 +431,8 @@ public class YokeCannon : MonoBehaviour
     }
     void animateOut()
     {
+        _animIn = false;
+        _index = 0;
         _animOut = true;
         _animate = true;
     }

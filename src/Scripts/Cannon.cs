@@ -114,8 +114,8 @@ public class Cannon : MonoBehaviour {
 
 	public void SetDirection(float angle)
 	{
-		m_Direction = Utils.RotateVec2(m_Direction, 90);
-		m_RotatedOffset = Utils.RotateVec2(m_RotatedOffset, 90);
+		m_Direction = Utils.RotateVec2(m_Direction, angle);
+		m_RotatedOffset = Utils.RotateVec2(m_RotatedOffset, angle);
 	}
 
 	public void ResetShotClock()

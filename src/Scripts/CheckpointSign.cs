@@ -20,7 +20,7 @@ public class CheckpointSign : MonoBehaviour {
 	}
 	
 	void OnDisable () {
-		StopCoroutine(AudioLoop());
+		StopAllCoroutines();
 	}
 
 

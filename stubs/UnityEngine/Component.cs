@@ -64,6 +64,8 @@ namespace UnityEngine
 
 		public void StopCoroutine(IEnumerator routine) { coroutines.RemoveAll(c => c.routine == routine); }
 
+		public void StopAllCoroutines() { coroutines.Clear(); }
+
 		public void Invoke(string methodName, float time) { invokes.Add(new KeyValuePair<string, float>(methodName, Time.time + time)); }
 
 		public void CancelInvoke() { invokes.Clear(); }

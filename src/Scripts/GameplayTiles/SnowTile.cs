@@ -248,6 +248,7 @@ public class SnowTile : MonoBehaviour {
     {
         if (_sr != null)
             reset();
+        _animateTheReset = false;
     }
 
 

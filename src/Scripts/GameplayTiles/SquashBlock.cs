@@ -273,7 +273,7 @@ public class SquashBlock : MonoBehaviour {
             Vector2 camPos = UnityEngine.Camera.main.transform.position;
             Vector2 puffPos = Vector3.zero;
 
-            if (transform.position.y - UnityEngine.Camera.main.transform.position.y < camSize + 64)
+            if (Mathf.Abs(transform.position.y - UnityEngine.Camera.main.transform.position.y) < camSize + 64)
             {
                 SoundManager.instance.playSound(soundName, 0.8f);
                 Debug.Log("SHAKE");

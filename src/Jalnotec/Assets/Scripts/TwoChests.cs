@@ -97,7 +97,7 @@ public class TwoChests : MonoBehaviour {
             fruitRoofTiles[i].sprite = litRoofTile;
         }
 
-		fruitChest.GetComponent<SpriteRenderer>().color = enabledColor;
+		fruitChestSign.color = enabledColor;
 		fruitChestFruit.color = enabledColor;
     }
 
@@ -112,7 +112,7 @@ public class TwoChests : MonoBehaviour {
             adRoofTiles[i].sprite = litRoofTile;
         }
 
-        adChest.GetComponent<SpriteRenderer>().color = enabledColor;
+        adChestSign.color = enabledColor;
 
 
         adChestNoAdsSign.enabled = false;

@@ -44,7 +44,7 @@ public class Spring : MonoBehaviour {
 	}
 
 	public void SetDirection(float angle) {
-		direction = Utils.RotateVec2(direction, 90f);
+		direction = Utils.RotateVec2(direction, angle);
 		direction.x = Mathf.Round(direction.x);
 		direction.y = Mathf.Round(direction.y);
 	}
