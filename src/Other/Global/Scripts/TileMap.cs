@@ -629,8 +629,7 @@ public class TileMap : MonoBehaviour {
 		List<int> enemiesAlive = new List<int>();
 
 		for (int i = 0; i < enemiesInThisChunk.Count; i++) {
-			EnemyBase eb = enemiesInThisChunk[i].GetComponent<EnemyBase>();
-			if (eb != null ? !eb.dead : !enemiesInThisChunk[i].GetComponent<NewEnemyBase>().dead) {
+			if (isEnemyAtIndexAlive(i)) {
 				numberAlive += 1;
 				enemiesAlive.Add (i);
 			}
