@@ -6,30 +6,13 @@ using Xunit;
 
 public class EnemyTests : Play
 {
-	/// <summary>The level as a player reaches it: the title screen seeds the day, then the Level loads as its tap does.</summary>
-	static void Open()
-	{
-		Program.Start("TitleScreen");
-		Engine.LoadScene("Level");
-		Engine.Step();
-	}
-
-	static Player Player { get { return Player.instance; } }
-
 	/// <summary>The level's enemy (the one its chunks name), placed as a chunk would place it.</summary>
 	static EnemyBase Enemy(Vector3 position)
 	{
 		return Object.Instantiate(Find<EnemyInstancer>().backupEnemyBasic, position, Quaternion.identity).GetComponent<EnemyBase>();
 	}
 
-	/// <summary>Puts the player somewhere, as if it had climbed there, and lets the game run.</summary>
-	static void Put(Vector3 position, float seconds)
-	{
-		Player.transform.position = position;
-		Do("wait " + seconds.ToString(System.Globalization.CultureInfo.InvariantCulture));
-	}
-
-	static int Count(string name) { return Object.FindObjectsOfType<Transform>().Count(t => t.name == name); }
+	static int Clones(string name) { return Object.FindObjectsOfType<Transform>().Count(t => t.name == name); }
 
 	/// <summary>A child with a sprite and a box collider, both off until the script turns them on.</summary>
 	static GameObject Part(GameObject parent, string name, float x, float width)
@@ -123,7 +106,7 @@ public class EnemyTests : Play
 		enemy.spawnMax = 1;
 		enemy.spawnTimer = 0.2f;
 		Do("wait 1.5");
-		Assert.Equal(1, Count("egg(Clone)"));
+		Assert.Equal(1, Clones("egg(Clone)"));
 
 		Put(enemy.transform.position + new Vector3(0, 20, 0), 0.15f);
 		Assert.True(enemy.dead);
@@ -133,7 +116,7 @@ public class EnemyTests : Play
 		Do("wait 1");
 		Assert.False(enemy.dead);
 		Assert.True(Vector3.Distance(revived, enemy.transform.position) < 0.1f, "enemy at " + enemy.transform.position);
-		Assert.Equal(2, Count("egg(Clone)"));
+		Assert.Equal(2, Clones("egg(Clone)"));
 	}
 
 	// --- job 3: the newer enemies' parts ---
@@ -147,7 +130,7 @@ public class EnemyTests : Play
 		bullet.transform.position = Player.transform.position;
 		Engine.Step();
 		Assert.False((bool)bullet);
-		Assert.Equal(2, Count("bulletPiece(Clone)"));
+		Assert.Equal(2, Clones("bulletPiece(Clone)"));
 		Assert.DoesNotContain("Exception", Log);
 	}
 

@@ -18,22 +18,12 @@ public class LevelTests : Play
 		CalendarPopUp.inGamePopupDisplayed = false;
 	}
 
-	/// <summary>The level as a player reaches it: the title screen seeds the day, then the Level loads as its tap does.</summary>
-	static void Open()
-	{
-		Program.Start("TitleScreen");
-		Engine.LoadScene("Level");
-		Engine.Step();
-	}
-
 	/// <summary>The next start of the game, on the same day: everything built anew, PlayerPrefs kept.</summary>
 	static void Restart()
 	{
 		Engine.Reset();
 		Open();
 	}
-
-	static Player Player { get { return Player.instance; } }
 
 	/// <summary>Where the game put the player, to the unit (it may have run a frame since).</summary>
 	static void At(float x, float y) { Assert.True(Vector2.Distance(new Vector2(x, y), Player.transform.position) < 3, "player at " + Player.transform.position); }
@@ -53,13 +43,6 @@ public class LevelTests : Play
 		return Level.checkpoints.Select(c => c.tilemap).First(t => t != null && t.checkpointNum == number).GetComponentsInChildren<CheckpointCounter>(true)[0];
 	}
 
-	/// <summary>Puts the player somewhere, as if it had climbed there, and lets the game run.</summary>
-	static void Put(Vector3 position, float seconds)
-	{
-		Player.transform.position = position;
-		Do("wait " + seconds.ToString(System.Globalization.CultureInfo.InvariantCulture));
-	}
-
 	/// <summary>The number that a NumberComponent shows, read back from its digit sprites.</summary>
 	static int Shown(NumberComponent n)
 	{
@@ -69,8 +52,6 @@ public class LevelTests : Play
 				value = value * 10 + Array.IndexOf(n.digits, n.sprites[i].GetComponent<SpriteRenderer>().sprite);
 		return value;
 	}
-
-	int Count(string text) { return (Log.Length - Log.Replace(text, "").Length) / text.Length; }
 
 	// --- job 3: the daily level ---
 

@@ -43,4 +43,24 @@ public abstract class Play : IDisposable
 	protected static T Find<T>() where T : UnityEngine.Object { return UnityEngine.Object.FindObjectsOfType<T>().FirstOrDefault(); }
 
 	protected string Log { get { return log.ToString(); } }
+
+	/// <summary>How many times the log holds this text.</summary>
+	protected int Count(string text) { return (Log.Length - Log.Replace(text, "").Length) / text.Length; }
+
+	protected static Player Player { get { return Player.instance; } }
+
+	/// <summary>The level as a player reaches it: the title screen seeds the day, then the Level loads as its tap does.</summary>
+	protected static void Open()
+	{
+		Program.Start("TitleScreen");
+		Engine.LoadScene("Level");
+		Engine.Step();
+	}
+
+	/// <summary>Puts the player somewhere, as if it had climbed there, and lets the game run.</summary>
+	protected static void Put(Vector3 position, float seconds)
+	{
+		Player.transform.position = position;
+		Do("wait " + seconds.ToString(System.Globalization.CultureInfo.InvariantCulture));
+	}
 }

@@ -6,16 +6,6 @@ using Xunit;
 
 public class TileTests : Play
 {
-	/// <summary>The level as a player reaches it: the title screen seeds the day, then the Level loads as its tap does.</summary>
-	static void Open()
-	{
-		Program.Start("TitleScreen");
-		Engine.LoadScene("Level");
-		Engine.Step();
-	}
-
-	static Player Player { get { return Player.instance; } }
-
 	/// <summary>A tile out of the level's column, at the camera's height plus dy, clear of the chunks' tiles.</summary>
 	static GameObject Tile(string name, float dy)
 	{
@@ -39,8 +29,6 @@ public class TileTests : Play
 		foreach (Vector2 p in points) path.addPoint(p);
 		return path;
 	}
-
-	int Count(string text) { return (Log.Length - Log.Replace(text, "").Length) / text.Length; }
 
 	// --- job 3: springs ---
 
