@@ -43,7 +43,7 @@ public class TiledTransition : MonoBehaviour {
         {
             for (int x = 0; x < width; x++)
             {
-                GameObject createdObject = Instantiate(reversed?transitionPrefabReversed:transitionPrefab, topLeftPoint + new Vector3(x*64, -y*64, 0), Quaternion.identity) as GameObject;
+                GameObject createdObject = Instantiate(reversed?transitionPrefabReversed:transitionPrefab, topLeftPoint + new Vector3(x*64, -y*64, 0), Quaternion.identity);
                 createdObject.transform.parent = transform;
             }
         }

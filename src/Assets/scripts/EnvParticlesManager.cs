@@ -131,7 +131,7 @@ public class EnvParticlesManager : MonoBehaviour
 
         for (int p = 0; p < numberOfParticles; p++)
         {
-            var clone = (GameObject)Instantiate(particlePrefabToInit[Random.Range(0, particlePrefabToInit.Length)]);
+            var clone = Instantiate(particlePrefabToInit[Random.Range(0, particlePrefabToInit.Length)]);
             clone.transform.SetParent(container.transform);
             clone.SetActive(false);
         }

@@ -17,7 +17,7 @@ public class Fade : MonoBehaviour
 
         if (loadingGraphic != null)
         {
-            loadingGraphic = Instantiate(loadingGraphic) as GameObject;
+            loadingGraphic = Instantiate(loadingGraphic);
         }
 
         if(autoFadeIn)

@@ -13,7 +13,7 @@ public class FireflyController : MonoBehaviour
 
 		for (int i = 0; i < m; i++)
 		{
-			var firefly = (GameObject)Instantiate(fireflyPrefab, Vector3.zero, Quaternion.identity);
+			var firefly = Instantiate(fireflyPrefab, Vector3.zero, Quaternion.identity);
 			firefly.transform.parent = transform;
 			firefly.transform.localPosition = Vector3.zero;
 		}

@@ -31,7 +31,7 @@ public class FireworksManager : MonoBehaviour
 
             var height = Camera.main.orthographicSize - 30;
 
-            var clone = (GameObject)Instantiate(fireworkPrefabs[Random.Range(0, fireworkPrefabs.Length)], new Vector3(Random.Range(30, 194), Random.Range(Camera.main.transform.position.y - height / 2f, Camera.main.transform.position.y + height), 0), Quaternion.identity) as GameObject;
+            var clone = Instantiate(fireworkPrefabs[Random.Range(0, fireworkPrefabs.Length)], new Vector3(Random.Range(30, 194), Random.Range(Camera.main.transform.position.y - height / 2f, Camera.main.transform.position.y + height), 0), Quaternion.identity);
             clone.GetComponent<AnimatedElement>().init();
 
             clone.GetComponent<AnimatedElement>().setColor(colors[Random.Range(0, colors.Length)]);

@@ -22,7 +22,7 @@ public class StaticBackground : MonoBehaviour {
 
             for (int x = 0; x < 3; x++)
             {
-                GameObject bg = Instantiate(backgroundPrefab) as GameObject;
+                GameObject bg = Instantiate(backgroundPrefab);
                 bg.transform.parent = Camera.main.transform;
                 bg.transform.localPosition = new Vector3(offsetX, ((float) (-x) * backgroundHeight) + offsetY, localZPosition);
                 backgrounds.Add(bg);
@@ -30,7 +30,7 @@ public class StaticBackground : MonoBehaviour {
         }
         else
         {
-            GameObject bg = Instantiate(backgroundPrefab) as GameObject;
+            GameObject bg = Instantiate(backgroundPrefab);
             bg.transform.parent = Camera.main.transform;
             bg.transform.localPosition = new Vector3(offsetX, offsetY, localZPosition);
         }

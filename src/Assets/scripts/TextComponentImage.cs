@@ -143,7 +143,7 @@ public class TextComponentImage : MonoBehaviour {
 	
 	protected void AddDigit() 
 	{
-		GameObject go = GameObject.Instantiate( digitPrefab ) as GameObject;
+		GameObject go = GameObject.Instantiate( digitPrefab );
 		go.transform.SetParent( this.gameObject.transform, false );
 	
 		sprites.Add( go );

@@ -111,7 +111,7 @@ public class TweenAnimatedElement : MonoBehaviour {
 			for(int j = 0; j < widthOfTilesNeeded; j++){
 				//Instantiate background prefabs
 				
-				GameObject backgroundContainer = Instantiate(transitionPrefab, topLeft + new Vector3(j * 64f, -(i * 64f), pushForward ? -198f : 0), Quaternion.identity) as GameObject;
+				GameObject backgroundContainer = Instantiate(transitionPrefab, topLeft + new Vector3(j * 64f, -(i * 64f), pushForward ? -198f : 0), Quaternion.identity);
             	backgroundContainer.transform.parent = this.transform;
 				if(index != -1){
 				backgroundContainer.GetComponent<SpriteRenderer>().sprite =animationSprites[index];

@@ -69,7 +69,7 @@ public class NumberComponent : MonoBehaviour {
 	}
 	
 	protected void AddDigit() {
-		GameObject newDigitPrefab = (GameObject)Instantiate(digitPrefab);
+		GameObject newDigitPrefab = Instantiate(digitPrefab);
 		newDigitPrefab.transform.parent = gameObject.transform;
 		sprites.Add(newDigitPrefab);
 	}

@@ -33,7 +33,7 @@ public class ConfettiManager : MonoBehaviour
     {
         for (int i = 0; i < numberOfParticles; i++)
         {
-            var clone = (GameObject)Instantiate(confettiPrefabs[Random.Range(0,confettiPrefabs.Length)]) as GameObject;
+            var clone = Instantiate(confettiPrefabs[Random.Range(0,confettiPrefabs.Length)]);
             clone.transform.SetParent(container.transform);
             clone.SetActive(false);
         }

@@ -25,7 +25,7 @@ public class NewyearFireworks : MonoBehaviour {
 			if (Time.time-lastTime > 0.6f) {
 				lastTime = Time.time + Random.Range(-0.3f, 0.3f);
 				float orthoSize = (Camera.main.orthographicSize-30);
-				GameObject container = Instantiate(fireworkPrefabs[Random.Range(0, fireworkPrefabs.Length)], new Vector3(Random.Range(30, 194), Random.Range(Camera.main.transform.position.y-orthoSize/2, Camera.main.transform.position.y+orthoSize)), Quaternion.identity) as GameObject;
+				GameObject container = Instantiate(fireworkPrefabs[Random.Range(0, fireworkPrefabs.Length)], new Vector3(Random.Range(30, 194), Random.Range(Camera.main.transform.position.y-orthoSize/2, Camera.main.transform.position.y+orthoSize)), Quaternion.identity);
 				container.GetComponent<AnimatedElement>().init();
 				container.GetComponent<AnimatedElement>().setColor(colors[Random.Range(0, colors.Length)]);
 			}

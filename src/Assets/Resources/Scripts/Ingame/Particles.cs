@@ -31,7 +31,7 @@ public class Particles : MonoBehaviour {
 				p = new Particle();
 				p.lifeTime = 0;
 
-				p.obj = (GameObject)Instantiate(particleList[j]);
+				p.obj = Instantiate(particleList[j]);
 				p.obj.transform.SetParent(particlesContainer.transform);
 				p.obj.SetActive(false);
 				particles.Add(p);
