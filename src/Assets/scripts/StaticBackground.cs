@@ -24,7 +24,7 @@ public class StaticBackground : MonoBehaviour {
             {
                 GameObject bg = Instantiate(backgroundPrefab);
                 bg.transform.parent = Camera.main.transform;
-                bg.transform.localPosition = new Vector3(offsetX, ((float) (-x) * backgroundHeight) + offsetY, localZPosition);
+                bg.transform.localPosition = new Vector3(offsetX, (-x * backgroundHeight) + offsetY, localZPosition);
                 backgrounds.Add(bg);
             }
         }

@@ -92,7 +92,7 @@ public class TextComponentImage : MonoBehaviour {
 				currSpriteIndex++;
 			}
 			else if ( c == ' ' ) {
-				labelSize -= (float)spaceSize;
+				labelSize -= spaceSize;
 			}
 		}
 		
