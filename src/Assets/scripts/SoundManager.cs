@@ -127,9 +127,9 @@ public class SoundManager : MonoBehaviour {
 		}
 	}
 	public void playSoundLooped( string clipName, float time, float volume = 0.8f) {
-		int fakeIndex = indexSound;
+		int channelIndex = indexSound;
 		playSound(clipName, volume, true);
-		StartCoroutine(stopSoundDelayed(time, fakeIndex));
+		StartCoroutine(stopSoundDelayed(time, channelIndex));
 	}
 	
 	
