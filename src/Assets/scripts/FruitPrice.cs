@@ -10,7 +10,7 @@ public class FruitPrice : MonoBehaviour {
 	// Use this for initialization
 	void Start () {
 		nc = GetComponent<NumberComponent> ();
-		nc.SetNumber (20);
+		nc.SetNumber (Globals.CHECKPOINT_FRUIT_COST);
 		nc.setColor (color);
 	}
 	

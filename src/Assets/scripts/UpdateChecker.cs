@@ -31,7 +31,7 @@ public class UpdateChecker : MonoBehaviour {
             Destroy(this.gameObject);
         }
 
-        remoteVersionCode = versionCode = 9;
+        remoteVersionCode = versionCode = Globals.version;
     }
 
 	// Use this for initialization
