@@ -72,10 +72,10 @@ public class Trophy : MonoBehaviour {
 			selfieButton.SetActive(false);
 
             int trophyState = 3;
-            int debugFruits = (Player.instance.fruitsTotalCount - Player.instance.fruitsPickedUp);
+            int missedFruits = (Player.instance.fruitsTotalCount - Player.instance.fruitsPickedUp);
 
             //show platinum trophy and unlock achievement if 100%
-            if (debugFruits <= 0)
+            if (missedFruits <= 0)
             {
                 trophyState = 4;
                 Achievements.unlockAchievement(Achievements.ACHIEVEMENT.AN_APPLE_A_DAY);
@@ -107,7 +107,7 @@ public class Trophy : MonoBehaviour {
             fracNum = fracNum * 100.0f;
             Debug.Log("PERC float:" + fracNum);
             int intPer = Mathf.FloorToInt(fracNum);
-            if (debugFruits <= 0)
+            if (missedFruits <= 0)
             {
                 intPer = 100;
             }

@@ -157,31 +157,31 @@ public class Calendar : MonoBehaviour {
 							selectedDayObject.GetComponent<AnimatedElement>().start();
 							t.GetComponent<CalendarDay>().setDayColor(unlockedColor);
 
-							CalendarPopUp.PRIZE p1 = CalendarPopUp.PRIZE.GOLD;
+							CalendarPopUp.PRIZE prize = CalendarPopUp.PRIZE.GOLD;
 							if(state == 4) {
 								t.GetComponent<CalendarDay>().setBackgroundSprite(unlockedDay);
 								t.GetComponent<CalendarDay>().prizeAnimObject.GetComponent<SpriteRenderer>().sprite = prizeFruit;
-								p1 = CalendarPopUp.PRIZE.FRUIT;
+								prize = CalendarPopUp.PRIZE.FRUIT;
 							} else if(state == 3) {
 								t.GetComponent<CalendarDay>().setBackgroundSprite(unlockedDay);
 								t.GetComponent<CalendarDay>().prizeAnimObject.GetComponent<SpriteRenderer>().sprite = prizeGold;
-								p1 = CalendarPopUp.PRIZE.GOLD;
+								prize = CalendarPopUp.PRIZE.GOLD;
 							} else if(state == 2) {
 								t.GetComponent<CalendarDay>().setBackgroundSprite(unlockedDay);
 								t.GetComponent<CalendarDay>().prizeAnimObject.GetComponent<SpriteRenderer>().sprite = prizeSilver;
-								p1 = CalendarPopUp.PRIZE.SILVER;
+								prize = CalendarPopUp.PRIZE.SILVER;
 							} else if(state == 1) {
 								t.GetComponent<CalendarDay>().setBackgroundSprite(unlockedDay);
 								t.GetComponent<CalendarDay>().prizeAnimObject.GetComponent<SpriteRenderer>().sprite = prizeBronze;
-								p1 = CalendarPopUp.PRIZE.BROWN;
+								prize = CalendarPopUp.PRIZE.BROWN;
 							} else {
 								t.GetComponent<CalendarDay>().setBackgroundSprite(unlockedDay);
 								t.GetComponent<CalendarDay>().prizeAnimObject.GetComponent<SpriteRenderer>().sprite = noPrize;
-								p1 = CalendarPopUp.PRIZE.NONE;
+								prize = CalendarPopUp.PRIZE.NONE;
 								Debug.Log("UNLOCKED in PlayerPrefs: " + dateString);
 							}
 							t.GetComponent<CalendarDay>().del = CalendarController.instance.showPopUpRestart;
-							t.GetComponent<CalendarDay>().init(today, false, p1);
+							t.GetComponent<CalendarDay>().init(today, false, prize);
 						}
 
 						if(state == -1 ) {

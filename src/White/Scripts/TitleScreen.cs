@@ -29,9 +29,9 @@ public class TitleScreen : MonoBehaviour
 			PlayerPrefs.SetInt("auto_checkpoint", 0);
 		}
 
-		Vector3 a = Camera.main.transform.position;
-		loadingAnim.transform.position = new Vector3(a.x, a.y);
-		transform.position = new Vector3(a.x, a.y-Camera.main.orthographicSize);
+		Vector3 cameraPosition = Camera.main.transform.position;
+		loadingAnim.transform.position = new Vector3(cameraPosition.x, cameraPosition.y);
+		transform.position = new Vector3(cameraPosition.x, cameraPosition.y-Camera.main.orthographicSize);
 		loop.transform.position = transform.position;
 		Globals.UpdateDate ();
 		Globals.playTrophyAchievedAnim = 0;
@@ -57,9 +57,9 @@ public class TitleScreen : MonoBehaviour
 	
 	void Update()
 	{
-		bool b = Input.GetMouseButton(0);
+		bool pressed = Input.GetMouseButton(0);
 		Vector3 ipos = Input.mousePosition;
-		if (b && ipos.y < Screen.height * 0.85f && ready && !CrossPromotion.instance.crossPromotionCurrentlyDisplayed)
+		if (pressed && ipos.y < Screen.height * 0.85f && ready && !CrossPromotion.instance.crossPromotionCurrentlyDisplayed)
 		{
 			ready = false;
 			transition.Play(true, true);

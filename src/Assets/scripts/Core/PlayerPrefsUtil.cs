@@ -26,25 +26,25 @@ public class PlayerPrefsUtil : MonoBehaviour {
 	public static Dictionary<string, int> pp = new Dictionary<string, int>();
 	
 	void copyPrefs() {
-		System.DateTime cz = new System.DateTime(2016, 5, 11).Date;
+		System.DateTime launchDay = new System.DateTime(2016, 5, 11).Date;
 		System.DateTime end = Globals.getCurrentTime().Date;
 		
-		for (int i = 0; System.DateTime.Compare(cz.AddDays(i), end) <= 0; i++) {
-			string key = cz.AddDays(i).ToString("yyMMdd");
-			string keyCup = key + "c";
+		for (int i = 0; System.DateTime.Compare(launchDay.AddDays(i), end) <= 0; i++) {
+			string key = launchDay.AddDays(i).ToString("yyMMdd");
+			string keyCheckpoint = key + "c";
 			string keyGem = key + "g";
-			string keyFever = key + "f";
+			string keyFruitCount = key + "f";
 			if (PlayerPrefs.HasKey(key)) {
 				pp[key] = PlayerPrefs.GetInt(key,0);
 			}
-			if (PlayerPrefs.HasKey(keyCup)) {
-				pp[keyCup] = PlayerPrefs.GetInt(keyCup,0);
+			if (PlayerPrefs.HasKey(keyCheckpoint)) {
+				pp[keyCheckpoint] = PlayerPrefs.GetInt(keyCheckpoint,0);
 			}
 			if (PlayerPrefs.HasKey(keyGem)) {
 				pp[keyGem] = PlayerPrefs.GetInt(keyGem,0);
 			}
-			if (PlayerPrefs.HasKey(keyFever)) {
-				pp[keyFever] = PlayerPrefs.GetInt(keyFever,0);
+			if (PlayerPrefs.HasKey(keyFruitCount)) {
+				pp[keyFruitCount] = PlayerPrefs.GetInt(keyFruitCount,0);
 			}
 		}
 		
