@@ -73,7 +73,7 @@ public class LevelSelect : MonoBehaviour {
 
         for (int i = 0; i < buttonDefs.Count; i++)
         {
-            GameObject backGround = (GameObject)GameObject.Instantiate(levelButtonBackgroundPrefab);
+            GameObject backGround = GameObject.Instantiate(levelButtonBackgroundPrefab);
             backGround.transform.position = min + new Vector3(0, topEdge - 25 - 5 - 56 * i, 0);
             backGround.transform.SetParent(transform, false);
 
@@ -132,7 +132,7 @@ public class LevelSelect : MonoBehaviour {
 
             string dayName = "day " + (buttonDefs[i].day);
             
-            GameObject go = (GameObject)GameObject.Instantiate(levelButtonPrefab);
+            GameObject go = GameObject.Instantiate(levelButtonPrefab);
             go.transform.position = min + new Vector3(0, topEdge - 25 - 5 - 56 * i, 0);
             go.transform.SetParent(transform, false);
 

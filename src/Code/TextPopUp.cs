@@ -12,7 +12,7 @@ public class TextPopUp : MonoBehaviour {
 
     public void finished()
     {
-        Destroy(base.gameObject);
+        Destroy(gameObject);
     }
 
    

@@ -49,7 +49,7 @@ public class CalendarProgressBar : MonoBehaviour
         maxVal = (CharacterManager.instance.CupsForNextPresent());
        
         if (maxVal > 0)
-            unitLength = (float)(130.0f + 3) / maxVal;
+            unitLength = (130.0f + 3) / maxVal;
         else
         {
             unitLength = 0;
@@ -297,7 +297,7 @@ public class CalendarProgressBar : MonoBehaviour
             maxVal = CharacterManager.instance.CupsForNextPresent();
             updateLevelText();
             if (maxVal > 0)
-                unitLength = (float)(130.0f + 3) / maxVal;
+                unitLength = (130.0f + 3) / maxVal;
             else
             {
                 unitLength = 0;

@@ -37,7 +37,7 @@ public class CalendarPopUp : MonoBehaviour
             daySpriteRenderer.color = color;
 
         // create background
-        bck = Instantiate(backgroundPrefab) as GameObject;
+        bck = Instantiate(backgroundPrefab);
         bck.transform.position = new Vector3(CalendarController.instance.camera.transform.position.x, CalendarController.instance.camera.transform.position.y, -3);
     }
 

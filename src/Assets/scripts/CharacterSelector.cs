@@ -58,7 +58,7 @@ public class CharacterSelector : MonoBehaviour {
 	public void SetWindowData(){
 		int num = local.GetUnlockedSelfiesForCharacter (characterToSelect).Count;
 		for (int i = 0; i < num; i++) {
-			GameObject g = Instantiate (cameraIcon,iconBucket.transform.position, Quaternion.identity) as GameObject;
+			GameObject g = Instantiate (cameraIcon,iconBucket.transform.position, Quaternion.identity);
 			cameraIcons.Add(g);
 			g.transform.parent = iconBucket.transform;
 			g.transform.localPosition = new Vector3(iconGap*i,0f);

@@ -40,7 +40,7 @@ public class Trophy : MonoBehaviour {
 		animation.Init(animationSprites, animationFPS);
 
 		// instantiate % sign
-		fruitPercent = GameObject.Instantiate(fruitPercent) as GameObject;
+		fruitPercent = GameObject.Instantiate(fruitPercent);
 		fruitPercent.transform.SetParent(transform);
 		fruitPercent.transform.localPosition = new Vector3(0f, percentSignOffset);
         fruitPercentNumbers = fruitPercent.GetComponentInChildren<NumberComponent>();

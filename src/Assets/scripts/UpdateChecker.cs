@@ -96,7 +96,7 @@ public class UpdateChecker : MonoBehaviour {
                 return;
             }
             Debug.Log("character select");
-            GameObject go = GameObject.Instantiate(updatePopupPrefab) as GameObject;
+            GameObject go = GameObject.Instantiate(updatePopupPrefab);
             go.transform.position = new Vector3(Camera.main.transform.position.x, Camera.main.transform.position.y, 0);
 
             SoundManager.instance.playSound("menu_open", 0.8f, false);

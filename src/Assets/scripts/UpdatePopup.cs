@@ -14,7 +14,7 @@ public class UpdatePopup : MonoBehaviour {
 	void Start () {
         CalendarPopUp.popupBeingDisplayed = true;
         doSequence(false);
-        bck = GameObject.Instantiate(backgroundPrefab) as GameObject;
+        bck = GameObject.Instantiate(backgroundPrefab);
         bck.transform.position = new Vector3(transform.position.x, transform.position.y, -3);
 
         CalendarPopUp.inGamePopupDisplayed = true;

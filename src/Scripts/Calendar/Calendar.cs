@@ -104,7 +104,7 @@ public class Calendar : MonoBehaviour {
 
 				//if day is before app launch day
 				if(today < CalendarController.instance.launchDate) {
-					GameObject t = (GameObject)Instantiate(dayNotAvailable);
+					GameObject t = Instantiate(dayNotAvailable);
 					t.transform.parent = this.transform;
 					t.transform.localPosition = localPoint;
 					days.Add(t);
@@ -112,7 +112,7 @@ public class Calendar : MonoBehaviour {
 					has_played = true;
 					perfect = true;
 				} else {
-					GameObject t = (GameObject)Instantiate(dayPrefab);
+					GameObject t = Instantiate(dayPrefab);
 					t.transform.parent = this.transform;
 					t.transform.localPosition = localPoint;
 					t.GetComponent<CalendarDay>().dayNumber = p-firstOfDayOfWeekIndex+1;
@@ -122,7 +122,7 @@ public class Calendar : MonoBehaviour {
 					days.Add(t);
 
 					if(today == CalendarController.instance.launchDate) {
-						GameObject tt = (GameObject)Instantiate(firstDayMarker);
+						GameObject tt = Instantiate(firstDayMarker);
 						tt.transform.parent = this.transform;
 						tt.transform.localPosition = localPoint;
 						firstDayObject = tt;
@@ -133,7 +133,7 @@ public class Calendar : MonoBehaviour {
 						if(Level.instance.masterChunks[i].minDate == "*") continue;
 						if(Level.instance.masterChunks[i].minDate == today.ToString("yyMMdd")) {
 							if(Level.instance.masterChunks[i].version != Level.UPDATE_INDICATOR.NONE) {
-								GameObject uIndicator = (GameObject)Instantiate(Level.instance.updateIndicators[(int)Level.instance.masterChunks[i].version]);
+								GameObject uIndicator = Instantiate(Level.instance.updateIndicators[(int)Level.instance.masterChunks[i].version]);
 								uIndicator.transform.parent = t.transform;
 								uIndicator.transform.localPosition = new Vector3( 0,0,0);
 							}

@@ -44,7 +44,7 @@ public class CalendarBigGift : MonoBehaviour {
 			SoundManager.instance.stopSound("gift_stretch");
 			SoundManager.instance.playSound("gift_burst",0.8f);
 			pressedAlready = true;
-			GameObject g = (GameObject)Instantiate(GAFPrefab);
+			GameObject g = Instantiate(GAFPrefab);
 			g.transform.position = new Vector3(this.transform.position.x -112+2.5f, this.transform.position.y+186+12,0);
 			gmv = g.GetComponent<GAFMovieClip>();
 			gmv.on_stop_play += finished;

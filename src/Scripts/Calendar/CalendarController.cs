@@ -128,7 +128,7 @@ public class CalendarController : MonoBehaviour {
 	}
 
 	GameObject spawn(GameObject prefab) {
-		return (GameObject)Instantiate(prefab, new Vector3(camera.transform.position.x, camera.transform.position.y, -4), Quaternion.identity);
+		return Instantiate(prefab, new Vector3(camera.transform.position.x, camera.transform.position.y, -4), Quaternion.identity);
 	}
 
 	public void startLevel() {
