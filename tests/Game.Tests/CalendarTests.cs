@@ -1,4 +1,4 @@
-// The calendar as a player meets it: from the level, the cog opens it over the level (jobs 8, 9, 10 of PLAN.md),
+// The calendar as a player meets it: from the level, the cog opens it over the level,
 // and the rules it rests on: which pop-up a day opens with its prize, CharacterManager's cups and presents, banked cups.
 using System;
 using System.Linq;

@@ -1,4 +1,4 @@
-// The sound, labels, animations and effects that jobs 2, 3, 7 and 8 rest on, as the host runs them: the title screen's
+// The sound, labels, animations and effects that the scenes rest on, as the host runs them: the title screen's
 // sound channels, music and tile transition, the letters of Level Select, the calendar's cups, and the level's effects.
 using System.Linq;
 using UnityEngine;
@@ -20,7 +20,7 @@ public class EffectsTests : Play
 			.Select(g => g.GetComponent<Image>().sprite == null ? "?" : g.GetComponent<Image>().sprite.name));
 	}
 
-	// --- job 2: the title screen ---
+	// --- the title screen ---
 
 	[Fact]
 	public void AOneShotOnTheChannelOfAStoppedLoopPlaysOnceAndMusicFadesDownToItsTargetAndPlaysOn()
@@ -62,7 +62,7 @@ public class EffectsTests : Play
 		Assert.Equal(1, finished);
 	}
 
-	// --- job 7: the letters of Level Select ---
+	// --- the letters of Level Select ---
 
 	[Fact]
 	public void ALabelOfUiLettersShowsOnlyItsNewTextOrNumberAndTakesAColour()
@@ -80,7 +80,7 @@ public class EffectsTests : Play
 		Assert.All(label.sprites, g => Assert.Equal(Color.red, g.GetComponent<Image>().color));
 	}
 
-	// --- job 8: the calendar's cups ---
+	// --- the calendar's cups ---
 
 	[Fact]
 	public void ACupsSequenceCallsBackWhenItsAnimationEnds()
@@ -95,7 +95,7 @@ public class EffectsTests : Play
 		Assert.True(done);
 	}
 
-	// --- job 3: the level's effects ---
+	// --- the level's effects ---
 
 	[Fact]
 	public void ALayerSwapWaitsItsTimerAgainAfterTheObjectIsEnabledAgain()

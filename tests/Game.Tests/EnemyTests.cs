@@ -1,4 +1,4 @@
-// Jobs 3 and 6 as the host runs them, for the enemies: in the daily level an enemy appears, turns, is stomped and spawns,
+// The enemies as the host runs them: in the daily level an enemy appears, turns, is stomped and spawns,
 // and the level's reset after a death revives it; the newer enemies' parts (the bouncy bullet, the tongue plant) meet the player.
 using System.Linq;
 using UnityEngine;
@@ -64,7 +64,7 @@ public class EnemyTests : Play
 		return Engine.MakePrefab(go);
 	}
 
-	// --- job 3: an enemy in the daily level ---
+	// --- an enemy in the daily level ---
 
 	[Fact]
 	public void AnEnemyPlaysTheRespawnSoundOnceAsItAppears()
@@ -93,7 +93,7 @@ public class EnemyTests : Play
 		Assert.False(enemy.goingRight);
 	}
 
-	// --- job 6: after a death the level resets its enemies ---
+	// --- after a death the level resets its enemies ---
 
 	[Fact]
 	public void AStompedSpawnerThatTheLevelResetsStaysPutAndSpawnsAgain()
@@ -119,7 +119,7 @@ public class EnemyTests : Play
 		Assert.Equal(2, Clones("egg(Clone)"));
 	}
 
-	// --- job 3: the newer enemies' parts ---
+	// --- the newer enemies' parts ---
 
 	[Fact]
 	public void ABouncyBulletThatHitsThePlayerBreaks()

@@ -1,4 +1,4 @@
-// Jobs 3, 4, 5, 6, 12, 13, 14 and 15 as the host runs them: the daily level, its checkpoint rooms, prizes, death,
+// The level as the host runs it: the daily level, its checkpoint rooms, prizes, death,
 // selfie, TV and clock, achievements and cloud save; then the rules they rest on.
 using System;
 using System.Linq;
@@ -53,7 +53,7 @@ public class LevelTests : Play
 		return value;
 	}
 
-	// --- job 3: the daily level ---
+	// --- the daily level ---
 
 	[Fact]
 	public void TheDaysLevelIsTheSameEachStartAndThePlayerRunsTurnsJumpsCollectsFruitStompsAnEnemyAndScores()
@@ -90,7 +90,7 @@ public class LevelTests : Play
 		Assert.Equal(chunks, Chunks());
 	}
 
-	// --- job 4: checkpoints ---
+	// --- checkpoints ---
 
 	[Fact]
 	public void ARoomOpensForTwentyFruitTheAdAndPurchaseChestsStayShutAndTheNextStartResumesThere()
@@ -124,7 +124,7 @@ public class LevelTests : Play
 		Assert.All(passed, f => Assert.False(f.gameObject.activeSelf));
 	}
 
-	// --- job 5: prizes ---
+	// --- prizes ---
 
 	[Fact]
 	public void RosettesAndTheTrophyWinTheDaysPrizeBankTheirCupsAndUnlockAchievements()
@@ -152,7 +152,7 @@ public class LevelTests : Play
 			Assert.Contains("unlocking: com.ralnozo.leapday." + a, Log);
 	}
 
-	// --- job 6: death, the continue pop-up and Continue ---
+	// --- death, the continue pop-up and Continue ---
 
 	[Fact]
 	public void ASpikeKillsThePlayerAndContinueRespawnsAtTheHighestUnlockedCheckpoint()
@@ -176,7 +176,7 @@ public class LevelTests : Play
 		Assert.Equal(1f, Time.timeScale);
 	}
 
-	// --- job 12: selfie and share ---
+	// --- selfie and share ---
 
 	[Fact]
 	public void TheSelfieButtonShowsASelfieOverThePlayerAndShareHandsItsMessageToShareScreen()
@@ -198,7 +198,7 @@ public class LevelTests : Play
 		Assert.Equal(1f, Time.timeScale);
 	}
 
-	// --- job 13: the TV and the clock ---
+	// --- the TV and the clock ---
 
 	[Fact]
 	public void TheTvShowsTomorrowsThemeAndTheClockCountsDownToMidnight()
@@ -229,7 +229,7 @@ public class LevelTests : Play
 		Assert.InRange(Count("SETTING SHARE MESSAGE:") - shared, 1, 2);
 	}
 
-	// --- job 14: achievements ---
+	// --- achievements ---
 
 	[Fact]
 	public void AchievementsAreUnlockedOnceAndReportedToTheServices()
@@ -243,7 +243,7 @@ public class LevelTests : Play
 		Assert.Equal(1, Count("GameServices: ReportAchievement " + Achievements.android_achievements[(int)Achievements.ACHIEVEMENT.DONT_GET_THE_CHECK]));
 	}
 
-	// --- job 15: cloud save ---
+	// --- cloud save ---
 
 	[Fact]
 	public void TheDaysProgressGoesToTheCloudSaveAndAStartOnANewDeviceMergesIt()

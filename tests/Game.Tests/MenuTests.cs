@@ -1,4 +1,4 @@
-// Jobs 6 (the end), 7, 11, 16 and 17 as the host runs them: End Screen, Level Select, the update check, the debug switch, the claw.
+// The menus as the host runs them: End Screen, Level Select, the update check, the debug switch, the claw.
 using System;
 using System.Linq;
 using System.Net;
@@ -27,7 +27,7 @@ public class MenuTests : Play
 		Engine.LoadScene(scene);
 	}
 
-	/// <summary>The Level is another job's: an empty scene in its place keeps what the menus hand it (scene, generators) as they left it.</summary>
+	/// <summary>The Level is tested elsewhere: an empty scene in its place keeps what the menus hand it (scene, generators) as they left it.</summary>
 	static void EmptyLevel() { SceneManager.Register("Level", () => { }); }
 
 	static string Shown(NumberComponent label)

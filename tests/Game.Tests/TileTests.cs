@@ -1,4 +1,4 @@
-// Job 3's traps and tiles as the player meets them in the daily level: springs, squash blocks, bouncers and triggered
+// The traps and tiles as the player meets them in the daily level: springs, squash blocks, bouncers and triggered
 // blades, each built as its prefab would be and met by the level's player.
 using UnityEngine;
 using UnityEngine.Events;
@@ -30,7 +30,7 @@ public class TileTests : Play
 		return path;
 	}
 
-	// --- job 3: springs ---
+	// --- springs ---
 
 	[Fact]
 	public void ASpringTurnedAQuarterClockwiseThrowsThePlayerToTheRight()
@@ -48,7 +48,7 @@ public class TileTests : Play
 		Assert.Equal(new Vector2(160, 300), Player.GetComponent<Rigidbody2D>().velocity);
 	}
 
-	// --- job 3: squash blocks ---
+	// --- squash blocks ---
 
 	[Fact]
 	public void ASquashBlockStompingFarBelowTheViewNeitherSoundsNorShakesTheScreenButOneInViewDoes()
@@ -78,7 +78,7 @@ public class TileTests : Play
 		Assert.True(Count("SHAKE") >= 1);
 	}
 
-	// --- job 3: bouncers ---
+	// --- bouncers ---
 
 	[Fact]
 	public void ABouncerThatThePlayerLandsOnGoesOnAlongItsPathFromWhereItStoppedAfterTheBounce()
@@ -107,7 +107,7 @@ public class TileTests : Play
 		Assert.Equal(start.y - 8, go.transform.position.y, 1);
 	}
 
-	// --- job 3: triggered blades ---
+	// --- triggered blades ---
 
 	[Fact]
 	public void ATriggeredBladeFiresOnceWhileThePlayerStaysInReachAndAgainWhenItComesBack()
