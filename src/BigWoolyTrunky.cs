@@ -68,7 +68,7 @@ public class BigWoolyTrunky : MonoBehaviour {
     void Shoot() {
         if (Dead == false)
         {
-            GameObject newSnowball = (GameObject)GameObject.Instantiate(Snowball, transform.position + new Vector3(SnowballSpawn.x * transform.localScale.x, SnowballSpawn.y, 1), Quaternion.identity);
+            GameObject newSnowball = GameObject.Instantiate(Snowball, transform.position + new Vector3(SnowballSpawn.x * transform.localScale.x, SnowballSpawn.y, 1), Quaternion.identity);
             newSnowball.GetComponent<Rigidbody2D>().velocity = new Vector2(transform.localScale.x * SnowballSpeed, 0);
             SoundManager.instance.playSoundInRange("wooly_trunky_fire_big", transform.position, 0.8f);
 

@@ -107,7 +107,7 @@ public class ValentinesBlob : MonoBehaviour
                 {
                     if (alerted)
                     {
-                        GameObject heart = (GameObject)Instantiate(heartParticle, transform.position + new Vector3( (goingRight ? 1 : -1) * 15 + Random.Range(-5,5) ,-2), Quaternion.identity);
+                        GameObject heart = Instantiate(heartParticle, transform.position + new Vector3( (goingRight ? 1 : -1) * 15 + Random.Range(-5,5) ,-2), Quaternion.identity);
 
                         heart.GetComponent<Rigidbody2D>().velocity = new Vector3(0,25);
 

@@ -120,9 +120,9 @@ public class BouncyBullet : MonoBehaviour {
         {
             Instantiate(ExplodeEffect, transform.position, Quaternion.identity);
             
-            GameObject LPP = (GameObject)Instantiate(LeftPiece, transform.position + (Vector3.left * 10f), Quaternion.identity);
+            GameObject LPP = Instantiate(LeftPiece, transform.position + (Vector3.left * 10f), Quaternion.identity);
             LPP.GetComponent<Rigidbody2D>().velocity = new Vector2(-50f, 50f);
-            GameObject RPP = (GameObject)Instantiate(RightPiece, transform.position + (Vector3.right * 10f), Quaternion.identity);
+            GameObject RPP = Instantiate(RightPiece, transform.position + (Vector3.right * 10f), Quaternion.identity);
             RPP.GetComponent<Rigidbody2D>().velocity = new Vector2(50f, 50f);
 
             if (!m_FacingRight)

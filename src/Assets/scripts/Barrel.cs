@@ -90,9 +90,9 @@ public class Barrel : MonoBehaviour
         if (transform.position.y - Camera.main.transform.position.y < Camera.main.orthographicSize)
         {
             GameObject ex = Instantiate(ExplodeEffect, transform.position, Quaternion.identity) as GameObject;
-            GameObject left = Instantiate(Left, transform.position + Vector3.left * 10, Quaternion.identity) as GameObject;
-            GameObject middle = Instantiate(Middle, transform.position + Vector3.up * 15, Quaternion.identity) as GameObject;
-            GameObject right = Instantiate(Right, transform.position + Vector3.right * 10, Quaternion.identity) as GameObject;
+            GameObject left = Instantiate(Left, transform.position + Vector3.left * 10, Quaternion.identity);
+            GameObject middle = Instantiate(Middle, transform.position + Vector3.up * 15, Quaternion.identity);
+            GameObject right = Instantiate(Right, transform.position + Vector3.right * 10, Quaternion.identity);
             left.GetComponent<Rigidbody2D>().velocity = new Vector2(-100, 150);
             middle.GetComponent<Rigidbody2D>().velocity = new Vector2(0, 150);
             right.GetComponent<Rigidbody2D>().velocity = new Vector2(100, 150);

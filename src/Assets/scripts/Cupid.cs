@@ -209,13 +209,13 @@ public class Cupid : MonoBehaviour {
                 {
                     if (transform.localScale.x > 0f)
                     {
-                        GameObject heart = (GameObject)Instantiate(heartParticle, transform.position + new Vector3(-15 + UnityEngine.Random.Range(-5, 5), 15f), Quaternion.identity);
+                        GameObject heart = Instantiate(heartParticle, transform.position + new Vector3(-15 + UnityEngine.Random.Range(-5, 5), 15f), Quaternion.identity);
                         heart.GetComponent<Rigidbody2D>().velocity = new Vector3(0, 25, 0);
                         heartTimer = 18;
                     }
                     else if (transform.localScale.x < 0f)
                     {
-                        GameObject heart = (GameObject)Instantiate(heartParticle, transform.position + new Vector3(15 + UnityEngine.Random.Range(-5, 5), 15f), Quaternion.identity);
+                        GameObject heart = Instantiate(heartParticle, transform.position + new Vector3(15 + UnityEngine.Random.Range(-5, 5), 15f), Quaternion.identity);
                         heart.GetComponent<Rigidbody2D>().velocity = new Vector3(0, 25, 0);
                         heartTimer = 18;
                     }
@@ -394,13 +394,13 @@ public class Cupid : MonoBehaviour {
         this.hand.GetComponent<SpriteRenderer>().sprite = emptyHandSprite;
         if (transform.localScale.x < 0f)
         {
-            GameObject arrow = (GameObject)Instantiate(this.Arrow, Bow.position, Quaternion.Euler(-Bow.rotation.eulerAngles));
+            GameObject arrow = Instantiate(this.Arrow, Bow.position, Quaternion.Euler(-Bow.rotation.eulerAngles));
             arrow.transform.localScale = new Vector2(-1f, 1f);
             arrow.GetComponent<Rigidbody2D>().velocity = new Vector2(Mathf.Cos(Bow.rotation.eulerAngles.z * Mathf.Deg2Rad), Mathf.Sin(-Bow.rotation.eulerAngles.z * Mathf.Deg2Rad)) * arrowSpeed;
         }
         else
         {
-            GameObject arrow = (GameObject)Instantiate(this.Arrow, Bow.position, Bow.rotation);
+            GameObject arrow = Instantiate(this.Arrow, Bow.position, Bow.rotation);
             arrow.GetComponent<Rigidbody2D>().velocity = -new Vector2(Mathf.Cos(-Bow.rotation.eulerAngles.z * Mathf.Deg2Rad), Mathf.Sin(Bow.rotation.eulerAngles.z * Mathf.Deg2Rad)) * arrowSpeed;
         }
 

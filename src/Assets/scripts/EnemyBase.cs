@@ -161,7 +161,7 @@ public class EnemyBase : MonoBehaviour {
 			if (spawn) {
 				spawnCount++;
 				if (spawning == SPAWNING.JUMPER) {
-					GameObject enemy = Instantiate(EnemiesToSpawn[1], transform.position, transform.rotation) as GameObject;
+					GameObject enemy = Instantiate(EnemiesToSpawn[1], transform.position, transform.rotation);
 					Vector3 dir = 10f * transform.up;
 					enemy.GetComponent<Rigidbody2D>().velocity = dir;
 					enemy.transform.SetParent(spawnedEnemies.transform);
@@ -172,7 +172,7 @@ public class EnemyBase : MonoBehaviour {
 						enemy.GetComponent<EnemyBase>().setTargetRotation(360f);
 					}
 				} else if (spawning == SPAWNING.WALKER) {
-					GameObject enemy = Instantiate(EnemiesToSpawn[0], transform.position, transform.rotation) as GameObject;
+					GameObject enemy = Instantiate(EnemiesToSpawn[0], transform.position, transform.rotation);
 					Vector3 dir = 100f * (transform.up.Mult( transform.localScale.normalized));
 					enemy.GetComponent<Rigidbody2D>().velocity = dir;
 					enemy.transform.SetParent(spawnedEnemies.transform);
@@ -186,7 +186,7 @@ public class EnemyBase : MonoBehaviour {
 						enemy.GetComponent<EnemyAnimBase>().shouldPlayAppear = false;
 					}
 				} else if (spawning == SPAWNING.FLYER) {
-					GameObject enemy = Instantiate(EnemiesToSpawn[2], transform.position, transform.rotation) as GameObject;
+					GameObject enemy = Instantiate(EnemiesToSpawn[2], transform.position, transform.rotation);
 					Vector3 dir = 100f * transform.up;
 					enemy.GetComponent<Rigidbody2D>().velocity = dir;
 					enemy.transform.SetParent(spawnedEnemies.transform);
@@ -197,7 +197,7 @@ public class EnemyBase : MonoBehaviour {
 						enemy.GetComponent<EnemyBase>().setTargetRotation(360f);
 					}
 				} else if (spawning == SPAWNING.OBJECT) {
-					GameObject enemy = Instantiate(EnemiesToSpawn[0], transform.position, Quaternion.identity) as GameObject;
+					GameObject enemy = Instantiate(EnemiesToSpawn[0], transform.position, Quaternion.identity);
 					if (enemy.GetComponent<ShellFragments>() != null) {
 						SoundManager.instance.playSoundInRange("chicken_lay", transform.position, 0.8f, false, 1.0f, true);
 					}
@@ -261,7 +261,7 @@ public class EnemyBase : MonoBehaviour {
 					if (dist < 100) {
 						Vector3 dir = Player.instance.transform.position - transform.position;
 						dir.Normalize();
-						GameObject projectile = Instantiate(objectToShoot, transform.position, Quaternion.identity)as GameObject;
+						GameObject projectile = Instantiate(objectToShoot, transform.position, Quaternion.identity);
 						projectile.GetComponent<Rigidbody2D>().velocity = 50f* dir;
 						attackingCnt = 1f;
 						animBase.setShootingAnimation();
@@ -594,10 +594,10 @@ public class EnemyBase : MonoBehaviour {
 		float forward = 15;
 		Vector3 offset = new Vector3(goingRight ? forward : -forward, 10.0f, 0);
 		if (goingRight) {
-			GameObject projectile = Instantiate(objectToShoot, transform.position + offset, Quaternion.identity)as GameObject;
+			GameObject projectile = Instantiate(objectToShoot, transform.position + offset, Quaternion.identity);
 			projectile.GetComponent<Rigidbody2D>().velocity = 200f * Vector3.right;
 		} else {
-			GameObject projectile = Instantiate(objectToShoot, transform.position + offset, Quaternion.identity)as GameObject;
+			GameObject projectile = Instantiate(objectToShoot, transform.position + offset, Quaternion.identity);
 			projectile.GetComponent<Rigidbody2D>().velocity = 200f * Vector3.left;
 		}
 		SoundManager.instance.playSound("trunky_shot", 0.8f, false, 1.0f);

@@ -137,7 +137,7 @@ public class EnemyAnimSkullSoldier : EnemyAnimBase {
 		if(!headOnly)
 		{
 
-			GameObject spinningArrow = Instantiate(arrowPrefab, this.transform.position, Quaternion.identity) as GameObject;
+			GameObject spinningArrow = Instantiate(arrowPrefab, this.transform.position, Quaternion.identity);
 			
 			spinningArrow.transform.parent = Level.additionalFixableStuff.transform;
 			spinningArrow.transform.localScale = this.transform.localScale;
@@ -150,7 +150,7 @@ public class EnemyAnimSkullSoldier : EnemyAnimBase {
 			
 			
 			
-			GameObject legs = Instantiate(legsPrefab, this.transform.position, Quaternion.identity) as GameObject;
+			GameObject legs = Instantiate(legsPrefab, this.transform.position, Quaternion.identity);
 			
 			legs.transform.parent = Level.additionalFixableStuff.transform;
 			legs.transform.localScale = this.transform.localScale;

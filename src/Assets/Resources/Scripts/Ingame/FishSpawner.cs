@@ -28,7 +28,7 @@ public class FishSpawner : MonoBehaviour {
 				values.y = spawnPointR.y;
 			}
 
-			GameObject fish = Instantiate(fishPrefab, Vector3.zero, Quaternion.identity) as GameObject;
+			GameObject fish = Instantiate(fishPrefab, Vector3.zero, Quaternion.identity);
 			fishList.RemoveAll(f => f == null);
 			fishList.Add(fish);
 			fish.transform.SetParent(this.transform);
