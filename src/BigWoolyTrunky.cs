@@ -259,7 +259,7 @@ public class BigWoolyTrunky : MonoBehaviour {
                         v.x = Mathf.Sign(collision.collider.gameObject.GetComponentInParent<Player>().CurrentHorizontalVel) * 100;
                         collision.collider.gameObject.GetComponentInParent<Rigidbody2D>().velocity = v;
 
-                        GameObject particleEffect = Instantiate(stompEffectPrefab, Player.instance.transform.position + new Vector3(0, -10, 0), Quaternion.identity) as GameObject;
+                        Instantiate(stompEffectPrefab, Player.instance.transform.position + new Vector3(0, -10, 0), Quaternion.identity);
                         Player.instance.ReplenishJumpCount();
                         Shake.Instance.DoShakeRotation(0.2f, 3f, 100);
                         ScreenFlash.instance.flashScreen();

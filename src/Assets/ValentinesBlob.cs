@@ -307,7 +307,7 @@ public class ValentinesBlob : MonoBehaviour
                     playerVelocity.x = Mathf.Sign(collision.collider.gameObject.GetComponentInParent<Player>().CurrentHorizontalVel) * 100;
                     collision.collider.gameObject.GetComponentInParent<Rigidbody2D>().velocity = playerVelocity;
 
-                    GameObject deathParticle = Instantiate(stompEffectPrefab, Player.instance.transform.position + new Vector3(0, -10, 0), Quaternion.identity) as GameObject;
+                    Instantiate(stompEffectPrefab, Player.instance.transform.position + new Vector3(0, -10, 0), Quaternion.identity);
 
 
                     Player.instance.ReplenishJumpCount();

@@ -89,7 +89,7 @@ public class Barrel : MonoBehaviour
     {
         if (transform.position.y - Camera.main.transform.position.y < Camera.main.orthographicSize)
         {
-            GameObject ex = Instantiate(ExplodeEffect, transform.position, Quaternion.identity) as GameObject;
+            Instantiate(ExplodeEffect, transform.position, Quaternion.identity);
             GameObject left = Instantiate(Left, transform.position + Vector3.left * 10, Quaternion.identity);
             GameObject middle = Instantiate(Middle, transform.position + Vector3.up * 15, Quaternion.identity);
             GameObject right = Instantiate(Right, transform.position + Vector3.right * 10, Quaternion.identity);

@@ -469,7 +469,7 @@ public class Cupid : MonoBehaviour {
                     
                     
 
-                    GameObject stompEffect = Instantiate(stompEffectPrefab, Player.instance.transform.position + new Vector3(0, -10), Quaternion.identity) as GameObject;
+                    Instantiate(stompEffectPrefab, Player.instance.transform.position + new Vector3(0, -10), Quaternion.identity);
                     Player.instance.ReplenishJumpCount();
                     Shake.Instance.DoShakeRotation(0.2f, 3f, 100);
                     ScreenFlash.instance.flashScreen();

@@ -118,7 +118,7 @@ public class EnemyAnimJumper : EnemyAnimBase
     public override void setStompAnimation()
     {
         stomped.Reset();
-        GameObject stompEffect = Instantiate(stompEffectPrefab, transform.position + stompEffectOffset, Quaternion.identity) as GameObject;
+        Instantiate(stompEffectPrefab, transform.position + stompEffectOffset, Quaternion.identity);
     }
 
     public override void preJump()

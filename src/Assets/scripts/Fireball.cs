@@ -12,7 +12,7 @@ public class Fireball : MonoBehaviour
 		    layer == LayerMask.NameToLayer ("CloudPlatform") ||
 		    layer == LayerMask.NameToLayer ("deadly")) {
 			
-			GameObject clone = (GameObject)Instantiate (ExplodeEffect, transform.position, Quaternion.identity);
+			Instantiate (ExplodeEffect, transform.position, Quaternion.identity);
 			Destroy (gameObject);
 		}
 

@@ -114,7 +114,7 @@ public class EnemyAnimMelee : EnemyAnimBase {
 	{
 		stomped.Reset ();
 		
-		GameObject effect = Instantiate(stompEffectPrefab, this.transform.position + stompEffectOffset, Quaternion.identity) as GameObject;
+		Instantiate(stompEffectPrefab, this.transform.position + stompEffectOffset, Quaternion.identity);
 	}
 	
 	public override void setDyingAnimation()

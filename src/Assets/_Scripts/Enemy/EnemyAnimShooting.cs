@@ -93,7 +93,7 @@ public class EnemyAnimShooting : EnemyAnimBase {
 	{
 		stomped.Reset ();
 		
-		GameObject effect = Instantiate(stompEffectPrefab, this.transform.position + stompEffectOffset, Quaternion.identity) as GameObject;
+		Instantiate(stompEffectPrefab, this.transform.position + stompEffectOffset, Quaternion.identity);
 	}
 	
 	public override void setDyingAnimation()

@@ -132,7 +132,7 @@ public class EnemyAnimSkullSoldier : EnemyAnimBase {
 		stomped.Reset ();
 		stompedHead.Reset ();
 		
-		GameObject effect = Instantiate(stompEffectPrefab, this.transform.position + stompEffectOffset, Quaternion.identity) as GameObject;
+		Instantiate(stompEffectPrefab, this.transform.position + stompEffectOffset, Quaternion.identity);
 		
 		if(!headOnly)
 		{

@@ -151,7 +151,7 @@ public class EnemyAnimWalking : EnemyAnimBase {
 	{
 		stomped.Reset ();
 		
-		GameObject effect = Instantiate(stompEffectPrefab, this.transform.position + stompEffectOffset, Quaternion.identity) as GameObject;
+		Instantiate(stompEffectPrefab, this.transform.position + stompEffectOffset, Quaternion.identity);
 	}
 
 	public override void setIdleAnimation()

@@ -65,7 +65,7 @@ public class EnemyAnimZombie : EnemyAnimBase {
 	{
 		stomped.Reset ();
 		
-		GameObject effect = Instantiate(stompEffectPrefab, this.transform.position + stompEffectOffset, Quaternion.identity) as GameObject;
+		Instantiate(stompEffectPrefab, this.transform.position + stompEffectOffset, Quaternion.identity);
 
 		SoundManager.instance.playDelayedSound("zombie" , 3.2f, 0.8f, false, 1f);
 	}

@@ -167,7 +167,7 @@ public class FruitBat : MonoBehaviour
 
 
                     //SpawnParticles
-                    GameObject img = (GameObject)Instantiate(stompEffectPrefab, Player.instance.transform.position + new Vector3(0, -10, 0), Quaternion.identity);
+                    Instantiate(stompEffectPrefab, Player.instance.transform.position + new Vector3(0, -10, 0), Quaternion.identity);
 
                     //Screenshake
 

@@ -236,7 +236,7 @@ public class HornedJumper : MonoBehaviour
                     Player.instance.GetComponent<Rigidbody2D>().velocity = pv;
 
                     //SpawnParticles
-                    GameObject img = (GameObject)Instantiate(stompEffectPrefab, Player.instance.transform.position + new Vector3(0, -10, 0), Quaternion.identity);
+                    Instantiate(stompEffectPrefab, Player.instance.transform.position + new Vector3(0, -10, 0), Quaternion.identity);
 
                     //Screenshake
 
