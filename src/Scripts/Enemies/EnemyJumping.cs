@@ -102,12 +102,12 @@ public class EnemyJumping : EnemyBase
         Vector2 aheadBelow = new Vector2(distanceForCollisionChecks, 0.2f); //Accomodate for width of the capsule collider so a platform side position is included
         Vector3 direction = goingRight ? Vector3.right : Vector3.left;
 
-        RaycastHit2D aheadBelowHit = Physics2D.Raycast(transform.TransformPoint(aheadAbove), transform.TransformDirection(direction), 5, sceneryMask);
-        RaycastHit2D aheadAboveHit = Physics2D.Raycast(transform.TransformPoint(aheadBelow), transform.TransformDirection(direction), 5, sceneryMask);
+        RaycastHit2D aheadAboveHit = Physics2D.Raycast(transform.TransformPoint(aheadAbove), transform.TransformDirection(direction), 5, sceneryMask);
+        RaycastHit2D aheadBelowHit = Physics2D.Raycast(transform.TransformPoint(aheadBelow), transform.TransformDirection(direction), 5, sceneryMask);
 
         Debug.DrawRay(transform.TransformPoint(aheadAbove), transform.TransformDirection(5 * direction), Color.blue);
         Debug.DrawRay(transform.TransformPoint(aheadBelow), transform.TransformDirection(5 * direction), Color.blue);
-        return aheadBelowHit.collider != null || aheadAboveHit.collider != null;
+        return aheadAboveHit.collider != null || aheadBelowHit.collider != null;
     }
 
     public override void reset()
