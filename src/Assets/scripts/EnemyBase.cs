@@ -101,7 +101,7 @@ public class EnemyBase : MonoBehaviour {
 
 	[Header("DEBUG SETTINGS")]
 	public bool DEBUG;
-	private float t;
+	private float lastAngle;
 
 	public void Awake() {
 		spawnedEnemies = GameObject.Find("SpawnedEnemies");
@@ -352,11 +352,11 @@ public class EnemyBase : MonoBehaviour {
 				stompedCnt = 60;
 				animBase.setStompAnimation();
 				gameObject.layer = LayerMask.NameToLayer("passableEnemy");
-				Vector3 set = collision.collider.gameObject.GetComponentInParent<Rigidbody2D>().velocity;
-				set.y = bounceForce;
-				set.x = Mathf.Sign(set.x) * 100;
-				set.x = Mathf.Sign(collision.collider.gameObject.GetComponentInParent<Player>().CurrentHorizontalVel) * 100;
-				collision.collider.gameObject.GetComponentInParent<Rigidbody2D>().velocity = set;
+				Vector3 playerVelocity = collision.collider.gameObject.GetComponentInParent<Rigidbody2D>().velocity;
+				playerVelocity.y = bounceForce;
+				playerVelocity.x = Mathf.Sign(playerVelocity.x) * 100;
+				playerVelocity.x = Mathf.Sign(collision.collider.gameObject.GetComponentInParent<Player>().CurrentHorizontalVel) * 100;
+				collision.collider.gameObject.GetComponentInParent<Rigidbody2D>().velocity = playerVelocity;
 				Player.instance.ReplenishJumpCount();
 				health--;
 				if (health <= 0) {
@@ -392,13 +392,13 @@ public class EnemyBase : MonoBehaviour {
 	}
 
 	protected void updateRotation() {
-		float addAngle = transform.rotation.eulerAngles.z;
-		if (targetRotation == 360 && Mathf.Abs(addAngle) < 1) {
+		float currentAngle = transform.rotation.eulerAngles.z;
+		if (targetRotation == 360 && Mathf.Abs(currentAngle) < 1) {
 			targetRotation = 0;
 		}
-		float diff = targetRotation - addAngle;
-		if (t != addAngle) {
-			t = addAngle;
+		float diff = targetRotation - currentAngle;
+		if (lastAngle != currentAngle) {
+			lastAngle = currentAngle;
 		}
 		float thr = 10;
 		if (diff < 0) {
