@@ -99,12 +99,12 @@ public class Cupid : MonoBehaviour {
 
             if (op != null && op.path != null && op.path.speed != 0 && state == STATE.IDLE)
             {
-                bool baba = false;
+                bool spotIsNaN = false;
                 Vector3 spot = new Vector3(op.path.getPosition().x + 8f, op.path.getPosition().y - 8f, 0);
-                if (spot.x != spot.x) { baba = true; }
-                if (spot.y != spot.y) { baba = true; }
-                if (spot.z != spot.z) { baba = true; }
-                if (!baba)
+                if (spot.x != spot.x) { spotIsNaN = true; }
+                if (spot.y != spot.y) { spotIsNaN = true; }
+                if (spot.z != spot.z) { spotIsNaN = true; }
+                if (!spotIsNaN)
                 {
                     transform.position = this.neb.originalPosition + spot;
                     if (printing)
@@ -322,10 +322,10 @@ public class Cupid : MonoBehaviour {
                 ae.init(flySprites, 15, true);
             }
 
-            float pauseTime2 = Time.timeSinceLevelLoad - pauseTime;
+            float pauseDuration = Time.timeSinceLevelLoad - pauseTime;
             if (op != null && op.path != null)
             {
-                op.path.addToStartTime(pauseTime2);
+                op.path.addToStartTime(pauseDuration);
             }
             pauseTime = 0;
 
