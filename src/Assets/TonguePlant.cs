@@ -101,8 +101,8 @@ public class TonguePlant : MonoBehaviour
                 {
                     ae.init(shootingSprites, 15, false);
                     attacking = true;
-                    Vector3 deltaDistance = hitInFront.point;
-                    delta = deltaDistance - transform.position;
+                    Vector3 hitPoint = hitInFront.point;
+                    delta = hitPoint - transform.position;
                     Invoke("shoot", 0.3f);
                 }
                 else
@@ -132,9 +132,9 @@ public class TonguePlant : MonoBehaviour
         tongueObject.GetComponent<SpriteRenderer>().enabled=true;
         spikeObject.GetComponent<SpriteRenderer>().enabled = true;
         tongueObject.GetComponent<BoxCollider2D>().enabled = true;
-        foreach(BoxCollider2D a in spikeObject.GetComponents<BoxCollider2D>())
+        foreach(BoxCollider2D spikeCollider in spikeObject.GetComponents<BoxCollider2D>())
         {
-            a.enabled = true;
+            spikeCollider.enabled = true;
         }
         
         spikeObject.transform.localScale = new Vector2(1, spikeObject.transform.localScale.y);
@@ -188,9 +188,9 @@ public class TonguePlant : MonoBehaviour
         tongueObject.GetComponent<SpriteRenderer>().enabled = false;
         spikeObject.GetComponent<SpriteRenderer>().enabled = false;
         tongueObject.GetComponent<BoxCollider2D>().enabled = false;
-        foreach (BoxCollider2D a in spikeObject.GetComponents<BoxCollider2D>())
+        foreach (BoxCollider2D spikeCollider in spikeObject.GetComponents<BoxCollider2D>())
         {
-            a.enabled = false;
+            spikeCollider.enabled = false;
         }
     }
 
