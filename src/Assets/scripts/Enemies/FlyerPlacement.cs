@@ -9,18 +9,18 @@ public class FlyerPlacement : MonoBehaviour {
 		ran = Globals.enemyRNG.getSeededRange (GetComponent<EnemyBase> ().RandSeed + Globals.lastPlayedDay.DayOfYear, 1, 4);
 
 		RaycastHit2D upray = Physics2D.Raycast (transform.position, Vector2.up, 500, (int)mask);
-		RaycastHit2D topray = Physics2D.Raycast (transform.position, Vector2.down, 500, (int)mask);
+		RaycastHit2D downray = Physics2D.Raycast (transform.position, Vector2.down, 500, (int)mask);
 
 		Vector3 pos = transform.position;
 		if (upray.collider != null) {
 
-			Vector2 tar = topray.point + (upray.point - topray.point) * 0.25f * ran;
+			Vector2 tar = downray.point + (upray.point - downray.point) * 0.25f * ran;
 			pos.y = tar.y;
 		} else {
 			float lastChunkHeight = Level.instance.chunks[Level.instance.chunks.Count-1].getHeight ();
 			float lastChunkPosition = Level.instance.chunks [Level.instance.chunks.Count - 1].transform.position.y;
 			float lastChunkEnd = lastChunkPosition + lastChunkHeight;
-			pos.y = topray.point.y + (lastChunkEnd - topray.point.y) * 0.25f * ran;
+			pos.y = downray.point.y + (lastChunkEnd - downray.point.y) * 0.25f * ran;
 
 		}
 
