@@ -22,17 +22,17 @@ public class FishSpawner : MonoBehaviour {
 			int flip = Random.Range(0, 2);
 			bool side = true;
 			if (flip % 2 == 0) side = false;
-			Vector3 values = new Vector3(spawnPointL.x + Random.Range(-xVariance, xVariance), spawnPointL.y);
+			Vector3 spawnPosition = new Vector3(spawnPointL.x + Random.Range(-xVariance, xVariance), spawnPointL.y);
 			if (!side) {
-				values.x = spawnPointR.x + Random.Range(-xVariance, xVariance);
-				values.y = spawnPointR.y;
+				spawnPosition.x = spawnPointR.x + Random.Range(-xVariance, xVariance);
+				spawnPosition.y = spawnPointR.y;
 			}
 
 			GameObject fish = Instantiate(fishPrefab, Vector3.zero, Quaternion.identity);
 			fishList.RemoveAll(f => f == null);
 			fishList.Add(fish);
 			fish.transform.SetParent(this.transform);
-			fish.transform.localPosition = new Vector3(values.x, values.y);
+			fish.transform.localPosition = new Vector3(spawnPosition.x, spawnPosition.y);
 			if (side) {
 				fish.transform.localScale = new Vector3(-1, 1);
 				fish.GetComponent<Fish>().Left = true;
