@@ -68,7 +68,7 @@ public class BigWoolyTrunky : MonoBehaviour {
     void Shoot() {
         if (Dead == false)
         {
-            GameObject newSnowball = (GameObject)GameObject.Instantiate(Snowball, transform.position + new Vector3(SnowballSpawn.x * transform.localScale.x, SnowballSpawn.y, 1), Quaternion.identity);
+            GameObject newSnowball = GameObject.Instantiate(Snowball, transform.position + new Vector3(SnowballSpawn.x * transform.localScale.x, SnowballSpawn.y, 1), Quaternion.identity);
             newSnowball.GetComponent<Rigidbody2D>().velocity = new Vector2(transform.localScale.x * SnowballSpeed, 0);
             SoundManager.instance.playSoundInRange("wooly_trunky_fire_big", transform.position, 0.8f);
 
@@ -259,7 +259,7 @@ public class BigWoolyTrunky : MonoBehaviour {
                         v.x = Mathf.Sign(collision.collider.gameObject.GetComponentInParent<Player>().CurrentHorizontalVel) * 100;
                         collision.collider.gameObject.GetComponentInParent<Rigidbody2D>().velocity = v;
 
-                        GameObject particleEffect = Instantiate(stompEffectPrefab, Player.instance.transform.position + new Vector3(0, -10, 0), Quaternion.identity) as GameObject;
+                        Instantiate(stompEffectPrefab, Player.instance.transform.position + new Vector3(0, -10, 0), Quaternion.identity);
                         Player.instance.ReplenishJumpCount();
                         Shake.Instance.DoShakeRotation(0.2f, 3f, 100);
                         ScreenFlash.instance.flashScreen();

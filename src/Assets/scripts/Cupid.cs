@@ -99,12 +99,12 @@ public class Cupid : MonoBehaviour {
 
             if (op != null && op.path != null && op.path.speed != 0 && state == STATE.IDLE)
             {
-                bool baba = false;
+                bool spotIsNaN = false;
                 Vector3 spot = new Vector3(op.path.getPosition().x + 8f, op.path.getPosition().y - 8f, 0);
-                if (spot.x != spot.x) { baba = true; }
-                if (spot.y != spot.y) { baba = true; }
-                if (spot.z != spot.z) { baba = true; }
-                if (!baba)
+                if (spot.x != spot.x) { spotIsNaN = true; }
+                if (spot.y != spot.y) { spotIsNaN = true; }
+                if (spot.z != spot.z) { spotIsNaN = true; }
+                if (!spotIsNaN)
                 {
                     transform.position = this.neb.originalPosition + spot;
                     if (printing)
@@ -209,13 +209,13 @@ public class Cupid : MonoBehaviour {
                 {
                     if (transform.localScale.x > 0f)
                     {
-                        GameObject heart = (GameObject)Instantiate(heartParticle, transform.position + new Vector3(-15 + UnityEngine.Random.Range(-5, 5), 15f), Quaternion.identity);
+                        GameObject heart = Instantiate(heartParticle, transform.position + new Vector3(-15 + UnityEngine.Random.Range(-5, 5), 15f), Quaternion.identity);
                         heart.GetComponent<Rigidbody2D>().velocity = new Vector3(0, 25, 0);
                         heartTimer = 18;
                     }
                     else if (transform.localScale.x < 0f)
                     {
-                        GameObject heart = (GameObject)Instantiate(heartParticle, transform.position + new Vector3(15 + UnityEngine.Random.Range(-5, 5), 15f), Quaternion.identity);
+                        GameObject heart = Instantiate(heartParticle, transform.position + new Vector3(15 + UnityEngine.Random.Range(-5, 5), 15f), Quaternion.identity);
                         heart.GetComponent<Rigidbody2D>().velocity = new Vector3(0, 25, 0);
                         heartTimer = 18;
                     }
@@ -322,10 +322,10 @@ public class Cupid : MonoBehaviour {
                 ae.init(flySprites, 15, true);
             }
 
-            float pauseTime2 = Time.timeSinceLevelLoad - pauseTime;
+            float pauseDuration = Time.timeSinceLevelLoad - pauseTime;
             if (op != null && op.path != null)
             {
-                op.path.addToStartTime(pauseTime2);
+                op.path.addToStartTime(pauseDuration);
             }
             pauseTime = 0;
 
@@ -394,13 +394,13 @@ public class Cupid : MonoBehaviour {
         this.hand.GetComponent<SpriteRenderer>().sprite = emptyHandSprite;
         if (transform.localScale.x < 0f)
         {
-            GameObject arrow = (GameObject)Instantiate(this.Arrow, Bow.position, Quaternion.Euler(-Bow.rotation.eulerAngles));
+            GameObject arrow = Instantiate(this.Arrow, Bow.position, Quaternion.Euler(-Bow.rotation.eulerAngles));
             arrow.transform.localScale = new Vector2(-1f, 1f);
             arrow.GetComponent<Rigidbody2D>().velocity = new Vector2(Mathf.Cos(Bow.rotation.eulerAngles.z * Mathf.Deg2Rad), Mathf.Sin(-Bow.rotation.eulerAngles.z * Mathf.Deg2Rad)) * arrowSpeed;
         }
         else
         {
-            GameObject arrow = (GameObject)Instantiate(this.Arrow, Bow.position, Bow.rotation);
+            GameObject arrow = Instantiate(this.Arrow, Bow.position, Bow.rotation);
             arrow.GetComponent<Rigidbody2D>().velocity = -new Vector2(Mathf.Cos(-Bow.rotation.eulerAngles.z * Mathf.Deg2Rad), Mathf.Sin(Bow.rotation.eulerAngles.z * Mathf.Deg2Rad)) * arrowSpeed;
         }
 
@@ -469,7 +469,7 @@ public class Cupid : MonoBehaviour {
                     
                     
 
-                    GameObject stompEffect = Instantiate(stompEffectPrefab, Player.instance.transform.position + new Vector3(0, -10), Quaternion.identity) as GameObject;
+                    Instantiate(stompEffectPrefab, Player.instance.transform.position + new Vector3(0, -10), Quaternion.identity);
                     Player.instance.ReplenishJumpCount();
                     Shake.Instance.DoShakeRotation(0.2f, 3f, 100);
                     ScreenFlash.instance.flashScreen();

@@ -132,12 +132,12 @@ public class EnemyAnimSkullSoldier : EnemyAnimBase {
 		stomped.Reset ();
 		stompedHead.Reset ();
 		
-		GameObject effect = Instantiate(stompEffectPrefab, this.transform.position + stompEffectOffset, Quaternion.identity) as GameObject;
+		Instantiate(stompEffectPrefab, this.transform.position + stompEffectOffset, Quaternion.identity);
 		
 		if(!headOnly)
 		{
 
-			GameObject spinningArrow = Instantiate(arrowPrefab, this.transform.position, Quaternion.identity) as GameObject;
+			GameObject spinningArrow = Instantiate(arrowPrefab, this.transform.position, Quaternion.identity);
 			
 			spinningArrow.transform.parent = Level.additionalFixableStuff.transform;
 			spinningArrow.transform.localScale = this.transform.localScale;
@@ -150,7 +150,7 @@ public class EnemyAnimSkullSoldier : EnemyAnimBase {
 			
 			
 			
-			GameObject legs = Instantiate(legsPrefab, this.transform.position, Quaternion.identity) as GameObject;
+			GameObject legs = Instantiate(legsPrefab, this.transform.position, Quaternion.identity);
 			
 			legs.transform.parent = Level.additionalFixableStuff.transform;
 			legs.transform.localScale = this.transform.localScale;
