@@ -3,9 +3,9 @@ using System.Collections.Generic;
 using System.Xml;
 
 public partial class Level : MonoBehaviour {
-    public string findAndUseChunk (Level.ELEMENT_TYPE elementType, string elementName, float difficulty) {
+    public string findAndUseChunk (ELEMENT_TYPE elementType, string elementName, float difficulty) {
         string returnResult = string.Empty;
-        Level.ELEMENT_CHUNKS chunks = this.findChunks(elementType, elementName, difficulty, this.chunksNotUsed);
+        ELEMENT_CHUNKS chunks = findChunks(elementType, elementName, difficulty, chunksNotUsed);
         if (chunks == null) {
             return null;
         }
@@ -13,10 +13,10 @@ public partial class Level : MonoBehaviour {
             return null;
         }
         int index = Globals.levelRNG.Range(0, chunks.chunks.Count);
-        Level.ELEMENT_CHUNKS list = this.findChunks(elementType, elementName, difficulty, this.chunksUsed);
+        ELEMENT_CHUNKS list = findChunks(elementType, elementName, difficulty, chunksUsed);
         if (list == null) {
-            list = new Level.ELEMENT_CHUNKS(elementType, elementName, difficulty, chunks.chunks[index]);
-            this.chunksUsed.Add(list);
+            list = new ELEMENT_CHUNKS(elementType, elementName, difficulty, chunks.chunks[index]);
+            chunksUsed.Add(list);
         }
         else {
             list.chunks.Add(chunks.chunks[index]);
@@ -25,7 +25,7 @@ public partial class Level : MonoBehaviour {
         chunks.chunks.RemoveAt(index);
         return returnResult;
     }
-    public void removeChunkFromAllEntries(string chunkName, List<Level.ELEMENT_CHUNKS> list) {
+    public void removeChunkFromAllEntries(string chunkName, List<ELEMENT_CHUNKS> list) {
         for (int i = 0; i < list.Count; i++) {
             for (int e = 0; e < list[i].chunks.Count; e++) {
                 if (list[i].chunks[e] == chunkName) {
@@ -35,7 +35,7 @@ public partial class Level : MonoBehaviour {
             }
         }
     }
-    public bool isElementInForbidden(string name, Level.ELEMENT_TYPE type) {
+    public bool isElementInForbidden(string name, ELEMENT_TYPE type) {
         for (int e = 0; e < whatWeWantSet.forbiddenElements.Count; e++) {
             if (whatWeWantSet.forbiddenElements[e].elementType == type && whatWeWantSet.forbiddenElements[e].elementName == name) {
                 return true;
@@ -44,64 +44,64 @@ public partial class Level : MonoBehaviour {
         return false;
     }
     public bool isEnemyInWhatWeWant(string name) {
-        for (int i = 0; i < this.whatWeWantSet.mustHaveElements.Count; i++) {
-            if ((this.whatWeWantSet.mustHaveElements[i].elementType == Level.ELEMENT_TYPE.ELEMENT_ENEMY) && (this.whatWeWantSet.mustHaveElements[i].elementName == name)) {
+        for (int i = 0; i < whatWeWantSet.mustHaveElements.Count; i++) {
+            if ((whatWeWantSet.mustHaveElements[i].elementType == ELEMENT_TYPE.ELEMENT_ENEMY) && (whatWeWantSet.mustHaveElements[i].elementName == name)) {
                 return true;
             }
         }
-        for (int j = 0; j < this.whatWeWantSet.enemyElements.Count; j++) {
-            if ((this.whatWeWantSet.enemyElements[j].elementType == Level.ELEMENT_TYPE.ELEMENT_ENEMY) && (this.whatWeWantSet.enemyElements[j].elementName == name)) {
+        for (int j = 0; j < whatWeWantSet.enemyElements.Count; j++) {
+            if ((whatWeWantSet.enemyElements[j].elementType == ELEMENT_TYPE.ELEMENT_ENEMY) && (whatWeWantSet.enemyElements[j].elementName == name)) {
                 return true;
             }
         }
         return false;
     }
     public bool isTrapInWhatWeWant(string name) {
-        for (int i = 0; i < this.whatWeWantSet.mustHaveElements.Count; i++) {
-            if ((this.whatWeWantSet.mustHaveElements[i].elementType == Level.ELEMENT_TYPE.ELEMENT_TRAP) && (this.whatWeWantSet.mustHaveElements[i].elementName == name)) {
+        for (int i = 0; i < whatWeWantSet.mustHaveElements.Count; i++) {
+            if ((whatWeWantSet.mustHaveElements[i].elementType == ELEMENT_TYPE.ELEMENT_TRAP) && (whatWeWantSet.mustHaveElements[i].elementName == name)) {
                 return true;
             }
         }
-        for (int j = 0; j < this.whatWeWantSet.trapElements.Count; j++) {
-            if ((this.whatWeWantSet.trapElements[j].elementType == Level.ELEMENT_TYPE.ELEMENT_TRAP) && (this.whatWeWantSet.trapElements[j].elementName == name)) {
+        for (int j = 0; j < whatWeWantSet.trapElements.Count; j++) {
+            if ((whatWeWantSet.trapElements[j].elementType == ELEMENT_TYPE.ELEMENT_TRAP) && (whatWeWantSet.trapElements[j].elementName == name)) {
                 return true;
             }
         }
         return false;
     }
     public bool isEnemyInWhatWeSelected(string name) {
-        for (int i = 0; i < this.whatWeWantSet.mustHaveElements.Count; i++) {
-            if ((this.whatWeWantSet.mustHaveElements[i].elementType == Level.ELEMENT_TYPE.ELEMENT_ENEMY) && (this.whatWeWantSet.mustHaveElements[i].elementName == name)) {
+        for (int i = 0; i < whatWeWantSet.mustHaveElements.Count; i++) {
+            if ((whatWeWantSet.mustHaveElements[i].elementType == ELEMENT_TYPE.ELEMENT_ENEMY) && (whatWeWantSet.mustHaveElements[i].elementName == name)) {
                 return true;
             }
         }
-        for (int j = 0; j < this.chosenEnemies.Count; j++) {
-            if ((this.chosenEnemies[j].elementType == Level.ELEMENT_TYPE.ELEMENT_ENEMY) && (this.chosenEnemies[j].elementName == name)) {
+        for (int j = 0; j < chosenEnemies.Count; j++) {
+            if ((chosenEnemies[j].elementType == ELEMENT_TYPE.ELEMENT_ENEMY) && (chosenEnemies[j].elementName == name)) {
                 return true;
             }
         }
         return false;
     }
     public bool isTrapInWhatWeSelected(string name) {
-        for (int i = 0; i < this.whatWeWantSet.mustHaveElements.Count; i++) {
-            if ((this.whatWeWantSet.mustHaveElements[i].elementType == Level.ELEMENT_TYPE.ELEMENT_TRAP) && (this.whatWeWantSet.mustHaveElements[i].elementName == name)) {
+        for (int i = 0; i < whatWeWantSet.mustHaveElements.Count; i++) {
+            if ((whatWeWantSet.mustHaveElements[i].elementType == ELEMENT_TYPE.ELEMENT_TRAP) && (whatWeWantSet.mustHaveElements[i].elementName == name)) {
                 return true;
             }
         }
-        for (int j = 0; j < this.chosenTraps.Count; j++) {
-            if ((this.chosenTraps[j].elementType == Level.ELEMENT_TYPE.ELEMENT_TRAP) && (this.chosenTraps[j].elementName == name)) {
+        for (int j = 0; j < chosenTraps.Count; j++) {
+            if ((chosenTraps[j].elementType == ELEMENT_TYPE.ELEMENT_TRAP) && (chosenTraps[j].elementName == name)) {
                 return true;
             }
         }
         return false;
     }
-    public Level.CHUNK_SCAN_RESULT newShouldDiscardChunkNew2(string r, string name) {
+    public CHUNK_SCAN_RESULT newShouldDiscardChunkNew2(string r, string name) {
         bool foundEnemy = false;
-        Level.CHUNK_SCAN_RESULT chunk;
+        CHUNK_SCAN_RESULT chunk;
         chunk.chunkName = name;
         chunk.difficulty = 1f;
         chunk.shouldBeDiscarded = false;
-        chunk.elements = new List<Level.CHUNK_SCAN_ELEMENT_RESULT>();
+        chunk.elements = new List<CHUNK_SCAN_ELEMENT_RESULT>();
         XmlDocument chunkLines = new XmlDocument();
         chunkLines.XmlResolver = null;
         chunkLines.LoadXml(r);
@@ -158,14 +158,14 @@ public partial class Level : MonoBehaviour {
                         if (isEnemyInWhatWeSelected(a)) {
                             flag3 = false;
                         }
-                        if (this.isElementInForbidden(a, Level.ELEMENT_TYPE.ELEMENT_ENEMY)) {
+                        if (isElementInForbidden(a, ELEMENT_TYPE.ELEMENT_ENEMY)) {
                             foundEnemy = true;
                         }
                         //Add
-                        Level.CHUNK_SCAN_ELEMENT_RESULT aresult;
-                        aresult.elementType = Level.ELEMENT_TYPE.ELEMENT_ENEMY;
+                        CHUNK_SCAN_ELEMENT_RESULT aresult;
+                        aresult.elementType = ELEMENT_TYPE.ELEMENT_ENEMY;
                         aresult.elementName = a;
-                        this.addElement(chunk, aresult);
+                        addElement(chunk, aresult);
                     }
                     if (flag3) {
                         foundEnemy = true;
@@ -197,15 +197,15 @@ public partial class Level : MonoBehaviour {
                     char[] chArray2 = new char[] { '#' };
                     string[] strArray2 = trapNode.Attributes.GetNamedItem("properties").Value.Split(chArray2);
                     foreach (string elm in strArray2) {
-                        if (this.isTrapInWhatWeSelected(elm)) {
+                        if (isTrapInWhatWeSelected(elm)) {
                             flag2 = false;
                         }
 
-                        Level.CHUNK_SCAN_ELEMENT_RESULT traps;
-                        traps.elementType = Level.ELEMENT_TYPE.ELEMENT_TRAP;
+                        CHUNK_SCAN_ELEMENT_RESULT traps;
+                        traps.elementType = ELEMENT_TYPE.ELEMENT_TRAP;
                         traps.elementName = elm;
-                        this.addElement(chunk, traps);
-                        if (this.isElementInForbidden(elm, Level.ELEMENT_TYPE.ELEMENT_TRAP)) {
+                        addElement(chunk, traps);
+                        if (isElementInForbidden(elm, ELEMENT_TYPE.ELEMENT_TRAP)) {
                             foundEnemy = true;
                         }
 
@@ -219,13 +219,13 @@ public partial class Level : MonoBehaviour {
         chunk.shouldBeDiscarded = foundEnemy;
         return chunk;
     }
-    public Level.CHUNK_SCAN_RESULT newShouldDiscardChunkNew(string r, string name) {
+    public CHUNK_SCAN_RESULT newShouldDiscardChunkNew(string r, string name) {
         bool foundEnemy = false;
-        Level.CHUNK_SCAN_RESULT chunk;
+        CHUNK_SCAN_RESULT chunk;
         chunk.chunkName = name;
         chunk.difficulty = 1f;
         chunk.shouldBeDiscarded = false;
-        chunk.elements = new List<Level.CHUNK_SCAN_ELEMENT_RESULT>();
+        chunk.elements = new List<CHUNK_SCAN_ELEMENT_RESULT>();
         XmlDocument chunkLines = new XmlDocument();
         chunkLines.XmlResolver = null;
         chunkLines.LoadXml(r);
@@ -283,10 +283,10 @@ public partial class Level : MonoBehaviour {
                             flag3 = false;
                         }
                         //Add
-                        Level.CHUNK_SCAN_ELEMENT_RESULT aresult;
-                        aresult.elementType = Level.ELEMENT_TYPE.ELEMENT_ENEMY;
+                        CHUNK_SCAN_ELEMENT_RESULT aresult;
+                        aresult.elementType = ELEMENT_TYPE.ELEMENT_ENEMY;
                         aresult.elementName = a;
-                        this.addElement(chunk, aresult);
+                        addElement(chunk, aresult);
                     }
                     if (flag3) {
                         foundEnemy = true;
@@ -323,10 +323,10 @@ public partial class Level : MonoBehaviour {
                                 flag2 = false;
                             }
                             
-                            Level.CHUNK_SCAN_ELEMENT_RESULT traps;
-                            traps.elementType = Level.ELEMENT_TYPE.ELEMENT_TRAP;
+                            CHUNK_SCAN_ELEMENT_RESULT traps;
+                            traps.elementType = ELEMENT_TYPE.ELEMENT_TRAP;
                             traps.elementName = elm;
-                            this.addElement(chunk, traps);
+                            addElement(chunk, traps);
                         }
                         if (flag2) {
                             foundEnemy = true;
@@ -341,10 +341,10 @@ public partial class Level : MonoBehaviour {
                                 foundEnemy = true;
                             }
                             
-                            Level.CHUNK_SCAN_ELEMENT_RESULT traps;
-                            traps.elementType = Level.ELEMENT_TYPE.ELEMENT_TRAP;
+                            CHUNK_SCAN_ELEMENT_RESULT traps;
+                            traps.elementType = ELEMENT_TYPE.ELEMENT_TRAP;
                             traps.elementName = elm;
-                            this.addElement(chunk, traps);
+                            addElement(chunk, traps);
                         }
                         if (flag2) {
                             foundEnemy = true;
@@ -357,7 +357,7 @@ public partial class Level : MonoBehaviour {
         chunk.shouldBeDiscarded = foundEnemy;
         return chunk;
     }
-    public void addElement(Level.CHUNK_SCAN_RESULT r, Level.CHUNK_SCAN_ELEMENT_RESULT el) {
+    public void addElement(CHUNK_SCAN_RESULT r, CHUNK_SCAN_ELEMENT_RESULT el) {
         for (int i = 0; i < r.elements.Count; i++) {
             if (r.elements[i].elementType == el.elementType) {
                 if (r.elements[i].elementName == el.elementName) {
@@ -413,9 +413,9 @@ public partial class Level : MonoBehaviour {
     }
     public struct DATESTAMPED_CHUNK_LIST {
         public string minDate;
-        public Level.UPDATE_INDICATOR version;
+        public UPDATE_INDICATOR version;
         public List<string> chunks;
-        public DATESTAMPED_CHUNK_LIST(string s, Level.UPDATE_INDICATOR u, List<string> l) {
+        public DATESTAMPED_CHUNK_LIST(string s, UPDATE_INDICATOR u, List<string> l) {
             minDate = s;
             chunks = l;
             version = u;
@@ -432,42 +432,42 @@ public partial class Level : MonoBehaviour {
     }
     [System.Serializable]
     public class ELEMENT_CHUNKS {
-        public Level.ELEMENT_TYPE elementType;
+        public ELEMENT_TYPE elementType;
         public string elementName;
         public float difficulty;
         public List<string> chunks;
-        public ELEMENT_CHUNKS(Level.ELEMENT_TYPE type, string name, float diff) {
-            this.elementType = type;
-            this.elementName = name;
+        public ELEMENT_CHUNKS(ELEMENT_TYPE type, string name, float diff) {
+            elementType = type;
+            elementName = name;
             difficulty = diff;
-            this.chunks = new List<string>();
+            chunks = new List<string>();
         }
-        public ELEMENT_CHUNKS(Level.ELEMENT_TYPE type, string name, float diff, string chunk) {
-            this.elementType = type;
-            this.elementName = name;
+        public ELEMENT_CHUNKS(ELEMENT_TYPE type, string name, float diff, string chunk) {
+            elementType = type;
+            elementName = name;
             difficulty = diff;
-            this.chunks = new List<string>();
-            this.chunks.Add(chunk);
+            chunks = new List<string>();
+            chunks.Add(chunk);
         }
     }
     [System.Serializable]
     public class ELEMENT_NEEDED_SET {
-        public List<Level.ELEMENT_NEEDED> mustHaveElements = new List<Level.ELEMENT_NEEDED>();
-        public List<Level.ELEMENT_NEEDED> trapElements = new List<Level.ELEMENT_NEEDED>();
-        public List<Level.ELEMENT_NEEDED> enemyElements = new List<Level.ELEMENT_NEEDED>();
-        public List<Level.ELEMENT_NEEDED> forbiddenElements = new List<Level.ELEMENT_NEEDED>();
-        public Level.ELEMENT_PRIORITY priority;
+        public List<ELEMENT_NEEDED> mustHaveElements = new List<ELEMENT_NEEDED>();
+        public List<ELEMENT_NEEDED> trapElements = new List<ELEMENT_NEEDED>();
+        public List<ELEMENT_NEEDED> enemyElements = new List<ELEMENT_NEEDED>();
+        public List<ELEMENT_NEEDED> forbiddenElements = new List<ELEMENT_NEEDED>();
+        public ELEMENT_PRIORITY priority;
     }
     [System.Serializable]
     public class ELEMENT_NEEDED {
-        public Level.ELEMENT_TYPE elementType;
+        public ELEMENT_TYPE elementType;
         public string elementName;
         public float difficulty;
         public int howMany;
         public bool mustHave;
     }
     public struct ELEMENT_SIMPLE_DEF {
-        public Level.ELEMENT_TYPE type;
+        public ELEMENT_TYPE type;
         public float difficulty;
         public string chunk;
         public string name;
@@ -482,10 +482,10 @@ public partial class Level : MonoBehaviour {
         public bool shouldBeDiscarded;
         public string chunkName;
         public float difficulty;
-        public List<Level.CHUNK_SCAN_ELEMENT_RESULT> elements;
+        public List<CHUNK_SCAN_ELEMENT_RESULT> elements;
     }
     public struct CHUNK_SCAN_ELEMENT_RESULT {
-        public Level.ELEMENT_TYPE elementType;
+        public ELEMENT_TYPE elementType;
         public string elementName;
     }
     public struct LIST_SORT {
@@ -495,7 +495,7 @@ public partial class Level : MonoBehaviour {
     [System.Serializable]
     public class MusicCategory {
         public string category;
-        public Level.Theme[] themes;
+        public Theme[] themes;
     }
     [System.Serializable]
     public struct THEME_DEF {

@@ -62,7 +62,7 @@ public partial class Level : MonoBehaviour
 		string ds = dateSeed.ToString("yyMMdd");
 
 		if ( dateSeed.Day == 14 && dateSeed.Month == 2 ) {
-			return Level.Theme.Castle;
+			return Theme.Castle;
 		}
 
 		Debug.Log ("### ds:" + ds);

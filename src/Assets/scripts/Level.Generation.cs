@@ -204,8 +204,8 @@ public partial class Level : MonoBehaviour {
 		uint a = 0;
 		uint b = 0;
 		
-		for(int j=0;j< this.levelChunks.Count;j++){
-			for(int i=0; i<this.levelChunks[j].name.Length; i++){
+		for(int j=0;j< levelChunks.Count;j++){
+			for(int i=0; i<levelChunks[j].name.Length; i++){
 				a = ( a + levelChunks[j].name[i] ) % 255;
 				b = ( b + a ) % 255;
 			}
