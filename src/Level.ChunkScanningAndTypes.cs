@@ -5,24 +5,24 @@ using System.Xml;
 public partial class Level : MonoBehaviour {
     public string findAndUseChunk (ELEMENT_TYPE elementType, string elementName, float difficulty) {
         string returnResult = string.Empty;
-        ELEMENT_CHUNKS chunks = findChunks(elementType, elementName, difficulty, chunksNotUsed);
-        if (chunks == null) {
+        ELEMENT_CHUNKS unusedChunks = findChunks(elementType, elementName, difficulty, chunksNotUsed);
+        if (unusedChunks == null) {
             return null;
         }
-        if (chunks.chunks.Count == 0) {
+        if (unusedChunks.chunks.Count == 0) {
             return null;
         }
-        int index = Globals.levelRNG.Range(0, chunks.chunks.Count);
-        ELEMENT_CHUNKS list = findChunks(elementType, elementName, difficulty, chunksUsed);
-        if (list == null) {
-            list = new ELEMENT_CHUNKS(elementType, elementName, difficulty, chunks.chunks[index]);
-            chunksUsed.Add(list);
+        int index = Globals.levelRNG.Range(0, unusedChunks.chunks.Count);
+        ELEMENT_CHUNKS usedChunks = findChunks(elementType, elementName, difficulty, chunksUsed);
+        if (usedChunks == null) {
+            usedChunks = new ELEMENT_CHUNKS(elementType, elementName, difficulty, unusedChunks.chunks[index]);
+            chunksUsed.Add(usedChunks);
         }
         else {
-            list.chunks.Add(chunks.chunks[index]);
+            usedChunks.chunks.Add(unusedChunks.chunks[index]);
         }
-        returnResult = chunks.chunks[index];
-        chunks.chunks.RemoveAt(index);
+        returnResult = unusedChunks.chunks[index];
+        unusedChunks.chunks.RemoveAt(index);
         return returnResult;
     }
     public void removeChunkFromAllEntries(string chunkName, List<ELEMENT_CHUNKS> list) {
@@ -95,93 +95,92 @@ public partial class Level : MonoBehaviour {
         }
         return false;
     }
-    public CHUNK_SCAN_RESULT newShouldDiscardChunkNew2(string r, string name) {
-        bool foundEnemy = false;
+    public CHUNK_SCAN_RESULT newShouldDiscardChunkNew2(string chunkXml, string name) {
+        bool discard = false;
         CHUNK_SCAN_RESULT chunk;
         chunk.chunkName = name;
         chunk.difficulty = 1f;
         chunk.shouldBeDiscarded = false;
         chunk.elements = new List<CHUNK_SCAN_ELEMENT_RESULT>();
-        XmlDocument chunkLines = new XmlDocument();
-        chunkLines.XmlResolver = null;
-        chunkLines.LoadXml(r);
-        XmlNodeList elementsByTagName = chunkLines.GetElementsByTagName("level");
-        XmlNode firstChild = null;
+        XmlDocument xmlDoc = new XmlDocument();
+        xmlDoc.XmlResolver = null;
+        xmlDoc.LoadXml(chunkXml);
+        XmlNodeList elementsByTagName = xmlDoc.GetElementsByTagName("level");
+        XmlNode levelNode = null;
         if (elementsByTagName.Count > 0) {
-            firstChild = elementsByTagName.Item(0);
+            levelNode = elementsByTagName.Item(0);
         }
-        if (firstChild != null) {
-            foreach (XmlNode enemyNode in firstChild.ChildNodes) {
-                if (enemyNode.Name == "enemy") {
-                    bool flag3 = true;
-                    char[] anySeparator = new char[] { '#' };
-                    string[] strArray = enemyNode.Attributes.GetNamedItem("properties").Value.Split(anySeparator);
-                    foreach (string element in strArray) {
-                        string a = element;
+        if (levelNode != null) {
+            foreach (XmlNode node in levelNode.ChildNodes) {
+                if (node.Name == "enemy") {
+                    bool noEnemySelected = true;
+                    string[] enemyNames = node.Attributes.GetNamedItem("properties").Value.Split('#');
+                    foreach (string element in enemyNames) {
+                        string enemyName = element;
                         if (element == "wallplantR") {
-                            a = "wallplantL";
+                            enemyName = "wallplantL";
                             if (!EnemyInstancer.instance.isEnemyPreselected("wallplantR") && EnemyInstancer.instance.isEnemyPreselected("wallplantL")) {
                                 EnemyInstancer.instance.preselectedEnemies.Add(EnemyInstancer.instance.wallplantR);
                             }
                         }
                         else if (element == "cactussmall") {
-                            a = "cactusmed";
+                            enemyName = "cactusmed";
                             if (!EnemyInstancer.instance.isEnemyPreselected("cactussmall") && EnemyInstancer.instance.isEnemyPreselected("cactusmed")) {
                                 EnemyInstancer.instance.preselectedEnemies.Add(EnemyInstancer.instance.cactussmall);
                             }
                         }
                         else if (element == "cactusbig") {
-                            a = "cactusmed";
+                            enemyName = "cactusmed";
                             if (!EnemyInstancer.instance.isEnemyPreselected("cactusbig") && EnemyInstancer.instance.isEnemyPreselected("cactusmed")) {
                                 EnemyInstancer.instance.preselectedEnemies.Add(EnemyInstancer.instance.cactusbig);
                             }
                         }
                         else if (element == "ghostR") {
-                            a = "ghostL";
+                            enemyName = "ghostL";
                             if (!EnemyInstancer.instance.isEnemyPreselected("ghostR") && EnemyInstancer.instance.isEnemyPreselected("ghostL")) {
                                 EnemyInstancer.instance.preselectedEnemies.Add(EnemyInstancer.instance.ghostR);
                             }
                         }
                         else if (element == "woolyTrunkySr") {
-                            a = "woolyTrunky";
+                            enemyName = "woolyTrunky";
                             if (!EnemyInstancer.instance.isEnemyPreselected("woolyTrunkySr") && EnemyInstancer.instance.isEnemyPreselected("woolyTrunky")) {
                                 EnemyInstancer.instance.preselectedEnemies.Add(EnemyInstancer.instance.woolyTrunkySr);
                             }
                         }
                         else if (element == "tonguePlantR") {
-                            a = "tonguePlantL";
+                            enemyName = "tonguePlantL";
                             if (!EnemyInstancer.instance.isEnemyPreselected("tonguePlantR") && EnemyInstancer.instance.isEnemyPreselected("tonguePlantL")) {
                                 EnemyInstancer.instance.preselectedEnemies.Add(EnemyInstancer.instance.tonguePlantR);
                             }
                         }
                         //Check
-                        if (isEnemyInWhatWeSelected(a)) {
-                            flag3 = false;
+                        if (isEnemyInWhatWeSelected(enemyName)) {
+                            noEnemySelected = false;
                         }
-                        if (isElementInForbidden(a, ELEMENT_TYPE.ELEMENT_ENEMY)) {
-                            foundEnemy = true;
+                        if (isElementInForbidden(enemyName, ELEMENT_TYPE.ELEMENT_ENEMY)) {
+                            discard = true;
                         }
                         //Add
-                        CHUNK_SCAN_ELEMENT_RESULT aresult;
-                        aresult.elementType = ELEMENT_TYPE.ELEMENT_ENEMY;
-                        aresult.elementName = a;
-                        addElement(chunk, aresult);
+                        CHUNK_SCAN_ELEMENT_RESULT enemyElement;
+                        enemyElement.elementType = ELEMENT_TYPE.ELEMENT_ENEMY;
+                        enemyElement.elementName = enemyName;
+                        addElement(chunk, enemyElement);
                     }
-                    if (flag3) {
-                        foundEnemy = true;
+                    if (noEnemySelected) {
+                        discard = true;
                     }
                 }
-                else if (enemyNode.Name == "difficulty") {
-                    if (enemyNode.InnerText == "0") {
+                else if (node.Name == "difficulty") {
+                    if (node.InnerText == "0") {
                         chunk.difficulty = 0.0f;
                     }
-                    else if (enemyNode.InnerText == "0.5") {
+                    else if (node.InnerText == "0.5") {
                         chunk.difficulty = 0.5f;
                     }
-                    else if (enemyNode.InnerText == "1") {
+                    else if (node.InnerText == "1") {
                         chunk.difficulty = 1f;
                     }
-                    else if (enemyNode.InnerText == "2") {
+                    else if (node.InnerText == "2") {
                         chunk.difficulty = 2f;
                     }
                     else {
@@ -190,119 +189,117 @@ public partial class Level : MonoBehaviour {
                 }
             }
         }
-        if (firstChild != null) {
-            foreach (XmlNode trapNode in firstChild.ChildNodes) {
-                if (trapNode.Name == "traps") {
-                    bool flag2 = true;
-                    char[] chArray2 = new char[] { '#' };
-                    string[] strArray2 = trapNode.Attributes.GetNamedItem("properties").Value.Split(chArray2);
-                    foreach (string elm in strArray2) {
+        if (levelNode != null) {
+            foreach (XmlNode node in levelNode.ChildNodes) {
+                if (node.Name == "traps") {
+                    bool noTrapSelected = true;
+                    string[] trapNames = node.Attributes.GetNamedItem("properties").Value.Split('#');
+                    foreach (string elm in trapNames) {
                         if (isTrapInWhatWeSelected(elm)) {
-                            flag2 = false;
+                            noTrapSelected = false;
                         }
 
-                        CHUNK_SCAN_ELEMENT_RESULT traps;
-                        traps.elementType = ELEMENT_TYPE.ELEMENT_TRAP;
-                        traps.elementName = elm;
-                        addElement(chunk, traps);
+                        CHUNK_SCAN_ELEMENT_RESULT trapElement;
+                        trapElement.elementType = ELEMENT_TYPE.ELEMENT_TRAP;
+                        trapElement.elementName = elm;
+                        addElement(chunk, trapElement);
                         if (isElementInForbidden(elm, ELEMENT_TYPE.ELEMENT_TRAP)) {
-                            foundEnemy = true;
+                            discard = true;
                         }
 
                     }
-                    if (flag2) {
-                        foundEnemy = true;
+                    if (noTrapSelected) {
+                        discard = true;
                     }
                 }
             }
         }
-        chunk.shouldBeDiscarded = foundEnemy;
+        chunk.shouldBeDiscarded = discard;
         return chunk;
     }
-    public CHUNK_SCAN_RESULT newShouldDiscardChunkNew(string r, string name) {
-        bool foundEnemy = false;
+    public CHUNK_SCAN_RESULT newShouldDiscardChunkNew(string chunkXml, string name) {
+        bool discard = false;
         CHUNK_SCAN_RESULT chunk;
         chunk.chunkName = name;
         chunk.difficulty = 1f;
         chunk.shouldBeDiscarded = false;
         chunk.elements = new List<CHUNK_SCAN_ELEMENT_RESULT>();
-        XmlDocument chunkLines = new XmlDocument();
-        chunkLines.XmlResolver = null;
-        chunkLines.LoadXml(r);
-        XmlNodeList elementsByTagName = chunkLines.GetElementsByTagName("level");
-        XmlNode firstChild = null;
+        XmlDocument xmlDoc = new XmlDocument();
+        xmlDoc.XmlResolver = null;
+        xmlDoc.LoadXml(chunkXml);
+        XmlNodeList elementsByTagName = xmlDoc.GetElementsByTagName("level");
+        XmlNode levelNode = null;
         if (elementsByTagName.Count > 0) {
-            firstChild = elementsByTagName.Item(0);
+            levelNode = elementsByTagName.Item(0);
         }
-        if (firstChild != null) {
-            foreach (XmlNode enemyNode in firstChild.ChildNodes) {
-                if (enemyNode.Name == "enemy") {
-                    bool flag3 = true;
-                    char[] anySeparator = new char[] { '#' };
-                    string[] strArray = enemyNode.Attributes.GetNamedItem("properties").Value.Split(anySeparator);
-                    foreach (string element in strArray) {
-                        string a = element;
+        if (levelNode != null) {
+            foreach (XmlNode node in levelNode.ChildNodes) {
+                if (node.Name == "enemy") {
+                    bool noEnemySelected = true;
+                    string[] enemyNames = node.Attributes.GetNamedItem("properties").Value.Split('#');
+                    foreach (string element in enemyNames) {
+                        string enemyName = element;
                         if (element == "wallplantR") {
-                            a = "wallplantL";
+                            enemyName = "wallplantL";
                             if (!EnemyInstancer.instance.isEnemyPreselected("wallplantR") && EnemyInstancer.instance.isEnemyPreselected("wallplantL")) {
                                 EnemyInstancer.instance.preselectedEnemies.Add(EnemyInstancer.instance.wallplantR);
                             }
                         }
                         else if (element == "cactussmall") {
-                            a = "cactusmed";
+                            enemyName = "cactusmed";
                             if (!EnemyInstancer.instance.isEnemyPreselected("cactussmall") && EnemyInstancer.instance.isEnemyPreselected("cactusmed")) {
                                 EnemyInstancer.instance.preselectedEnemies.Add(EnemyInstancer.instance.cactussmall);
                             }
                         }
                         else if (element == "cactusbig") {
-                            a = "cactusmed";
+                            enemyName = "cactusmed";
                             if (!EnemyInstancer.instance.isEnemyPreselected("cactusbig") && EnemyInstancer.instance.isEnemyPreselected("cactusmed")) {
                                 EnemyInstancer.instance.preselectedEnemies.Add(EnemyInstancer.instance.cactusbig);
                             }
                         }
                         else if (element == "ghostR") {
-                            a = "ghostL";
+                            enemyName = "ghostL";
                             if (!EnemyInstancer.instance.isEnemyPreselected("ghostR") && EnemyInstancer.instance.isEnemyPreselected("ghostL")) {
                                 EnemyInstancer.instance.preselectedEnemies.Add(EnemyInstancer.instance.ghostR);
                             }
                         }
                         else if (element == "woolyTrunkySr") {
-                            a = "woolyTrunky";
+                            enemyName = "woolyTrunky";
                             if (!EnemyInstancer.instance.isEnemyPreselected("woolyTrunkySr") && EnemyInstancer.instance.isEnemyPreselected("woolyTrunky")) {
                                 EnemyInstancer.instance.preselectedEnemies.Add(EnemyInstancer.instance.woolyTrunkySr);
                             }
                         }
                         else if (element == "tonguePlantR") {
-                            a = "tonguePlantL";
+                            enemyName = "tonguePlantL";
                             if (!EnemyInstancer.instance.isEnemyPreselected("tonguePlantR") && EnemyInstancer.instance.isEnemyPreselected("tonguePlantL")) {
                                 EnemyInstancer.instance.preselectedEnemies.Add(EnemyInstancer.instance.tonguePlantR);
                             }
                         }
                         //Check
-                        if (EnemyInstancer.instance.isEnemyPreselected(a)) {
-                            flag3 = false;
+                        if (EnemyInstancer.instance.isEnemyPreselected(enemyName)) {
+                            noEnemySelected = false;
                         }
                         //Add
-                        CHUNK_SCAN_ELEMENT_RESULT aresult;
-                        aresult.elementType = ELEMENT_TYPE.ELEMENT_ENEMY;
-                        aresult.elementName = a;
-                        addElement(chunk, aresult);
+                        CHUNK_SCAN_ELEMENT_RESULT enemyElement;
+                        enemyElement.elementType = ELEMENT_TYPE.ELEMENT_ENEMY;
+                        enemyElement.elementName = enemyName;
+                        addElement(chunk, enemyElement);
                     }
-                    if (flag3) {
-                        foundEnemy = true;
+                    if (noEnemySelected) {
+                        discard = true;
                     }
                 }
-                else if (enemyNode.Name == "difficulty") {
-                    if (enemyNode.InnerText == "0") {
+                else if (node.Name == "difficulty") {
+                    if (node.InnerText == "0") {
                         chunk.difficulty = 0.0f;
                     }
-                    else if (enemyNode.InnerText == "0.5") {
+                    else if (node.InnerText == "0.5") {
                         chunk.difficulty = 0.5f;
                     }
-                    else if (enemyNode.InnerText == "1") {
+                    else if (node.InnerText == "1") {
                         chunk.difficulty = 1f;
                     }
-                    else if (enemyNode.InnerText == "2") {
+                    else if (node.InnerText == "2") {
                         chunk.difficulty = 2f;
                     }
                     else {
@@ -311,61 +308,60 @@ public partial class Level : MonoBehaviour {
                 }
             }
         }
-        if (firstChild != null) {
-            foreach (XmlNode trapNode in firstChild.ChildNodes) {
-                if (trapNode.Name == "traps") {
-                    bool flag2 = true;
-                    char[] chArray2 = new char[] { '#' };
-                    string[] strArray2 = trapNode.Attributes.GetNamedItem("properties").Value.Split(chArray2);
+        if (levelNode != null) {
+            foreach (XmlNode node in levelNode.ChildNodes) {
+                if (node.Name == "traps") {
+                    bool noTrapSelected = true;
+                    string[] trapNames = node.Attributes.GetNamedItem("properties").Value.Split('#');
                     if (Globals.trapRule == 0) {
-                        foreach (string elm in strArray2) {
+                        foreach (string elm in trapNames) {
                             if (EnemyInstancer.instance.isTrapGroupPreselected(elm)) {
-                                flag2 = false;
+                                noTrapSelected = false;
                             }
                             
-                            CHUNK_SCAN_ELEMENT_RESULT traps;
-                            traps.elementType = ELEMENT_TYPE.ELEMENT_TRAP;
-                            traps.elementName = elm;
-                            addElement(chunk, traps);
+                            CHUNK_SCAN_ELEMENT_RESULT trapElement;
+                            trapElement.elementType = ELEMENT_TYPE.ELEMENT_TRAP;
+                            trapElement.elementName = elm;
+                            addElement(chunk, trapElement);
                         }
-                        if (flag2) {
-                            foundEnemy = true;
+                        if (noTrapSelected) {
+                            discard = true;
                         }
                     }
                     else if (Globals.trapRule == 1) {
-                        foreach (string elm in strArray2) {
+                        foreach (string elm in trapNames) {
                             if (EnemyInstancer.instance.isTrapGroupPreselected(elm)) {
-                                flag2 = false;
+                                noTrapSelected = false;
                             }
                             else {
-                                foundEnemy = true;
+                                discard = true;
                             }
                             
-                            CHUNK_SCAN_ELEMENT_RESULT traps;
-                            traps.elementType = ELEMENT_TYPE.ELEMENT_TRAP;
-                            traps.elementName = elm;
-                            addElement(chunk, traps);
+                            CHUNK_SCAN_ELEMENT_RESULT trapElement;
+                            trapElement.elementType = ELEMENT_TYPE.ELEMENT_TRAP;
+                            trapElement.elementName = elm;
+                            addElement(chunk, trapElement);
                         }
-                        if (flag2) {
-                            foundEnemy = true;
+                        if (noTrapSelected) {
+                            discard = true;
                             
                         }
                     }
                 }
             }
         }
-        chunk.shouldBeDiscarded = foundEnemy;
+        chunk.shouldBeDiscarded = discard;
         return chunk;
     }
-    public void addElement(CHUNK_SCAN_RESULT r, CHUNK_SCAN_ELEMENT_RESULT el) {
-        for (int i = 0; i < r.elements.Count; i++) {
-            if (r.elements[i].elementType == el.elementType) {
-                if (r.elements[i].elementName == el.elementName) {
+    public void addElement(CHUNK_SCAN_RESULT result, CHUNK_SCAN_ELEMENT_RESULT el) {
+        for (int i = 0; i < result.elements.Count; i++) {
+            if (result.elements[i].elementType == el.elementType) {
+                if (result.elements[i].elementName == el.elementName) {
                     return;
                 }
             }
         }
-        r.elements.Add(el);
+        result.elements.Add(el);
     }
     public enum UPDATE_INDICATOR {
         NONE = -1,
