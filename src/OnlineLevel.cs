@@ -4,8 +4,8 @@ using System.Collections.Generic;
 using System.Xml;
 
 public class OnlineLevel : MonoBehaviour {
-    protected Dictionary<string, string> ___levels;
-    protected List<string> ___keys;
+    protected Dictionary<string, string> levelData;
+    protected List<string> levelNames;
     public static bool allLevelsLoaded = false;
     public static int numberOfLevelsLoaded = 0;
     public static float difficultyOfLastProcessedChunk = 0;
@@ -16,8 +16,8 @@ public class OnlineLevel : MonoBehaviour {
     public static bool lastChunkHadEnemy3 = false;
     public static bool lastChunkHadEnemy4 = false;
     public IEnumerator Load() {
-        ___levels = new Dictionary<string, string>();
-        ___keys = new List<string>();
+        levelData = new Dictionary<string, string>();
+        levelNames = new List<string>();
         System.DateTime epochStart = new System.DateTime(1970, 1, 1, 8, 0, 0, System.DateTimeKind.Utc);
         int cur_time = (int) (System.DateTime.UtcNow - epochStart).TotalSeconds;
 		WWW www = new WWW("http://203.0.113.10/dev/double_jump_platformer/items.php?t=" + cur_time);
@@ -34,8 +34,8 @@ public class OnlineLevel : MonoBehaviour {
                 Debug.Log("RESULT: " + result);
                 if (result != null) {
                     if (!shouldDiscardThisChunk(result)) {
-                        ___levels.Add(chunkName, result);
-                        ___keys.Add(chunkName);
+                        levelData.Add(chunkName, result);
+                        levelNames.Add(chunkName);
                     } else {
                         levelDiscarded = true;
                     }
@@ -59,95 +59,93 @@ public class OnlineLevel : MonoBehaviour {
         result(chunkRequest.error == null ? chunkRequest.text : null);
     }
 	public string GetLevelData(int levelIndex) {
-		string key = ___keys[levelIndex];
-        return ___levels[key];
+        return levelData[levelNames[levelIndex]];
 	}
     public int GetLevelCount() {
-        return ___keys.Count;
+        return levelNames.Count;
     }
     public string GetLevelName(int index) {
-        return ___keys[index];
+        return levelNames[index];
     }
-    public static bool shouldDiscardThisChunk(string r) {
-        bool value = false;
+    public static bool shouldDiscardThisChunk(string chunkXml) {
+        bool discard = false;
         lastChunkHadEnemy4 = lastChunkHadEnemy3 = lastChunkHadEnemy2 = lastChunkHadEnemy1 = lastChunkHadTrap = lastChunkHadEnemy = false;
         difficultyOfLastProcessedChunk = 0;
-        XmlDocument chunkLines = new XmlDocument();
-        chunkLines.XmlResolver = null;
-        chunkLines.LoadXml(r);
-        XmlNodeList elementsByTagName = chunkLines.GetElementsByTagName("level");
-        XmlNode firstChild = null;
+        XmlDocument xmlDoc = new XmlDocument();
+        xmlDoc.XmlResolver = null;
+        xmlDoc.LoadXml(chunkXml);
+        XmlNodeList elementsByTagName = xmlDoc.GetElementsByTagName("level");
+        XmlNode levelNode = null;
         if (elementsByTagName.Count > 0) {
-            firstChild = elementsByTagName.Item(0);
+            levelNode = elementsByTagName.Item(0);
         }
-        if (firstChild != null) {
-            foreach (XmlNode enemyNode in firstChild.ChildNodes) {
-                if (enemyNode.Name == "enemy") {
-                    bool flag3 = true;
+        if (levelNode != null) {
+            foreach (XmlNode node in levelNode.ChildNodes) {
+                if (node.Name == "enemy") {
+                    bool noEnemySelected = true;
                     lastChunkHadEnemy = true;
-                    char[] anySeparator = new char[] { '#' };
-                    string[] strArray = enemyNode.Attributes.GetNamedItem("properties").Value.Split(anySeparator);
-                    foreach (string element in strArray) {
-                        string a = element;
+                    string[] enemyNames = node.Attributes.GetNamedItem("properties").Value.Split('#');
+                    foreach (string element in enemyNames) {
+                        string enemyName = element;
                         if ( element == "wallplantR" ) {
-                            a = "wallplantL";
+                            enemyName = "wallplantL";
                             if ( !EnemyInstancer.instance.isEnemyPreselected("wallplantR" ) && EnemyInstancer.instance.isEnemyPreselected("wallplantL" ) ) {
                                 EnemyInstancer.instance.preselectedEnemies.Add(EnemyInstancer.instance.wallplantR);
                             }
                         } else if ( element == "cactussmall" ) {
-                            a = "cactusmed";
+                            enemyName = "cactusmed";
                             if ( !EnemyInstancer.instance.isEnemyPreselected("cactussmall" ) && EnemyInstancer.instance.isEnemyPreselected("cactusmed" ) ) {
                                 EnemyInstancer.instance.preselectedEnemies.Add(EnemyInstancer.instance.cactussmall);
                             }
                         } else if ( element == "cactusbig" ) {
-                            a = "cactusmed";
+                            enemyName = "cactusmed";
                             if ( !EnemyInstancer.instance.isEnemyPreselected("cactusbig" ) && EnemyInstancer.instance.isEnemyPreselected("cactusmed" ) ) {
                                 EnemyInstancer.instance.preselectedEnemies.Add(EnemyInstancer.instance.cactusbig);
                             }
                         } else if ( element == "ghostR" ) {
-                            a = "ghostL";
+                            enemyName = "ghostL";
                             if ( !EnemyInstancer.instance.isEnemyPreselected("ghostR" ) && EnemyInstancer.instance.isEnemyPreselected("ghostL" ) ) {
                                 EnemyInstancer.instance.preselectedEnemies.Add(EnemyInstancer.instance.ghostR);
                             }
                         } else if ( element == "woolyTrunkySr" ) {
-                            a = "woolyTrunky";
+                            enemyName = "woolyTrunky";
                             if ( !EnemyInstancer.instance.isEnemyPreselected("woolyTrunkySr" ) && EnemyInstancer.instance.isEnemyPreselected("woolyTrunky" ) ) {
                                 EnemyInstancer.instance.preselectedEnemies.Add(EnemyInstancer.instance.woolyTrunkySr);
                             }
                         } else if ( element == "tonguePlantR" ) {
-                            a = "tonguePlantL";
+                            enemyName = "tonguePlantL";
                             if ( !EnemyInstancer.instance.isEnemyPreselected("tonguePlantR" ) && EnemyInstancer.instance.isEnemyPreselected("tonguePlantL" ) ) {
                                 EnemyInstancer.instance.preselectedEnemies.Add(EnemyInstancer.instance.tonguePlantR);
                             }
                         }
-                        if (EnemyInstancer.instance.isEnemyPreselected(a)) {
-                            flag3 = false;
-                            if (EnemyInstancer.instance.preselectedEnemies[0].name == a) {
+                        if (EnemyInstancer.instance.isEnemyPreselected(enemyName)) {
+                            noEnemySelected = false;
+                            if (EnemyInstancer.instance.preselectedEnemies[0].name == enemyName) {
 
                                 lastChunkHadEnemy1 = true;
-                            } else if (EnemyInstancer.instance.preselectedEnemies[1].name == a) {
+                            } else if (EnemyInstancer.instance.preselectedEnemies[1].name == enemyName) {
 
                                 lastChunkHadEnemy2 = true;
-                            } else if (EnemyInstancer.instance.preselectedEnemies[2].name == a) {
+                            } else if (EnemyInstancer.instance.preselectedEnemies[2].name == enemyName) {
 
                                 lastChunkHadEnemy3 = true;
-                            } else if (EnemyInstancer.instance.preselectedEnemies[3].name == a) {
+                            } else if (EnemyInstancer.instance.preselectedEnemies[3].name == enemyName) {
 
                                 lastChunkHadEnemy4 = true;
                             }
                         }
                     }
-                    if (flag3) {
-                        value = true;
+                    if (noEnemySelected) {
+                        discard = true;
                     }
-                } else if (enemyNode.Name == "difficulty") {
-                    if (enemyNode.InnerText == "0") {
+                } else if (node.Name == "difficulty") {
+                    if (node.InnerText == "0") {
                         difficultyOfLastProcessedChunk = 0;
-                    } else if (enemyNode.InnerText == "0.5") {
+                    } else if (node.InnerText == "0.5") {
                         difficultyOfLastProcessedChunk = 0.5f;
-                    } else if (enemyNode.InnerText == "1") {
+                    } else if (node.InnerText == "1") {
                         difficultyOfLastProcessedChunk = 1f;
-                    } else if (enemyNode.InnerText == "2") {
+                    } else if (node.InnerText == "2") {
                         difficultyOfLastProcessedChunk = 2f;
                     } else {
                         difficultyOfLastProcessedChunk = 1;
@@ -155,38 +153,37 @@ public class OnlineLevel : MonoBehaviour {
                 }
             }
         }
-        if (value) { return true; }
-        if (firstChild != null) {
-            foreach (XmlNode trapNode in firstChild.ChildNodes) {
-                if (trapNode.Name == "traps") {
-                    bool flag2 = true;
+        if (discard) { return true; }
+        if (levelNode != null) {
+            foreach (XmlNode node in levelNode.ChildNodes) {
+                if (node.Name == "traps") {
+                    bool noTrapSelected = true;
                     lastChunkHadTrap = true;
-                    char[] chArray2 = new char[] { '#' };
-                    string[] strArray2 = trapNode.Attributes.GetNamedItem("properties").Value.Split(chArray2);
+                    string[] trapNames = node.Attributes.GetNamedItem("properties").Value.Split('#');
                     if (Globals.trapRule == 0) {
-                        foreach (string element in strArray2) {
+                        foreach (string element in trapNames) {
                             if (EnemyInstancer.instance.isTrapGroupPreselected(element)) {
-                                flag2 = false;
+                                noTrapSelected = false;
                             }
                         }
-                        if (flag2) {
-                            value = true;
+                        if (noTrapSelected) {
+                            discard = true;
                         }
                     } else if (Globals.trapRule == 1) {
-                        foreach (string element in strArray2) {
+                        foreach (string element in trapNames) {
                             if (EnemyInstancer.instance.isTrapGroupPreselected(element)) {
-                                flag2 = false;
+                                noTrapSelected = false;
                             } else {
-                                value = true;
+                                discard = true;
                             }
                         }
-                        if (flag2) {
-                            value = true;
+                        if (noTrapSelected) {
+                            discard = true;
                         }
                     }
                 }
             }
         }
-        return value;
+        return discard;
     }
 }
