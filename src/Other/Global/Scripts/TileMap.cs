@@ -94,7 +94,7 @@ public class TileMap : MonoBehaviour {
             if (tilesToInstantiate.Count < 14 || tilesToInstantiate.TrueForAll(d => d.isEnemy))
             {
                 def.prefab = EnemyInstancer.instance.getEnemyToSpawnFromRange(def.enemyAttrs, preferredEnemyName, endChunk);
-                GameObject t = Instantiate(def.prefab) as GameObject;
+                GameObject t = Instantiate(def.prefab);
                 t.transform.parent = gameObject.transform;
                 t.transform.localPosition = def.position;
                 objects[def.index] = t;
@@ -122,7 +122,7 @@ public class TileMap : MonoBehaviour {
 			if (def.prefab.GetComponent<OnPath>() != null) {
 				trapsForLateInstantiate.Insert(0, def);
 			} else {
-				GameObject t = Instantiate(def.prefab) as GameObject;
+				GameObject t = Instantiate(def.prefab);
 				t.transform.parent = gameObject.transform;
 				t.transform.localPosition = def.position;
 				t.transform.rotation = Quaternion.Euler(def.rotation);
@@ -157,7 +157,7 @@ public class TileMap : MonoBehaviour {
 			
 			if (def.isEnemy) {
 				def.prefab = EnemyInstancer.instance.getEnemyToSpawnFromRange(def.enemyAttrs, preferredEnemyName, endChunk);
-				GameObject t = Instantiate(def.prefab) as GameObject;
+				GameObject t = Instantiate(def.prefab);
 				t.transform.SetParent(gameObject.transform);
 				t.transform.localPosition = def.position;
 				if (def.sortingLayer != null) {
@@ -177,7 +177,7 @@ public class TileMap : MonoBehaviour {
 				enemiesInThisChunk.Add(t);
 				objects[def.index] = t;
             } else {
-				GameObject t = Instantiate(def.prefab) as GameObject;
+				GameObject t = Instantiate(def.prefab);
 				t.transform.SetParent(gameObject.transform);
 				t.transform.localPosition = def.position;
 				t.transform.rotation = Quaternion.Euler(def.rotation);
@@ -231,7 +231,7 @@ public class TileMap : MonoBehaviour {
 		for (int i = 0; i < trapsForLateInstantiate.Count; i++) {
 			TileDef def = trapsForLateInstantiate[i];
 			
-			GameObject t = Instantiate(def.prefab) as GameObject;
+			GameObject t = Instantiate(def.prefab);
 			t.transform.parent = gameObject.transform;
 			t.transform.localPosition = def.position;
 			t.transform.rotation = Quaternion.Euler(def.rotation);
@@ -469,7 +469,7 @@ public class TileMap : MonoBehaviour {
 				}
 				def.rotation = new Vector3 (0f, 0f, -rotation);
 				def.prefab = tilePrefab;
-				def.position = (Vector2)getCurrentTilePosition ();
+				def.position = getCurrentTilePosition ();
 				def.index = currentTileIndex + currentLayerMultiplier * 10000;
 				def.sortingLayer = currentLayer;
 				tilesToInstantiate.Add (getTileDefWithEdgeTile (def));
@@ -501,7 +501,7 @@ public class TileMap : MonoBehaviour {
 		int seed = 0;
 		byte[] Buffer = System.Text.Encoding.ASCII.GetBytes(name);
 		for (int i = 0; i < Buffer.Length; i++) {
-			seed += (int)Buffer[i];
+			seed += Buffer[i];
 		}
 		if (o.GetComponent<EnemyBase>() != null) {
 			o.GetComponent<EnemyBase>().RandSeed = seed + enemiesToSet.Count;
@@ -577,7 +577,7 @@ public class TileMap : MonoBehaviour {
 		for (int i = 0; i < originalPositions.Count; i++) {
 			ORIGINAL_POSITION orig = originalPositions[i];
 				if (orig.p.y >= Player.instance.transform.position.y) {
-					GameObject temp = Instantiate (originalPositions[i].prefab, originalPositions[i].p, Quaternion.identity) as GameObject;
+					GameObject temp = Instantiate (originalPositions[i].prefab, originalPositions[i].p, Quaternion.identity);
 				
 					SetEnemySeed(temp);
 					SetTileMap(temp);
