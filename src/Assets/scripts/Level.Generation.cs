@@ -143,9 +143,9 @@ public partial class Level : MonoBehaviour {
 			Player.instance.fruitsPickedUp = PlayerPrefs.GetInt (key, 0);
 			Debug.Log ("got " + Player.instance.fruitsPickedUp +" from " + key );
 
-			player.transform.position = new Vector3 (100, checkpoints[chosenCheckpointNumber].height + -8000f, player.transform.position.z);
+			player.transform.position = new Vector3 (100, checkpoints[chosenCheckpointNumber].height + LEVEL_OFFSET, player.transform.position.z);
 			player.GetComponent<Rigidbody2D> ().velocity = new Vector2 (0.0f, 0.0f);
-			cam.transform.position = new Vector3 (cam.transform.position.x, checkpoints[chosenCheckpointNumber].height + -8000f - (cam.startOffset - cam.offset), cam.transform.position.z);
+			cam.transform.position = new Vector3 (cam.transform.position.x, checkpoints[chosenCheckpointNumber].height + LEVEL_OFFSET - (cam.startOffset - cam.offset), cam.transform.position.z);
 			
 			Debug.Log ("-------");
 			Debug.Log ("Player.instance.FruitCount = IngameUI.m_LocalFruitCount = " + Player.instance.FruitCount);
@@ -329,7 +329,7 @@ public partial class Level : MonoBehaviour {
 		List<ELEMENT_NEEDED> traps_temp = new List<ELEMENT_NEEDED> (whatWeWantSet.trapElements);
 		List<ELEMENT_NEEDED> enemies_temp = new List<ELEMENT_NEEDED> (whatWeWantSet.enemyElements);
 		
-		for (int i = 0 ; i<3-enemies && enemies_temp.Count > 0 ; i++ )
+		for (int i = 0 ; i<HOW_MANY_ENEMIES-enemies && enemies_temp.Count > 0 ; i++ )
 		{
 			int rndEnemy = Globals.levelRNG.Range(0,enemies_temp.Count);
 			chosenEnemies.Add(enemies_temp[rndEnemy]);
@@ -345,7 +345,7 @@ public partial class Level : MonoBehaviour {
 		}
 		
 		// create trap pool for this level
-		for (int i=0; i< 3-traps && traps_temp.Count>0; i++)
+		for (int i=0; i< HOW_MANY_TRAPS-traps && traps_temp.Count>0; i++)
 		{
 			int rndTrap = Globals.levelRNG.Range(0,traps_temp.Count);
 			chosenTraps.Add( traps_temp[rndTrap] );
