@@ -187,8 +187,7 @@ public partial class Level : MonoBehaviour {
 			TextAsset t = (TextAsset)Resources.Load (name, typeof(TextAsset));
 			preloadedChunks [name] = t.text;
 		} else {
-			string s = string.Empty;
-			preloadedChunks [name] = s;
+			preloadedChunks [name] = string.Empty;
 		}
 
 	}
@@ -276,7 +275,7 @@ public partial class Level : MonoBehaviour {
 		whatWeWantSet = newThemeFilters[((int)getCurrentTheme())].whatWeWantSet;
 
 		for(int i=0;i<10;i++){
-			int asd = (int)Globals.levelRNG.Range(0,100);
+			Globals.levelRNG.Range(0,100);
 		}
 		
 		prepare ();
@@ -897,7 +896,7 @@ public partial class Level : MonoBehaviour {
 	// scans all chunks in resources/level
 	public void filterChunks()
 	{
-		UnityEngine.Debug.Log ("number of chunks in chunkslist:" + chunksList.Count);
+		Debug.Log ("number of chunks in chunkslist:" + chunksList.Count);
 		for (int i = chunksList.Count  -1; i >=0; i--)
 		{
 			TextAsset ta = (TextAsset)Resources.Load (chunksList[i], typeof(TextAsset));
