@@ -518,13 +518,13 @@ public class FeatureDayListOverride : MonoBehaviour {
 
 	public void test()
 	{
-		string testDuc = "160514";
+		string datestamp = "160514";
 
-		testDuc = Globals.lastPlayedDay.ToString ("yyMMdd");
+		datestamp = Globals.lastPlayedDay.ToString ("yyMMdd");
 
 		for (int i = 0; i < masterOverrideList.Count; i ++)
 		{
-			if (int.Parse(masterOverrideList[i].dayDate) == int.Parse(testDuc))
+			if (int.Parse(masterOverrideList[i].dayDate) == int.Parse(datestamp))
 			{
 				if (masterOverrideList[i].listName == enemies1)
 				{
