@@ -111,10 +111,10 @@ public partial class Level : MonoBehaviour
 			return;
 		}
 
-		CHUNK_DEF tile = levelChunks[currentChunkIndex];
+		CHUNK_DEF chunkDef = levelChunks[currentChunkIndex];
 
 		// instantiate gameobjecr
-		GameObject go			= new GameObject( tile.name );
+		GameObject go			= new GameObject( chunkDef.name );
 		go.transform.SetParent( levels.transform );
 
 		// create tilemap component
@@ -303,15 +303,15 @@ public partial class Level : MonoBehaviour
 
 		foreach( TileMap m in chunks ) {
 			// calculate margins
-			float v1	= m.transform.position.y + m.getHeight() / 2;
-			float d1	= cam.transform.position.y - chunkMaxSize;
-			float d2	= cam.transform.position.y + chunkMaxSize;
+			float chunkMiddle	= m.transform.position.y + m.getHeight() / 2;
+			float camMin	= cam.transform.position.y - chunkMaxSize;
+			float camMax	= cam.transform.position.y + chunkMaxSize;
 
-			float p1	= player.transform.position.y - chunkMaxSize;
-			float p2	= player.transform.position.y + chunkMaxSize;
+			float playerMin	= player.transform.position.y - chunkMaxSize;
+			float playerMax	= player.transform.position.y + chunkMaxSize;
 
-			if ( v1 < d1 || v1 > d2 ) {
-				if ( v1 < p1 || v1 > p2 ) 
+			if ( chunkMiddle < camMin || chunkMiddle > camMax ) {
+				if ( chunkMiddle < playerMin || chunkMiddle > playerMax ) 
 				{
 
 					// try to disable mobs
