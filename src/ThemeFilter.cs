@@ -40,12 +40,12 @@ public class ThemeFilter : MonoBehaviour
         createEnemyListFromMaster(forbiddenEnemies, ref forbiddenEnemiesOutputList);
     }
 
-    public bool shouldDiscardThisChunk(string r)
+    public bool shouldDiscardThisChunk(string chunkXml)
     {
         bool doDiscard = false;
         System.Xml.XmlDocument xmlDoc = new System.Xml.XmlDocument();
         xmlDoc.XmlResolver = null;
-        xmlDoc.LoadXml(r);
+        xmlDoc.LoadXml(chunkXml);
         System.Xml.XmlNodeList xmlNodeList = xmlDoc.GetElementsByTagName("level");
         System.Xml.XmlNode xmlLevel = null;
         if (xmlNodeList.Count > 0)
