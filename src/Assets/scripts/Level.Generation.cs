@@ -143,9 +143,9 @@ public partial class Level : MonoBehaviour {
 			Player.instance.fruitsPickedUp = PlayerPrefs.GetInt (key, 0);
 			Debug.Log ("got " + Player.instance.fruitsPickedUp +" from " + key );
 
-			player.transform.position = new Vector3 (100, checkpoints[chosenCheckpointNumber].height + -8000f, player.transform.position.z);
+			player.transform.position = new Vector3 (100, checkpoints[chosenCheckpointNumber].height + LEVEL_OFFSET, player.transform.position.z);
 			player.GetComponent<Rigidbody2D> ().velocity = new Vector2 (0.0f, 0.0f);
-			cam.transform.position = new Vector3 (cam.transform.position.x, checkpoints[chosenCheckpointNumber].height + -8000f - (cam.startOffset - cam.offset), cam.transform.position.z);
+			cam.transform.position = new Vector3 (cam.transform.position.x, checkpoints[chosenCheckpointNumber].height + LEVEL_OFFSET - (cam.startOffset - cam.offset), cam.transform.position.z);
 			
 			Debug.Log ("-------");
 			Debug.Log ("Player.instance.FruitCount = IngameUI.m_LocalFruitCount = " + Player.instance.FruitCount);
@@ -187,8 +187,7 @@ public partial class Level : MonoBehaviour {
 			TextAsset t = (TextAsset)Resources.Load (name, typeof(TextAsset));
 			preloadedChunks [name] = t.text;
 		} else {
-			string s = string.Empty;
-			preloadedChunks [name] = s;
+			preloadedChunks [name] = string.Empty;
 		}
 
 	}
@@ -204,8 +203,8 @@ public partial class Level : MonoBehaviour {
 		uint a = 0;
 		uint b = 0;
 		
-		for(int j=0;j< this.levelChunks.Count;j++){
-			for(int i=0; i<this.levelChunks[j].name.Length; i++){
+		for(int j=0;j< levelChunks.Count;j++){
+			for(int i=0; i<levelChunks[j].name.Length; i++){
 				a = ( a + levelChunks[j].name[i] ) % 255;
 				b = ( b + a ) % 255;
 			}
@@ -276,7 +275,7 @@ public partial class Level : MonoBehaviour {
 		whatWeWantSet = newThemeFilters[((int)getCurrentTheme())].whatWeWantSet;
 
 		for(int i=0;i<10;i++){
-			int asd = (int)Globals.levelRNG.Range(0,100);
+			Globals.levelRNG.Range(0,100);
 		}
 		
 		prepare ();
@@ -329,7 +328,7 @@ public partial class Level : MonoBehaviour {
 		List<ELEMENT_NEEDED> traps_temp = new List<ELEMENT_NEEDED> (whatWeWantSet.trapElements);
 		List<ELEMENT_NEEDED> enemies_temp = new List<ELEMENT_NEEDED> (whatWeWantSet.enemyElements);
 		
-		for (int i = 0 ; i<3-enemies && enemies_temp.Count > 0 ; i++ )
+		for (int i = 0 ; i<HOW_MANY_ENEMIES-enemies && enemies_temp.Count > 0 ; i++ )
 		{
 			int rndEnemy = Globals.levelRNG.Range(0,enemies_temp.Count);
 			chosenEnemies.Add(enemies_temp[rndEnemy]);
@@ -345,7 +344,7 @@ public partial class Level : MonoBehaviour {
 		}
 		
 		// create trap pool for this level
-		for (int i=0; i< 3-traps && traps_temp.Count>0; i++)
+		for (int i=0; i< HOW_MANY_TRAPS-traps && traps_temp.Count>0; i++)
 		{
 			int rndTrap = Globals.levelRNG.Range(0,traps_temp.Count);
 			chosenTraps.Add( traps_temp[rndTrap] );
@@ -897,7 +896,7 @@ public partial class Level : MonoBehaviour {
 	// scans all chunks in resources/level
 	public void filterChunks()
 	{
-		UnityEngine.Debug.Log ("number of chunks in chunkslist:" + chunksList.Count);
+		Debug.Log ("number of chunks in chunkslist:" + chunksList.Count);
 		for (int i = chunksList.Count  -1; i >=0; i--)
 		{
 			TextAsset ta = (TextAsset)Resources.Load (chunksList[i], typeof(TextAsset));

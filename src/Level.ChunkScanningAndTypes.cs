@@ -3,29 +3,29 @@ using System.Collections.Generic;
 using System.Xml;
 
 public partial class Level : MonoBehaviour {
-    public string findAndUseChunk (Level.ELEMENT_TYPE elementType, string elementName, float difficulty) {
+    public string findAndUseChunk (ELEMENT_TYPE elementType, string elementName, float difficulty) {
         string returnResult = string.Empty;
-        Level.ELEMENT_CHUNKS chunks = this.findChunks(elementType, elementName, difficulty, this.chunksNotUsed);
-        if (chunks == null) {
+        ELEMENT_CHUNKS unusedChunks = findChunks(elementType, elementName, difficulty, chunksNotUsed);
+        if (unusedChunks == null) {
             return null;
         }
-        if (chunks.chunks.Count == 0) {
+        if (unusedChunks.chunks.Count == 0) {
             return null;
         }
-        int index = Globals.levelRNG.Range(0, chunks.chunks.Count);
-        Level.ELEMENT_CHUNKS list = this.findChunks(elementType, elementName, difficulty, this.chunksUsed);
-        if (list == null) {
-            list = new Level.ELEMENT_CHUNKS(elementType, elementName, difficulty, chunks.chunks[index]);
-            this.chunksUsed.Add(list);
+        int index = Globals.levelRNG.Range(0, unusedChunks.chunks.Count);
+        ELEMENT_CHUNKS usedChunks = findChunks(elementType, elementName, difficulty, chunksUsed);
+        if (usedChunks == null) {
+            usedChunks = new ELEMENT_CHUNKS(elementType, elementName, difficulty, unusedChunks.chunks[index]);
+            chunksUsed.Add(usedChunks);
         }
         else {
-            list.chunks.Add(chunks.chunks[index]);
+            usedChunks.chunks.Add(unusedChunks.chunks[index]);
         }
-        returnResult = chunks.chunks[index];
-        chunks.chunks.RemoveAt(index);
+        returnResult = unusedChunks.chunks[index];
+        unusedChunks.chunks.RemoveAt(index);
         return returnResult;
     }
-    public void removeChunkFromAllEntries(string chunkName, List<Level.ELEMENT_CHUNKS> list) {
+    public void removeChunkFromAllEntries(string chunkName, List<ELEMENT_CHUNKS> list) {
         for (int i = 0; i < list.Count; i++) {
             for (int e = 0; e < list[i].chunks.Count; e++) {
                 if (list[i].chunks[e] == chunkName) {
@@ -35,7 +35,7 @@ public partial class Level : MonoBehaviour {
             }
         }
     }
-    public bool isElementInForbidden(string name, Level.ELEMENT_TYPE type) {
+    public bool isElementInForbidden(string name, ELEMENT_TYPE type) {
         for (int e = 0; e < whatWeWantSet.forbiddenElements.Count; e++) {
             if (whatWeWantSet.forbiddenElements[e].elementType == type && whatWeWantSet.forbiddenElements[e].elementName == name) {
                 return true;
@@ -44,144 +44,143 @@ public partial class Level : MonoBehaviour {
         return false;
     }
     public bool isEnemyInWhatWeWant(string name) {
-        for (int i = 0; i < this.whatWeWantSet.mustHaveElements.Count; i++) {
-            if ((this.whatWeWantSet.mustHaveElements[i].elementType == Level.ELEMENT_TYPE.ELEMENT_ENEMY) && (this.whatWeWantSet.mustHaveElements[i].elementName == name)) {
+        for (int i = 0; i < whatWeWantSet.mustHaveElements.Count; i++) {
+            if ((whatWeWantSet.mustHaveElements[i].elementType == ELEMENT_TYPE.ELEMENT_ENEMY) && (whatWeWantSet.mustHaveElements[i].elementName == name)) {
                 return true;
             }
         }
-        for (int j = 0; j < this.whatWeWantSet.enemyElements.Count; j++) {
-            if ((this.whatWeWantSet.enemyElements[j].elementType == Level.ELEMENT_TYPE.ELEMENT_ENEMY) && (this.whatWeWantSet.enemyElements[j].elementName == name)) {
+        for (int j = 0; j < whatWeWantSet.enemyElements.Count; j++) {
+            if ((whatWeWantSet.enemyElements[j].elementType == ELEMENT_TYPE.ELEMENT_ENEMY) && (whatWeWantSet.enemyElements[j].elementName == name)) {
                 return true;
             }
         }
         return false;
     }
     public bool isTrapInWhatWeWant(string name) {
-        for (int i = 0; i < this.whatWeWantSet.mustHaveElements.Count; i++) {
-            if ((this.whatWeWantSet.mustHaveElements[i].elementType == Level.ELEMENT_TYPE.ELEMENT_TRAP) && (this.whatWeWantSet.mustHaveElements[i].elementName == name)) {
+        for (int i = 0; i < whatWeWantSet.mustHaveElements.Count; i++) {
+            if ((whatWeWantSet.mustHaveElements[i].elementType == ELEMENT_TYPE.ELEMENT_TRAP) && (whatWeWantSet.mustHaveElements[i].elementName == name)) {
                 return true;
             }
         }
-        for (int j = 0; j < this.whatWeWantSet.trapElements.Count; j++) {
-            if ((this.whatWeWantSet.trapElements[j].elementType == Level.ELEMENT_TYPE.ELEMENT_TRAP) && (this.whatWeWantSet.trapElements[j].elementName == name)) {
+        for (int j = 0; j < whatWeWantSet.trapElements.Count; j++) {
+            if ((whatWeWantSet.trapElements[j].elementType == ELEMENT_TYPE.ELEMENT_TRAP) && (whatWeWantSet.trapElements[j].elementName == name)) {
                 return true;
             }
         }
         return false;
     }
     public bool isEnemyInWhatWeSelected(string name) {
-        for (int i = 0; i < this.whatWeWantSet.mustHaveElements.Count; i++) {
-            if ((this.whatWeWantSet.mustHaveElements[i].elementType == Level.ELEMENT_TYPE.ELEMENT_ENEMY) && (this.whatWeWantSet.mustHaveElements[i].elementName == name)) {
+        for (int i = 0; i < whatWeWantSet.mustHaveElements.Count; i++) {
+            if ((whatWeWantSet.mustHaveElements[i].elementType == ELEMENT_TYPE.ELEMENT_ENEMY) && (whatWeWantSet.mustHaveElements[i].elementName == name)) {
                 return true;
             }
         }
-        for (int j = 0; j < this.chosenEnemies.Count; j++) {
-            if ((this.chosenEnemies[j].elementType == Level.ELEMENT_TYPE.ELEMENT_ENEMY) && (this.chosenEnemies[j].elementName == name)) {
+        for (int j = 0; j < chosenEnemies.Count; j++) {
+            if ((chosenEnemies[j].elementType == ELEMENT_TYPE.ELEMENT_ENEMY) && (chosenEnemies[j].elementName == name)) {
                 return true;
             }
         }
         return false;
     }
     public bool isTrapInWhatWeSelected(string name) {
-        for (int i = 0; i < this.whatWeWantSet.mustHaveElements.Count; i++) {
-            if ((this.whatWeWantSet.mustHaveElements[i].elementType == Level.ELEMENT_TYPE.ELEMENT_TRAP) && (this.whatWeWantSet.mustHaveElements[i].elementName == name)) {
+        for (int i = 0; i < whatWeWantSet.mustHaveElements.Count; i++) {
+            if ((whatWeWantSet.mustHaveElements[i].elementType == ELEMENT_TYPE.ELEMENT_TRAP) && (whatWeWantSet.mustHaveElements[i].elementName == name)) {
                 return true;
             }
         }
-        for (int j = 0; j < this.chosenTraps.Count; j++) {
-            if ((this.chosenTraps[j].elementType == Level.ELEMENT_TYPE.ELEMENT_TRAP) && (this.chosenTraps[j].elementName == name)) {
+        for (int j = 0; j < chosenTraps.Count; j++) {
+            if ((chosenTraps[j].elementType == ELEMENT_TYPE.ELEMENT_TRAP) && (chosenTraps[j].elementName == name)) {
                 return true;
             }
         }
         return false;
     }
-    public Level.CHUNK_SCAN_RESULT newShouldDiscardChunkNew2(string r, string name) {
-        bool foundEnemy = false;
-        Level.CHUNK_SCAN_RESULT chunk;
+    public CHUNK_SCAN_RESULT newShouldDiscardChunkNew2(string chunkXml, string name) {
+        bool discard = false;
+        CHUNK_SCAN_RESULT chunk;
         chunk.chunkName = name;
         chunk.difficulty = 1f;
         chunk.shouldBeDiscarded = false;
-        chunk.elements = new List<Level.CHUNK_SCAN_ELEMENT_RESULT>();
-        XmlDocument chunkLines = new XmlDocument();
-        chunkLines.XmlResolver = null;
-        chunkLines.LoadXml(r);
-        XmlNodeList elementsByTagName = chunkLines.GetElementsByTagName("level");
-        XmlNode firstChild = null;
+        chunk.elements = new List<CHUNK_SCAN_ELEMENT_RESULT>();
+        XmlDocument xmlDoc = new XmlDocument();
+        xmlDoc.XmlResolver = null;
+        xmlDoc.LoadXml(chunkXml);
+        XmlNodeList elementsByTagName = xmlDoc.GetElementsByTagName("level");
+        XmlNode levelNode = null;
         if (elementsByTagName.Count > 0) {
-            firstChild = elementsByTagName.Item(0);
+            levelNode = elementsByTagName.Item(0);
         }
-        if (firstChild != null) {
-            foreach (XmlNode enemyNode in firstChild.ChildNodes) {
-                if (enemyNode.Name == "enemy") {
-                    bool flag3 = true;
-                    char[] anySeparator = new char[] { '#' };
-                    string[] strArray = enemyNode.Attributes.GetNamedItem("properties").Value.Split(anySeparator);
-                    foreach (string element in strArray) {
-                        string a = element;
+        if (levelNode != null) {
+            foreach (XmlNode node in levelNode.ChildNodes) {
+                if (node.Name == "enemy") {
+                    bool noEnemySelected = true;
+                    string[] enemyNames = node.Attributes.GetNamedItem("properties").Value.Split('#');
+                    foreach (string element in enemyNames) {
+                        string enemyName = element;
                         if (element == "wallplantR") {
-                            a = "wallplantL";
+                            enemyName = "wallplantL";
                             if (!EnemyInstancer.instance.isEnemyPreselected("wallplantR") && EnemyInstancer.instance.isEnemyPreselected("wallplantL")) {
                                 EnemyInstancer.instance.preselectedEnemies.Add(EnemyInstancer.instance.wallplantR);
                             }
                         }
                         else if (element == "cactussmall") {
-                            a = "cactusmed";
+                            enemyName = "cactusmed";
                             if (!EnemyInstancer.instance.isEnemyPreselected("cactussmall") && EnemyInstancer.instance.isEnemyPreselected("cactusmed")) {
                                 EnemyInstancer.instance.preselectedEnemies.Add(EnemyInstancer.instance.cactussmall);
                             }
                         }
                         else if (element == "cactusbig") {
-                            a = "cactusmed";
+                            enemyName = "cactusmed";
                             if (!EnemyInstancer.instance.isEnemyPreselected("cactusbig") && EnemyInstancer.instance.isEnemyPreselected("cactusmed")) {
                                 EnemyInstancer.instance.preselectedEnemies.Add(EnemyInstancer.instance.cactusbig);
                             }
                         }
                         else if (element == "ghostR") {
-                            a = "ghostL";
+                            enemyName = "ghostL";
                             if (!EnemyInstancer.instance.isEnemyPreselected("ghostR") && EnemyInstancer.instance.isEnemyPreselected("ghostL")) {
                                 EnemyInstancer.instance.preselectedEnemies.Add(EnemyInstancer.instance.ghostR);
                             }
                         }
                         else if (element == "woolyTrunkySr") {
-                            a = "woolyTrunky";
+                            enemyName = "woolyTrunky";
                             if (!EnemyInstancer.instance.isEnemyPreselected("woolyTrunkySr") && EnemyInstancer.instance.isEnemyPreselected("woolyTrunky")) {
                                 EnemyInstancer.instance.preselectedEnemies.Add(EnemyInstancer.instance.woolyTrunkySr);
                             }
                         }
                         else if (element == "tonguePlantR") {
-                            a = "tonguePlantL";
+                            enemyName = "tonguePlantL";
                             if (!EnemyInstancer.instance.isEnemyPreselected("tonguePlantR") && EnemyInstancer.instance.isEnemyPreselected("tonguePlantL")) {
                                 EnemyInstancer.instance.preselectedEnemies.Add(EnemyInstancer.instance.tonguePlantR);
                             }
                         }
                         //Check
-                        if (isEnemyInWhatWeSelected(a)) {
-                            flag3 = false;
+                        if (isEnemyInWhatWeSelected(enemyName)) {
+                            noEnemySelected = false;
                         }
-                        if (this.isElementInForbidden(a, Level.ELEMENT_TYPE.ELEMENT_ENEMY)) {
-                            foundEnemy = true;
+                        if (isElementInForbidden(enemyName, ELEMENT_TYPE.ELEMENT_ENEMY)) {
+                            discard = true;
                         }
                         //Add
-                        Level.CHUNK_SCAN_ELEMENT_RESULT aresult;
-                        aresult.elementType = Level.ELEMENT_TYPE.ELEMENT_ENEMY;
-                        aresult.elementName = a;
-                        this.addElement(chunk, aresult);
+                        CHUNK_SCAN_ELEMENT_RESULT enemyElement;
+                        enemyElement.elementType = ELEMENT_TYPE.ELEMENT_ENEMY;
+                        enemyElement.elementName = enemyName;
+                        addElement(chunk, enemyElement);
                     }
-                    if (flag3) {
-                        foundEnemy = true;
+                    if (noEnemySelected) {
+                        discard = true;
                     }
                 }
-                else if (enemyNode.Name == "difficulty") {
-                    if (enemyNode.InnerText == "0") {
+                else if (node.Name == "difficulty") {
+                    if (node.InnerText == "0") {
                         chunk.difficulty = 0.0f;
                     }
-                    else if (enemyNode.InnerText == "0.5") {
+                    else if (node.InnerText == "0.5") {
                         chunk.difficulty = 0.5f;
                     }
-                    else if (enemyNode.InnerText == "1") {
+                    else if (node.InnerText == "1") {
                         chunk.difficulty = 1f;
                     }
-                    else if (enemyNode.InnerText == "2") {
+                    else if (node.InnerText == "2") {
                         chunk.difficulty = 2f;
                     }
                     else {
@@ -190,119 +189,117 @@ public partial class Level : MonoBehaviour {
                 }
             }
         }
-        if (firstChild != null) {
-            foreach (XmlNode trapNode in firstChild.ChildNodes) {
-                if (trapNode.Name == "traps") {
-                    bool flag2 = true;
-                    char[] chArray2 = new char[] { '#' };
-                    string[] strArray2 = trapNode.Attributes.GetNamedItem("properties").Value.Split(chArray2);
-                    foreach (string elm in strArray2) {
-                        if (this.isTrapInWhatWeSelected(elm)) {
-                            flag2 = false;
+        if (levelNode != null) {
+            foreach (XmlNode node in levelNode.ChildNodes) {
+                if (node.Name == "traps") {
+                    bool noTrapSelected = true;
+                    string[] trapNames = node.Attributes.GetNamedItem("properties").Value.Split('#');
+                    foreach (string elm in trapNames) {
+                        if (isTrapInWhatWeSelected(elm)) {
+                            noTrapSelected = false;
                         }
 
-                        Level.CHUNK_SCAN_ELEMENT_RESULT traps;
-                        traps.elementType = Level.ELEMENT_TYPE.ELEMENT_TRAP;
-                        traps.elementName = elm;
-                        this.addElement(chunk, traps);
-                        if (this.isElementInForbidden(elm, Level.ELEMENT_TYPE.ELEMENT_TRAP)) {
-                            foundEnemy = true;
+                        CHUNK_SCAN_ELEMENT_RESULT trapElement;
+                        trapElement.elementType = ELEMENT_TYPE.ELEMENT_TRAP;
+                        trapElement.elementName = elm;
+                        addElement(chunk, trapElement);
+                        if (isElementInForbidden(elm, ELEMENT_TYPE.ELEMENT_TRAP)) {
+                            discard = true;
                         }
 
                     }
-                    if (flag2) {
-                        foundEnemy = true;
+                    if (noTrapSelected) {
+                        discard = true;
                     }
                 }
             }
         }
-        chunk.shouldBeDiscarded = foundEnemy;
+        chunk.shouldBeDiscarded = discard;
         return chunk;
     }
-    public Level.CHUNK_SCAN_RESULT newShouldDiscardChunkNew(string r, string name) {
-        bool foundEnemy = false;
-        Level.CHUNK_SCAN_RESULT chunk;
+    public CHUNK_SCAN_RESULT newShouldDiscardChunkNew(string chunkXml, string name) {
+        bool discard = false;
+        CHUNK_SCAN_RESULT chunk;
         chunk.chunkName = name;
         chunk.difficulty = 1f;
         chunk.shouldBeDiscarded = false;
-        chunk.elements = new List<Level.CHUNK_SCAN_ELEMENT_RESULT>();
-        XmlDocument chunkLines = new XmlDocument();
-        chunkLines.XmlResolver = null;
-        chunkLines.LoadXml(r);
-        XmlNodeList elementsByTagName = chunkLines.GetElementsByTagName("level");
-        XmlNode firstChild = null;
+        chunk.elements = new List<CHUNK_SCAN_ELEMENT_RESULT>();
+        XmlDocument xmlDoc = new XmlDocument();
+        xmlDoc.XmlResolver = null;
+        xmlDoc.LoadXml(chunkXml);
+        XmlNodeList elementsByTagName = xmlDoc.GetElementsByTagName("level");
+        XmlNode levelNode = null;
         if (elementsByTagName.Count > 0) {
-            firstChild = elementsByTagName.Item(0);
+            levelNode = elementsByTagName.Item(0);
         }
-        if (firstChild != null) {
-            foreach (XmlNode enemyNode in firstChild.ChildNodes) {
-                if (enemyNode.Name == "enemy") {
-                    bool flag3 = true;
-                    char[] anySeparator = new char[] { '#' };
-                    string[] strArray = enemyNode.Attributes.GetNamedItem("properties").Value.Split(anySeparator);
-                    foreach (string element in strArray) {
-                        string a = element;
+        if (levelNode != null) {
+            foreach (XmlNode node in levelNode.ChildNodes) {
+                if (node.Name == "enemy") {
+                    bool noEnemySelected = true;
+                    string[] enemyNames = node.Attributes.GetNamedItem("properties").Value.Split('#');
+                    foreach (string element in enemyNames) {
+                        string enemyName = element;
                         if (element == "wallplantR") {
-                            a = "wallplantL";
+                            enemyName = "wallplantL";
                             if (!EnemyInstancer.instance.isEnemyPreselected("wallplantR") && EnemyInstancer.instance.isEnemyPreselected("wallplantL")) {
                                 EnemyInstancer.instance.preselectedEnemies.Add(EnemyInstancer.instance.wallplantR);
                             }
                         }
                         else if (element == "cactussmall") {
-                            a = "cactusmed";
+                            enemyName = "cactusmed";
                             if (!EnemyInstancer.instance.isEnemyPreselected("cactussmall") && EnemyInstancer.instance.isEnemyPreselected("cactusmed")) {
                                 EnemyInstancer.instance.preselectedEnemies.Add(EnemyInstancer.instance.cactussmall);
                             }
                         }
                         else if (element == "cactusbig") {
-                            a = "cactusmed";
+                            enemyName = "cactusmed";
                             if (!EnemyInstancer.instance.isEnemyPreselected("cactusbig") && EnemyInstancer.instance.isEnemyPreselected("cactusmed")) {
                                 EnemyInstancer.instance.preselectedEnemies.Add(EnemyInstancer.instance.cactusbig);
                             }
                         }
                         else if (element == "ghostR") {
-                            a = "ghostL";
+                            enemyName = "ghostL";
                             if (!EnemyInstancer.instance.isEnemyPreselected("ghostR") && EnemyInstancer.instance.isEnemyPreselected("ghostL")) {
                                 EnemyInstancer.instance.preselectedEnemies.Add(EnemyInstancer.instance.ghostR);
                             }
                         }
                         else if (element == "woolyTrunkySr") {
-                            a = "woolyTrunky";
+                            enemyName = "woolyTrunky";
                             if (!EnemyInstancer.instance.isEnemyPreselected("woolyTrunkySr") && EnemyInstancer.instance.isEnemyPreselected("woolyTrunky")) {
                                 EnemyInstancer.instance.preselectedEnemies.Add(EnemyInstancer.instance.woolyTrunkySr);
                             }
                         }
                         else if (element == "tonguePlantR") {
-                            a = "tonguePlantL";
+                            enemyName = "tonguePlantL";
                             if (!EnemyInstancer.instance.isEnemyPreselected("tonguePlantR") && EnemyInstancer.instance.isEnemyPreselected("tonguePlantL")) {
                                 EnemyInstancer.instance.preselectedEnemies.Add(EnemyInstancer.instance.tonguePlantR);
                             }
                         }
                         //Check
-                        if (EnemyInstancer.instance.isEnemyPreselected(a)) {
-                            flag3 = false;
+                        if (EnemyInstancer.instance.isEnemyPreselected(enemyName)) {
+                            noEnemySelected = false;
                         }
                         //Add
-                        Level.CHUNK_SCAN_ELEMENT_RESULT aresult;
-                        aresult.elementType = Level.ELEMENT_TYPE.ELEMENT_ENEMY;
-                        aresult.elementName = a;
-                        this.addElement(chunk, aresult);
+                        CHUNK_SCAN_ELEMENT_RESULT enemyElement;
+                        enemyElement.elementType = ELEMENT_TYPE.ELEMENT_ENEMY;
+                        enemyElement.elementName = enemyName;
+                        addElement(chunk, enemyElement);
                     }
-                    if (flag3) {
-                        foundEnemy = true;
+                    if (noEnemySelected) {
+                        discard = true;
                     }
                 }
-                else if (enemyNode.Name == "difficulty") {
-                    if (enemyNode.InnerText == "0") {
+                else if (node.Name == "difficulty") {
+                    if (node.InnerText == "0") {
                         chunk.difficulty = 0.0f;
                     }
-                    else if (enemyNode.InnerText == "0.5") {
+                    else if (node.InnerText == "0.5") {
                         chunk.difficulty = 0.5f;
                     }
-                    else if (enemyNode.InnerText == "1") {
+                    else if (node.InnerText == "1") {
                         chunk.difficulty = 1f;
                     }
-                    else if (enemyNode.InnerText == "2") {
+                    else if (node.InnerText == "2") {
                         chunk.difficulty = 2f;
                     }
                     else {
@@ -311,61 +308,60 @@ public partial class Level : MonoBehaviour {
                 }
             }
         }
-        if (firstChild != null) {
-            foreach (XmlNode trapNode in firstChild.ChildNodes) {
-                if (trapNode.Name == "traps") {
-                    bool flag2 = true;
-                    char[] chArray2 = new char[] { '#' };
-                    string[] strArray2 = trapNode.Attributes.GetNamedItem("properties").Value.Split(chArray2);
+        if (levelNode != null) {
+            foreach (XmlNode node in levelNode.ChildNodes) {
+                if (node.Name == "traps") {
+                    bool noTrapSelected = true;
+                    string[] trapNames = node.Attributes.GetNamedItem("properties").Value.Split('#');
                     if (Globals.trapRule == 0) {
-                        foreach (string elm in strArray2) {
+                        foreach (string elm in trapNames) {
                             if (EnemyInstancer.instance.isTrapGroupPreselected(elm)) {
-                                flag2 = false;
+                                noTrapSelected = false;
                             }
                             
-                            Level.CHUNK_SCAN_ELEMENT_RESULT traps;
-                            traps.elementType = Level.ELEMENT_TYPE.ELEMENT_TRAP;
-                            traps.elementName = elm;
-                            this.addElement(chunk, traps);
+                            CHUNK_SCAN_ELEMENT_RESULT trapElement;
+                            trapElement.elementType = ELEMENT_TYPE.ELEMENT_TRAP;
+                            trapElement.elementName = elm;
+                            addElement(chunk, trapElement);
                         }
-                        if (flag2) {
-                            foundEnemy = true;
+                        if (noTrapSelected) {
+                            discard = true;
                         }
                     }
                     else if (Globals.trapRule == 1) {
-                        foreach (string elm in strArray2) {
+                        foreach (string elm in trapNames) {
                             if (EnemyInstancer.instance.isTrapGroupPreselected(elm)) {
-                                flag2 = false;
+                                noTrapSelected = false;
                             }
                             else {
-                                foundEnemy = true;
+                                discard = true;
                             }
                             
-                            Level.CHUNK_SCAN_ELEMENT_RESULT traps;
-                            traps.elementType = Level.ELEMENT_TYPE.ELEMENT_TRAP;
-                            traps.elementName = elm;
-                            this.addElement(chunk, traps);
+                            CHUNK_SCAN_ELEMENT_RESULT trapElement;
+                            trapElement.elementType = ELEMENT_TYPE.ELEMENT_TRAP;
+                            trapElement.elementName = elm;
+                            addElement(chunk, trapElement);
                         }
-                        if (flag2) {
-                            foundEnemy = true;
+                        if (noTrapSelected) {
+                            discard = true;
                             
                         }
                     }
                 }
             }
         }
-        chunk.shouldBeDiscarded = foundEnemy;
+        chunk.shouldBeDiscarded = discard;
         return chunk;
     }
-    public void addElement(Level.CHUNK_SCAN_RESULT r, Level.CHUNK_SCAN_ELEMENT_RESULT el) {
-        for (int i = 0; i < r.elements.Count; i++) {
-            if (r.elements[i].elementType == el.elementType) {
-                if (r.elements[i].elementName == el.elementName) {
+    public void addElement(CHUNK_SCAN_RESULT result, CHUNK_SCAN_ELEMENT_RESULT el) {
+        for (int i = 0; i < result.elements.Count; i++) {
+            if (result.elements[i].elementType == el.elementType) {
+                if (result.elements[i].elementName == el.elementName) {
                     return;
                 }
             }
         }
-        r.elements.Add(el);
+        result.elements.Add(el);
     }
     public enum UPDATE_INDICATOR {
         NONE = -1,
@@ -413,9 +409,9 @@ public partial class Level : MonoBehaviour {
     }
     public struct DATESTAMPED_CHUNK_LIST {
         public string minDate;
-        public Level.UPDATE_INDICATOR version;
+        public UPDATE_INDICATOR version;
         public List<string> chunks;
-        public DATESTAMPED_CHUNK_LIST(string s, Level.UPDATE_INDICATOR u, List<string> l) {
+        public DATESTAMPED_CHUNK_LIST(string s, UPDATE_INDICATOR u, List<string> l) {
             minDate = s;
             chunks = l;
             version = u;
@@ -432,42 +428,42 @@ public partial class Level : MonoBehaviour {
     }
     [System.Serializable]
     public class ELEMENT_CHUNKS {
-        public Level.ELEMENT_TYPE elementType;
+        public ELEMENT_TYPE elementType;
         public string elementName;
         public float difficulty;
         public List<string> chunks;
-        public ELEMENT_CHUNKS(Level.ELEMENT_TYPE type, string name, float diff) {
-            this.elementType = type;
-            this.elementName = name;
+        public ELEMENT_CHUNKS(ELEMENT_TYPE type, string name, float diff) {
+            elementType = type;
+            elementName = name;
             difficulty = diff;
-            this.chunks = new List<string>();
+            chunks = new List<string>();
         }
-        public ELEMENT_CHUNKS(Level.ELEMENT_TYPE type, string name, float diff, string chunk) {
-            this.elementType = type;
-            this.elementName = name;
+        public ELEMENT_CHUNKS(ELEMENT_TYPE type, string name, float diff, string chunk) {
+            elementType = type;
+            elementName = name;
             difficulty = diff;
-            this.chunks = new List<string>();
-            this.chunks.Add(chunk);
+            chunks = new List<string>();
+            chunks.Add(chunk);
         }
     }
     [System.Serializable]
     public class ELEMENT_NEEDED_SET {
-        public List<Level.ELEMENT_NEEDED> mustHaveElements = new List<Level.ELEMENT_NEEDED>();
-        public List<Level.ELEMENT_NEEDED> trapElements = new List<Level.ELEMENT_NEEDED>();
-        public List<Level.ELEMENT_NEEDED> enemyElements = new List<Level.ELEMENT_NEEDED>();
-        public List<Level.ELEMENT_NEEDED> forbiddenElements = new List<Level.ELEMENT_NEEDED>();
-        public Level.ELEMENT_PRIORITY priority;
+        public List<ELEMENT_NEEDED> mustHaveElements = new List<ELEMENT_NEEDED>();
+        public List<ELEMENT_NEEDED> trapElements = new List<ELEMENT_NEEDED>();
+        public List<ELEMENT_NEEDED> enemyElements = new List<ELEMENT_NEEDED>();
+        public List<ELEMENT_NEEDED> forbiddenElements = new List<ELEMENT_NEEDED>();
+        public ELEMENT_PRIORITY priority;
     }
     [System.Serializable]
     public class ELEMENT_NEEDED {
-        public Level.ELEMENT_TYPE elementType;
+        public ELEMENT_TYPE elementType;
         public string elementName;
         public float difficulty;
         public int howMany;
         public bool mustHave;
     }
     public struct ELEMENT_SIMPLE_DEF {
-        public Level.ELEMENT_TYPE type;
+        public ELEMENT_TYPE type;
         public float difficulty;
         public string chunk;
         public string name;
@@ -482,10 +478,10 @@ public partial class Level : MonoBehaviour {
         public bool shouldBeDiscarded;
         public string chunkName;
         public float difficulty;
-        public List<Level.CHUNK_SCAN_ELEMENT_RESULT> elements;
+        public List<CHUNK_SCAN_ELEMENT_RESULT> elements;
     }
     public struct CHUNK_SCAN_ELEMENT_RESULT {
-        public Level.ELEMENT_TYPE elementType;
+        public ELEMENT_TYPE elementType;
         public string elementName;
     }
     public struct LIST_SORT {
@@ -495,7 +491,7 @@ public partial class Level : MonoBehaviour {
     [System.Serializable]
     public class MusicCategory {
         public string category;
-        public Level.Theme[] themes;
+        public Theme[] themes;
     }
     [System.Serializable]
     public struct THEME_DEF {
