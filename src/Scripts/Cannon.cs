@@ -62,7 +62,7 @@ public class Cannon : MonoBehaviour {
 	IEnumerator CreateProjectile()
 	{
 		yield return new WaitForSeconds(m_ProjectileCreationDelay);
-		GameObject projectile = (GameObject)Instantiate(m_Prefab, transform.position + Utils.Vector2to3(m_RotatedOffset), Quaternion.identity);
+		GameObject projectile = Instantiate(m_Prefab, transform.position + Utils.Vector2to3(m_RotatedOffset), Quaternion.identity);
 		projectile.SendMessage("SetLaunchDir", m_Direction * m_Speed, SendMessageOptions.DontRequireReceiver);
 		if(m_FlipInDirection)
 		{

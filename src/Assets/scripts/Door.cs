@@ -35,7 +35,7 @@ public class Door : MonoBehaviour
 
         for (int i = 0; i < doorHeight; ++i)
         {
-            doorTiles[i] = Instantiate(doorTile, new Vector3(transform.position.x, transform.position.y + i * -16), doorTile.transform.rotation) as GameObject;
+            doorTiles[i] = Instantiate(doorTile, new Vector3(transform.position.x, transform.position.y + i * -16), doorTile.transform.rotation);
             doorTiles[i].transform.SetParent(this.transform);
         }
 

@@ -36,7 +36,7 @@ public class StickyBlock : MonoBehaviour {
 
     void Awake()
     {
-        m_BlobInstance = (GameObject)Instantiate(m_StuckBlob, transform.position, Quaternion.identity);
+        m_BlobInstance = Instantiate(m_StuckBlob, transform.position, Quaternion.identity);
         m_BlobInstance.transform.parent = transform;
         m_BlobInstance.SetActive(false);
     }
@@ -139,7 +139,7 @@ public class StickyBlock : MonoBehaviour {
         int particlesToSpawn = Random.Range(2, m_ParticlesToSpawn);
         for (int ctr = 0; ctr < particlesToSpawn; ctr++)
         {
-            GameObject instance = (GameObject)Instantiate(m_StickyParticle, transform.position, Quaternion.identity);
+            GameObject instance = Instantiate(m_StickyParticle, transform.position, Quaternion.identity);
             instance.transform.position = Utils.Vector2to3(Utils.Vector3to2(transform.position) + m_RelativeContactPoint);
             Vector2 speeds = new Vector2(ctr * Random.Range(10f, 20f) - (m_ParticlesToSpawn * 10f * 0.5f), Random.Range(100f, 300f));
             instance.GetComponent<Rigidbody2D>().velocity = speeds;

@@ -19,10 +19,10 @@ public class Arrow : MonoBehaviour
 
     void Snap()
     {
-        GameObject n1 = (GameObject)Instantiate(particle1, transform.position, transform.rotation);
+        GameObject n1 = Instantiate(particle1, transform.position, transform.rotation);
         n1.GetComponent<Rigidbody2D>().velocity = Vector2.left * 50 * transform.localScale.x;
         n1.transform.localScale = transform.localScale;
-        GameObject n2 = (GameObject)Instantiate(particle2, transform.position, transform.rotation);
+        GameObject n2 = Instantiate(particle2, transform.position, transform.rotation);
         n2.transform.localScale = transform.localScale;
         n2.GetComponent<Rigidbody2D>().velocity = Vector2.right * 50 * transform.localScale.x;
         GetComponent<SpriteRenderer>().enabled = false;
@@ -44,7 +44,7 @@ public class Arrow : MonoBehaviour
                 GetComponent<BoxCollider2D>().enabled = false;
                 touched = true;
 
-                GameObject h = (GameObject)Instantiate(hitEffect, tip.transform.position, Quaternion.identity);
+                GameObject h = Instantiate(hitEffect, tip.transform.position, Quaternion.identity);
                 h.GetComponent<AnimatedElement>().start();
 
                 ae.init(hitSprites, 25, true);
@@ -56,7 +56,7 @@ public class Arrow : MonoBehaviour
         if (Utils.IsLayerInMask(playerMask, coll.gameObject.layer) && !touched)
         {
 
-            GameObject h = (GameObject)Instantiate(hitEffect, tip.transform.position, Quaternion.identity);
+            GameObject h = Instantiate(hitEffect, tip.transform.position, Quaternion.identity);
             h.GetComponent<AnimatedElement>().start();
             touched = true;
             Snap();
