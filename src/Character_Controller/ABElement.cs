@@ -29,8 +29,8 @@ public class ABElement : MonoBehaviour
         sr = GetComponent<SpriteRenderer>();
 
         //init animations
-        solidToTransparent.Init(solidToTransparentSprites, (float)solidToTransparentFPS, false);
-        transparentToSolid.Init(transparentToSolidSprites, (float)transparentToSolidFPS, false);
+        solidToTransparent.Init(solidToTransparentSprites, solidToTransparentFPS, false);
+        transparentToSolid.Init(transparentToSolidSprites, transparentToSolidFPS, false);
 
         //if not pink element
         if (!pinkElement)

@@ -19,10 +19,10 @@ public class TimerBlock : MonoBehaviour {
 
 	// Use this for initialization
 	void Start () {
-        _sr = (SpriteRenderer)GetComponent<SpriteRenderer>();
+        _sr = GetComponent<SpriteRenderer>();
 
         _index = 0;
-        _fGap = 1.0f / (float)_fps;
+        _fGap = 1.0f / _fps;
         _t = 0.0f;
         _sr.sprite = sprites[_index];
         _sr.enabled = false;
@@ -45,7 +45,7 @@ public class TimerBlock : MonoBehaviour {
 
     void changeFrameRate(int fps)
     {
-        _fGap = 1.0f / (float)fps;
+        _fGap = 1.0f / fps;
     }
 
     void animateSprites()

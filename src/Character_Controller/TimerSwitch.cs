@@ -20,10 +20,10 @@ public class TimerSwitch : MonoBehaviour {
 
     // Use this for initialization
     void Start () {
-        _sr = (SpriteRenderer)GetComponent<SpriteRenderer>();
+        _sr = GetComponent<SpriteRenderer>();
 
         _index = 0;
-        _fGap = 1.0f / (float)_fps;
+        _fGap = 1.0f / _fps;
         _t = 0.0f;
         _animate = false;
         _pushIn = false;

@@ -14,9 +14,9 @@ public class YokeCannon : MonoBehaviour
 	// Use this for initialization
 	void Start () {
         //Get sprite renderer
-        _sr = (SpriteRenderer)GetComponent<SpriteRenderer>();
+        _sr = GetComponent<SpriteRenderer>();
         _index = 0;
-        _fGap = 1.0f / (float)_fps;
+        _fGap = 1.0f / _fps;
         _t = 0.0f;
         _animate = false;
         _animIn = false;

@@ -23,7 +23,7 @@ public class PlayerTrigger : MonoBehaviour {
 	void FixedUpdate () {
 		//boxcast
 		Vector2 size = new Vector2(m_CastWidth, m_CastWidth);
-		RaycastHit2D hit = Physics2D.BoxCast(transform.position.Vector3to2()+m_CastOffset, size, 0, m_CastDirection, m_CastDistance, (int)m_CastMask);
+		RaycastHit2D hit = Physics2D.BoxCast(transform.position.Vector3to2()+m_CastOffset, size, 0, m_CastDirection, m_CastDistance, m_CastMask);
 		if (hit.collider != null && hit.collider.gameObject.layer == LayerMask.NameToLayer(m_TargetLayer)) {
 			m_Event.Invoke();
 		}
