@@ -16,7 +16,7 @@ public class Bubble : MonoBehaviour {
 		INACTIVE,
 		REAPPEARING
 	}
-	protected Bubble.STATE   state;
+	protected STATE   state;
 	protected SpriteRenderer sr;
 	protected FrameAnimation bubble        = new FrameAnimation();
 	protected FrameAnimation bubbleBurst   = new FrameAnimation();
