@@ -134,9 +134,9 @@ public class Chest : MonoBehaviour {
 				}
 				else
 				{
-					if(Player.instance.FruitCount >= 20)
+					if(Player.instance.FruitCount >= Globals.CHECKPOINT_FRUIT_COST)
 					{
-						Player.instance.FruitCount-=20;
+						Player.instance.FruitCount-=Globals.CHECKPOINT_FRUIT_COST;
 
 						twoChestRef.disableAdChest();
 

@@ -11,7 +11,7 @@ public class FruitOnPath : MonoBehaviour {
 		if (gameObject.tag == "Gem") {
 			Player.instance.fruitsTotalCount++;
 		} else if (gameObject.tag == "LargeGem") {
-			Player.instance.fruitsTotalCount += 5;
+			Player.instance.fruitsTotalCount += Globals.BIG_FRUIT_VALUE;
 		}
 		
 		TileMap parentMap = GetComponentInParent<TileMap>();
