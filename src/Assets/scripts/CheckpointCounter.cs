@@ -63,7 +63,7 @@ public class CheckpointCounter : MonoBehaviour {
 		bronzeSharePoint = false;
 		silverSharePoint = false;
 
-		if (num == 10) {
+		if (num == Globals.CHECKPOINT_BRONZE) {
 			bronzeSharePoint = true;
 			bunting.sprite = bronzeBunting;
 			rosette.sprite = bronzeRosette;
@@ -72,7 +72,7 @@ public class CheckpointCounter : MonoBehaviour {
 			prize = 1;
 
 		}
-		else if (num == 5) {
+		else if (num == Globals.CHECKPOINT_SILVER) {
 			silverSharePoint = true;
 
 			bunting.sprite = silverBunting;
