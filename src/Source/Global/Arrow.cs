@@ -19,12 +19,12 @@ public class Arrow : MonoBehaviour
 
     void Snap()
     {
-        GameObject n1 = Instantiate(particle1, transform.position, transform.rotation);
-        n1.GetComponent<Rigidbody2D>().velocity = Vector2.left * 50 * transform.localScale.x;
-        n1.transform.localScale = transform.localScale;
-        GameObject n2 = Instantiate(particle2, transform.position, transform.rotation);
-        n2.transform.localScale = transform.localScale;
-        n2.GetComponent<Rigidbody2D>().velocity = Vector2.right * 50 * transform.localScale.x;
+        GameObject piece1 = Instantiate(particle1, transform.position, transform.rotation);
+        piece1.GetComponent<Rigidbody2D>().velocity = Vector2.left * 50 * transform.localScale.x;
+        piece1.transform.localScale = transform.localScale;
+        GameObject piece2 = Instantiate(particle2, transform.position, transform.rotation);
+        piece2.transform.localScale = transform.localScale;
+        piece2.GetComponent<Rigidbody2D>().velocity = Vector2.right * 50 * transform.localScale.x;
         GetComponent<SpriteRenderer>().enabled = false;
     }
 
@@ -44,8 +44,8 @@ public class Arrow : MonoBehaviour
                 GetComponent<BoxCollider2D>().enabled = false;
                 touched = true;
 
-                GameObject h = Instantiate(hitEffect, tip.transform.position, Quaternion.identity);
-                h.GetComponent<AnimatedElement>().start();
+                GameObject effect = Instantiate(hitEffect, tip.transform.position, Quaternion.identity);
+                effect.GetComponent<AnimatedElement>().start();
 
                 ae.init(hitSprites, 25, true);
                 Invoke("Snap", 0.5f);
@@ -56,8 +56,8 @@ public class Arrow : MonoBehaviour
         if (Utils.IsLayerInMask(playerMask, coll.gameObject.layer) && !touched)
         {
 
-            GameObject h = Instantiate(hitEffect, tip.transform.position, Quaternion.identity);
-            h.GetComponent<AnimatedElement>().start();
+            GameObject effect = Instantiate(hitEffect, tip.transform.position, Quaternion.identity);
+            effect.GetComponent<AnimatedElement>().start();
             touched = true;
             Snap();
         }
