@@ -95,18 +95,18 @@ public class Cannon : MonoBehaviour {
 			{
 				if(p.path.speed != 0)
 				{
-					Vector3 v2 = new Vector3(p.path.getPosition().x, p.path.getPosition().y, 0);
-					if(float.IsNaN(v2.x))
+					Vector3 position = new Vector3(p.path.getPosition().x, p.path.getPosition().y, 0);
+					if(float.IsNaN(position.x))
 					{
 						Debug.Log("NAN1");
-						v2.x = -1000;
+						position.x = -1000;
 					}
-					if(float.IsNaN(v2.y))
+					if(float.IsNaN(position.y))
 					{
 						Debug.Log("NAN2");
-						v2.y = 0;
+						position.y = 0;
 					}
-					transform.localPosition = v2;
+					transform.localPosition = position;
 				}
 			}
 		}
