@@ -128,26 +128,26 @@ public class SnowTile : MonoBehaviour {
 
         _sr = this.gameObject.GetComponent<SpriteRenderer>();
 
-        int ss = Random.Range(0, 30);
+        int roll = Random.Range(0, 30);
 
-        if (ss < 20)
+        if (roll < 20)
             _spriteIndex = 2;
         else
         {
 
-            ss = Random.Range(0, 30);
-            int s = this.randomPosOrNeg();
+            roll = Random.Range(0, 30);
+            int sign = this.randomPosOrNeg();
 
-            if (ss < 20)
+            if (roll < 20)
             {
-                if (s > 0)
+                if (sign > 0)
                     _spriteIndex = 0;
                 else
                     _spriteIndex = 4;
             }
             else
             {
-                if (s > 0)
+                if (sign > 0)
                     _spriteIndex = 1;
                 else
                     _spriteIndex = 3;
