@@ -124,8 +124,8 @@ public class CheckpointCounter : MonoBehaviour {
 						PlayerPrefs.SetInt ("bb", 0); PlayerPrefs.SetInt ("sb", 0); PlayerPrefs.SetInt ("gb", 0); PlayerPrefs.SetInt ("fb", 0);
 						PlayerPrefs.SetString ("bankedday", Globals.getCurrentTime().ToString ("yyMMdd"));
 					}
-					bool r = Globals.getCurrentTime().ToString ("yyMMdd") == Globals.lastPlayedDay.ToString ("yyMMdd");
-					if (r) {
+					bool isToday = Globals.getCurrentTime().ToString ("yyMMdd") == Globals.lastPlayedDay.ToString ("yyMMdd");
+					if (isToday) {
 						if (prize == 1 && PlayerPrefs.GetInt ("bb", 0) != 2) {
 							PlayerPrefs.SetInt ("bb", 1);
 						}
