@@ -305,9 +305,7 @@ public class YokeCannon : MonoBehaviour
         //sets the exponent
         float x = Mathf.Pow(10, numDecimals);
         //rounds and divides by the exponent
-        float y = (Mathf.Round(num * x)) / x;
-
-        return y;
+        return (Mathf.Round(num * x)) / x;
     }
 
     //Gets an angle in degrees NOT OPTIMIZED
