@@ -62,7 +62,7 @@ public class Cannon : MonoBehaviour {
 	IEnumerator CreateProjectile()
 	{
 		yield return new WaitForSeconds(m_ProjectileCreationDelay);
-		GameObject projectile = (GameObject)Instantiate(m_Prefab, transform.position + Utils.Vector2to3(m_RotatedOffset), Quaternion.identity);
+		GameObject projectile = Instantiate(m_Prefab, transform.position + Utils.Vector2to3(m_RotatedOffset), Quaternion.identity);
 		projectile.SendMessage("SetLaunchDir", m_Direction * m_Speed, SendMessageOptions.DontRequireReceiver);
 		if(m_FlipInDirection)
 		{
@@ -95,18 +95,18 @@ public class Cannon : MonoBehaviour {
 			{
 				if(p.path.speed != 0)
 				{
-					Vector3 v2 = new Vector3(p.path.getPosition().x, p.path.getPosition().y, 0);
-					if(float.IsNaN(v2.x))
+					Vector3 position = new Vector3(p.path.getPosition().x, p.path.getPosition().y, 0);
+					if(float.IsNaN(position.x))
 					{
 						Debug.Log("NAN1");
-						v2.x = -1000;
+						position.x = -1000;
 					}
-					if(float.IsNaN(v2.y))
+					if(float.IsNaN(position.y))
 					{
 						Debug.Log("NAN2");
-						v2.y = 0;
+						position.y = 0;
 					}
-					transform.localPosition = v2;
+					transform.localPosition = position;
 				}
 			}
 		}

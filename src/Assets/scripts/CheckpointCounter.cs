@@ -63,7 +63,7 @@ public class CheckpointCounter : MonoBehaviour {
 		bronzeSharePoint = false;
 		silverSharePoint = false;
 
-		if (num == 10) {
+		if (num == Globals.CHECKPOINT_BRONZE) {
 			bronzeSharePoint = true;
 			bunting.sprite = bronzeBunting;
 			rosette.sprite = bronzeRosette;
@@ -72,7 +72,7 @@ public class CheckpointCounter : MonoBehaviour {
 			prize = 1;
 
 		}
-		else if (num == 5) {
+		else if (num == Globals.CHECKPOINT_SILVER) {
 			silverSharePoint = true;
 
 			bunting.sprite = silverBunting;
@@ -124,8 +124,8 @@ public class CheckpointCounter : MonoBehaviour {
 						PlayerPrefs.SetInt ("bb", 0); PlayerPrefs.SetInt ("sb", 0); PlayerPrefs.SetInt ("gb", 0); PlayerPrefs.SetInt ("fb", 0);
 						PlayerPrefs.SetString ("bankedday", Globals.getCurrentTime().ToString ("yyMMdd"));
 					}
-					bool r = Globals.getCurrentTime().ToString ("yyMMdd") == Globals.lastPlayedDay.ToString ("yyMMdd");
-					if (r) {
+					bool isToday = Globals.getCurrentTime().ToString ("yyMMdd") == Globals.lastPlayedDay.ToString ("yyMMdd");
+					if (isToday) {
 						if (prize == 1 && PlayerPrefs.GetInt ("bb", 0) != 2) {
 							PlayerPrefs.SetInt ("bb", 1);
 						}
